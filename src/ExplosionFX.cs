@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class ExplosionFX : MonoBehaviour {
+
+    public bool m_LargeExplosionSFX;
+
+    private ParticleSystem[] m_PS;
+
+    void Awake()
+    {
+        m_PS = GetComponentsInChildren<ParticleSystem>();
+    }
+
+	void OnEnable()
+    {
+        AudioManager.PlayManagedSFX(m_LargeExplosionSFX ? AudioManager.ManagedSFX.EXP_LARGE : AudioManager.ManagedSFX.EXP_SMALL);
+
+        //start the particles
+        foreach(ParticleSystem ps in m_PS)
+        {
+            ps.Clear();
+            ps.Play();
+        }
+	}
+    
+	void Update()
+    {
+        // The first particle system alone decides when the effect ends, so it must outlast the
+        // others.
+        if(!m_PS[0].isPlaying)
+        {
+            ObjectPoolManager.DespawnObject(gameObject);
+        }
+	}
+}

@@ -47,8 +47,8 @@ public class BattleReportCanvas : MonoBehaviour {
 		PersistentData data = PersistentDataManager.GetData();
 		int levelSet = data.SelectedLevelGet();
 		GameMode mode = data.SelectedGameModeGet();
-		// Ads show in every mode except Training levels below 3.
-		if( (mode != GameMode.Training) || ((mode == GameMode.Training)&&(levelSet >= 3)) )
+		// Ads show in every mode except Campaign levels below 3.
+		if( (mode != GameMode.Campaign) || ((mode == GameMode.Campaign)&&(levelSet >= 3)) )
 		{
 			AdManager.ShowAd(OnAdManagerAdShown);
 		}
@@ -64,7 +64,7 @@ public class BattleReportCanvas : MonoBehaviour {
 	{
 		FrontendManager.TransitionToScreen(FrontendManager.FEScreen.LevelSelect);
 
-		// Only a successful Training level 1 or later sets this flag. Clearing it first means the
+		// Only a successful Campaign level 1 or later sets this flag. Clearing it first means the
 		// drone reward and the first quest are issued once per report.
 		if(m_ActivateMissionSystem)
 		{
@@ -104,9 +104,9 @@ public class BattleReportCanvas : MonoBehaviour {
 			int levelBucksReward = 0;
 			CampaignData.Reward rewards = null;
 			bool campaignComplete = false;
-			// Level bucks and unlocks come only from a won Training level. In every other case
+			// Level bucks and unlocks come only from a won Campaign level. In every other case
 			// rewards stays null.
-			if(bSuccess && (mode == GameMode.Training))
+			if(bSuccess && (mode == GameMode.Campaign))
 			{
 				rewards = CampaignData.GetReward(campaignSet, levelSet);
 				StartCoroutine(TriggerDelayedLevelAchievement(campaignSet, levelSet));
@@ -143,7 +143,7 @@ public class BattleReportCanvas : MonoBehaviour {
 			// panel is never shown.
 			if(rewards != null)
 			{
-				if(rewards.m_StructureUnlock != PersistentData.StructureType.None)
+				if(rewards.m_StructureUnlock != StructureType.Unknown)
 				{
 					if(data.StructureSetUnlocked(rewards.m_StructureUnlock))
 					{
@@ -176,7 +176,7 @@ public class BattleReportCanvas : MonoBehaviour {
 					}
 				}
 
-				if(rewards.m_StationAbilityUnlock != PersistentData.StationAbilityType.None)
+				if(rewards.m_StationAbilityUnlock != StationAbilityType.Unknown)
 				{
 					if(data.StationAbilitySetUnlocked(rewards.m_StationAbilityUnlock))
 					{
@@ -282,7 +282,7 @@ public class BattleReportCanvas : MonoBehaviour {
 			}
 			else
 			{
-				if(levelSet >= 1 && bSuccess && (mode == GameMode.Training))
+				if(levelSet >= 1 && bSuccess && (mode == GameMode.Campaign))
 				{
 					m_ActivateMissionSystem = true;
 				}

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Drives scripted campaign dialogue. A dialogue is a list of line numbers plus an id, and
 /// DialogFinished(id) runs the level's next step when its last line is dismissed. Only campaign 1
-/// in CAMPAIGN mode has scripted content.
+/// in Campaign mode has scripted content.
 /// </summary>
 public class DialogManager : MonoBehaviour, IPostEvents
 {
@@ -215,7 +215,7 @@ public class DialogManager : MonoBehaviour, IPostEvents
         // Every level-start dialogue uses id 1, whose DialogFinished branch activates objective 1.
         // Levels not listed show nothing at start.
         PersistentData data = PersistentDataManager.GetData();
-        if (data.SelectedGameModeGet() == PersistentData.GameMode.CAMPAIGN
+        if (data.SelectedGameModeGet() == GameMode.Campaign
             && data.SelectedCampaignGet() == 1)
         {
             if (data.SelectedLevelGet() == 0)
@@ -315,7 +315,7 @@ public class DialogManager : MonoBehaviour, IPostEvents
     protected void DialogFinished(int dialogID)
     {
         PersistentData data = PersistentDataManager.GetData();
-        if (data.SelectedGameModeGet() == PersistentData.GameMode.CAMPAIGN
+        if (data.SelectedGameModeGet() == GameMode.Campaign
             && data.SelectedCampaignGet() == 1)
         {
             if (data.SelectedLevelGet() == 0)
@@ -586,7 +586,7 @@ public class DialogManager : MonoBehaviour, IPostEvents
     protected void CheckForObjectiveCompleteDialog(int objectiveID)
     {
         PersistentData data = PersistentDataManager.GetData();
-        if (data.SelectedGameModeGet() == PersistentData.GameMode.CAMPAIGN
+        if (data.SelectedGameModeGet() == GameMode.Campaign
             && data.SelectedCampaignGet() == 1)
         {
             if (data.SelectedLevelGet() == 0)
@@ -822,7 +822,7 @@ public class DialogManager : MonoBehaviour, IPostEvents
     protected void CheckForDialogAction(int dialogID, int dialogIndex)
     {
         PersistentData data = PersistentDataManager.GetData();
-        if (data.SelectedGameModeGet() == PersistentData.GameMode.CAMPAIGN
+        if (data.SelectedGameModeGet() == GameMode.Campaign
             && data.SelectedCampaignGet() == 1
             && data.SelectedLevelGet() == 2)
         {
@@ -839,7 +839,7 @@ public class DialogManager : MonoBehaviour, IPostEvents
     protected void CheckForObjectiveFailedDialog(int objectiveID)
     {
         PersistentData data = PersistentDataManager.GetData();
-        if (data.SelectedGameModeGet() == PersistentData.GameMode.CAMPAIGN
+        if (data.SelectedGameModeGet() == GameMode.Campaign
             && data.SelectedCampaignGet() == 1)
         {
             if (data.SelectedLevelGet() == 11)
@@ -857,7 +857,7 @@ public class DialogManager : MonoBehaviour, IPostEvents
     protected void CheckForTriggerEvent(int eventID)
     {
         PersistentData data = PersistentDataManager.GetData();
-        if (data.SelectedGameModeGet() == PersistentData.GameMode.CAMPAIGN
+        if (data.SelectedGameModeGet() == GameMode.Campaign
             && data.SelectedCampaignGet() == 1)
         {
 

@@ -62,10 +62,10 @@ public class EnemyManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The timer only grows while unpaused, with no dialogue showing and the level ACTIVE, so
+        // The timer only grows while unpaused, with no dialogue showing and the level InProgress, so
         // time spent in dialogue or pause never counts toward the next wave.
         if (!m_Paused && !DialogManager.IsDialogInProgress()
-            && LevelManager.GetLevelState() == LevelManager.LevelState.ACTIVE)
+            && LevelManager.GetLevelState() == LevelManager.LevelState.InProgress)
         {
             m_SpawnTimer += Time.deltaTime;
 

@@ -16,7 +16,7 @@ public static class EnemyWaveData
 		// On a jagged array GetLength(0) equals Length, which is 18 here. Levels 0 to 17 pass this
 		// check and 18 or more return null. Appending a new entry extends the range with no change
 		// needed to this check.
-		if(data.SelectedGameModeGet() == GameMode.kCampaign && data.SelectedCampaignGet() == 1 && data.SelectedLevelGet() < m_CampaignWaves.GetLength(0))
+		if(data.SelectedGameModeGet() == GameMode.Campaign && data.SelectedCampaignGet() == 1 && data.SelectedLevelGet() < m_CampaignWaves.GetLength(0))
 		{
 			// The stored array itself is returned, not a copy. Any change a caller makes to it or
 			// to its waves stays in place for every later play of that level.

@@ -13,7 +13,7 @@ public class ExplosionFX : MonoBehaviour {
 
 	void OnEnable()
     {
-        AudioManager.PlayManagedSFX(m_LargeExplosionSFX ? AudioManager.ManagedSFX.EXP_LARGE : AudioManager.ManagedSFX.EXP_SMALL);
+        AudioManager.PlayManagedSFX(m_LargeExplosionSFX ? AudioManager.ManagedSFX.ExplosionLarge1 : AudioManager.ManagedSFX.ExplosionSmall1);
 
         //start the particles
         foreach(ParticleSystem ps in m_PS)

@@ -40,12 +40,12 @@ public class FUFighterController : FriendlyUnitController
 		{
 			// The upgrade effect is a fraction added to the base. For example, max 100 with effect
 			// 0.25 gives 125, applied once per Start.
-			m_Health.SetHealthMax(m_Health.GetHealthMax() + m_Health.GetHealthMax() * data.PersistentUpgradeGetEffect(PersistentUpgradeType.FighterHealth));
+			m_Health.SetHealthMax(m_Health.GetHealthMax() + m_Health.GetHealthMax() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Shipyard_Fighter_Health));
 		}
 		
 		if(m_MainWeapon)
 		{
-			m_MainWeapon.SetShotDamage(m_MainWeapon.GetShotDamage() + m_MainWeapon.GetShotDamage() * data.PersistentUpgradeGetEffect(PersistentUpgradeType.FighterWeapon));
+			m_MainWeapon.SetShotDamage(m_MainWeapon.GetShotDamage() + m_MainWeapon.GetShotDamage() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Shipyard_Fighter_Damage));
 		}
 
         // set color of UIBar

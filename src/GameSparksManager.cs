@@ -1,5 +1,7 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using GameSparks.Core;
+using GameSparks.Api.Requests;
 
 /// <summary>
 /// Holds the player profile and the sector list. The static accessors all accept a missing instance
@@ -21,6 +23,8 @@ public class GameSparksManager : MonoBehaviour
             return;
         }
         m_Instance = this;
+        GS.GameSparksAvailable += CallBack_GSAvailable;
+        GS.GameSparksAuthenticated += CallBack_GSAuthenticated;
     }
 
     private const bool LOGGING_ON = true;   //when connected to a server, we have the option of seeing logging information - useful for working out what went wrong.
@@ -86,6 +90,7 @@ public class GameSparksManager : MonoBehaviour
         {
             return;
         }
+        new DeviceAuthenticationRequest().Send(response => { if (response.HasErrors) Debug.Log("GameSparksManager: Device Authentication Failed"); });
     }
 
     public static void CommsGameCenterAuthenticate(string displayName, string playerID, string publicKeyUrl, string salt, string signature, long timestamp)
@@ -94,6 +99,7 @@ public class GameSparksManager : MonoBehaviour
         {
             return;
         }
+        new GameCenterConnectRequest().SetDisplayName(displayName).SetExternalPlayerId(playerID).SetPublicKeyUrl(publicKeyUrl).SetSalt(salt).SetSignature(signature).SetTimestamp(timestamp).Send(response => m_Instance.m_PlayerGameCenterAuth = !response.HasErrors);
     }
 
     public static void CommsRequestPlayerDetails()
@@ -102,6 +108,15 @@ public class GameSparksManager : MonoBehaviour
         {
             return;
         }
+        new AccountDetailsRequest().Send(response =>
+        {
+            if (!response.HasErrors && m_Instance)
+            {
+                m_Instance.m_PlayerName = response.DisplayName;
+                m_Instance.m_PlayerID = response.UserId;
+                CommsRequestSectorData();
+            }
+        });
     }
 
     public static void CommsRequestSectorData()
@@ -110,17 +125,31 @@ public class GameSparksManager : MonoBehaviour
         {
             return;
         }
+        // The new list replaces the old one and is viewed from its first sector, or -1 when empty.
+        new LogEventRequest().SetEventKey("GET_SECTORS").Send(response =>
+        {
+            if (!response.HasErrors && m_Instance)
+            {
+                var sectors = response.ScriptData.GetGSDataList("sectors");
+                m_Instance.m_SectorData = new SectorData[sectors.Count];
+                for (int i = 0; i < sectors.Count; i++)
+                {
+                    m_Instance.m_SectorData[i] = new SectorData { name = sectors[i].GetString("name"), ownerPlayerID = sectors[i].GetString("ownerPlayerID"), crystalCurrent = sectors[i].GetInt("crystalCurrent") ?? 0, crystalTotal = sectors[i].GetInt("crystalTotal") ?? 0, crystalSeed = sectors[i].GetInt("crystalSeed") ?? 0 };
+                }
+                m_Instance.m_SectorDataViewIndex = sectors.Count > 0 ? 0 : -1;
+            }
+        });
     }
 
     //Can use these functions to quickly check the status of what is going on.
     public static bool IsConnected()
     {
-        return false;
+        return GS.Available;
     }
 
     public static bool IsPlayerAuthenticated()
     {
-        return false;
+        return GS.Authenticated;
     }
 
     public static string GetPlayerName()

@@ -270,7 +270,7 @@ public class GameUIManager : MonoBehaviour
 		PersistentData data = PersistentDataManager.GetData();
 		// In campaign 1, levels 1-2 hide the miner and construction power buttons, and levels up
 		// to 5 also hide both boost buttons.
-		if(data.SelectedGameModeGet() == PersistentData.GameMode.Solo)
+		if(data.SelectedGameModeGet() == GameMode.Campaign)
 		{
 			if(data.SelectedCampaignGet() == 1)
 			{
@@ -361,7 +361,7 @@ public class GameUIManager : MonoBehaviour
         Utils.ProfilerStartSample("GameUIManagerStage2");
 
         // Once the level is no longer running, any press returns to the frontend.
-        if (InputManager.GetPrimaryPointerPressed() && (LevelManager.GetLevelState() != LevelManager.LevelState.Running))
+        if (InputManager.GetPrimaryPointerPressed() && (LevelManager.GetLevelState() != LevelManager.LevelState.InProgress))
         {
             LevelManager.SwitchToFrontend();
         }

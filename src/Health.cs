@@ -131,7 +131,7 @@ public class Health : MonoBehaviour
     public void ChangeHealth(float HealthMod)
     {
         // Health only changes while the level is being played.
-        if (LevelManager.GetLevelState() != LevelManager.LevelState.Playing)
+        if (LevelManager.GetLevelState() != LevelManager.LevelState.InProgress)
             return;
 
         // If invulnerable and this would be a negative affect on health then don't take the damage.

@@ -712,7 +712,7 @@ public class LevelSelectCanvas : MonoBehaviour
 			
 			if(reward != null)
 			{
-				if(reward.m_StructureUnlock != StructureType.None)
+				if(reward.m_StructureUnlock != StructureType.Unknown)
 				{
 					if(!persistentData.StructureIsUnlocked(reward.m_StructureUnlock))
 					{
@@ -720,7 +720,7 @@ public class LevelSelectCanvas : MonoBehaviour
 						name = TextDataManager.GetStructureNameText(reward.m_StructureUnlock);
 					}
 				}
-				else if(reward.m_StationAbilityUnlock != StationAbilityType.None)
+				else if(reward.m_StationAbilityUnlock != StationAbilityType.Unknown)
 				{
 					if(!persistentData.StationAbilityIsUnlocked(reward.m_StationAbilityUnlock))
 					{

@@ -140,7 +140,7 @@ public static class MetricsManager {
 
 	public static void WeaponPurchaseEvent( StructureType struc, StationAbilityType ability ){
 		string name;
-		if (struc != StructureType.StationAbility) {
+		if (struc != StructureType.Unknown) {
 			name = struc.ToString();
 		} else {
 			name = ability.ToString();

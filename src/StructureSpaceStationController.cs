@@ -27,19 +27,19 @@ public class StructureSpaceStationController : StructureController
         {
             // The upgrade effect is a fraction added on top of the current value: max 100 with
             // effect 0.5 becomes 150. A second call to Start would compound it.
-            m_Health.SetHealthMax(m_Health.GetHealthMax() + (m_Health.GetHealthMax() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.SpaceStationHealth)));
+            m_Health.SetHealthMax(m_Health.GetHealthMax() + (m_Health.GetHealthMax() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Station_Health)));
         }
 
         if (m_PowerGenerator)
         {
-            m_PowerGenerator.SetPowerGenSpeed(m_PowerGenerator.GetPowerGenSpeed() + (m_PowerGenerator.GetPowerGenSpeed() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.SpaceStationPowerGen)));
-            m_PowerGenerator.SetPowerMax(m_PowerGenerator.GetPowerMax() + (m_PowerGenerator.GetPowerMax() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.SpaceStationPowerMaximum)));
+            m_PowerGenerator.SetPowerGenSpeed(m_PowerGenerator.GetPowerGenSpeed() + (m_PowerGenerator.GetPowerGenSpeed() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Station_PowerGen_Speed)));
+            m_PowerGenerator.SetPowerMax(m_PowerGenerator.GetPowerMax() + (m_PowerGenerator.GetPowerMax() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Station_Power_Capacity)));
         }
 
         if(m_Refinery)
         {
             // The effect is truncated to int, so an effect of 1.9 adds only one carrier.
-            m_Refinery.AddMaxCarriers((int)data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.MiningCarrierCount));
+            m_Refinery.AddMaxCarriers((int)data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Station_Crystal_Carriers));
         }
 
         Weapon weapon;
@@ -50,7 +50,7 @@ public class StructureSpaceStationController : StructureController
             weapon = child.GetComponent<Weapon>();
             if (weapon)
             {
-                weapon.SetShotDamage(weapon.GetShotDamage() + (weapon.GetShotDamage() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.SpaceStationWeaponDamage)));
+                weapon.SetShotDamage(weapon.GetShotDamage() + (weapon.GetShotDamage() * data.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Station_Defense_Damage)));
             }
         }
 

@@ -80,7 +80,7 @@ public class WeaponNovaController : MonoBehaviour
         {
             // Damage includes EnemyStructure, while the push in FixedUpdate does not.
             int mask = LayerMask.GetMask("Enemy", "EnemyStructure", "SmallEnemy");
-            float damage = lastLifeTime * (10.0f + (10.0f * PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.NovaBlastDamage)));
+            float damage = lastLifeTime * (10.0f + (10.0f * PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.Nova_Damage)));
 
             Utils.ApplyDamageToTargetsInArea(transform.position, distMagnitude, damage, mask, false);
         }

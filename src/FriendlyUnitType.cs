@@ -1,0 +1,5 @@
+public enum FriendlyUnitType
+{
+    Unknown,
+    Fighter
+}

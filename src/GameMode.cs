@@ -1,0 +1,7 @@
+public enum GameMode
+{
+    Campaign,
+    Endless,
+    Protect,
+    Online
+}

@@ -14,6 +14,7 @@ public class GameHost
 
 	protected Action<string> m_Print;
 	protected Vector3 m_Pointer;
+	protected bool m_Pressed;
 	public bool QuitRequested;
 
 	public GameHost(string dataDir, Action<string> print)
@@ -26,7 +27,22 @@ public class GameHost
 		EngineHost.SetScreen(1280, 720);
 		Scenes.SetLayers();
 		EngineHost.SceneBuilder = Scenes.Build;
+		RegisterStoreProducts();
 		Exec("scene Frontend");
+	}
+
+	// The products the billing plugin's settings list: the gem packs of IAPProductDefinitions and the
+	// campaign.
+	protected static void RegisterStoreProducts()
+	{
+		string[] prices = { "0.99", "4.99", "9.99", "19.99" };
+		UM_InAppPurchaseManager.InAppProducts.Clear();
+		for (int i = 0; i < IAPProductDefinitions.SpaceGemGetNumPacks(); i++)
+		{
+			string id = "SpaceGemsPack" + (i + 1);
+			UM_InAppPurchaseManager.InAppProducts.Add(new UM_InAppProduct { id = id, IsConsumable = true, DisplayName = IAPProductDefinitions.SpaceGemGetPackSize(id) + " Gems", ActualPrice = prices[i], LocalizedPrice = "$" + prices[i] });
+		}
+		UM_InAppPurchaseManager.InAppProducts.Add(new UM_InAppProduct { id = "Campaign1", DisplayName = "Campaign", ActualPrice = "2.99", LocalizedPrice = "$2.99" });
 	}
 
 	// Runs one command line; unknown or failed commands print why and change nothing.
@@ -48,8 +64,8 @@ public class GameHost
 			case "down": Down(arg); break;
 			case "slide": Slide(arg); break;
 			case "move": Pointer(arg, true); Frames(1); break;
-			case "release": EngineHost.SetPointer(m_Pointer, false); Frames(1); break;
-			case "tap": Pointer(arg, true); Frames(1); EngineHost.SetPointer(m_Pointer, false); Frames(1); break;
+			case "release": Release(); break;
+			case "tap": Pointer(arg, true); Frames(1); Release(); break;
 			case "wait": Wait(ParseFloat(arg)); break;
 			case "text": Text(arg); break;
 			case "active": GameObject go = FindAny(arg); m_Print(go == null ? "missing " + arg : go.activeInHierarchy ? "active" : "inactive"); break;
@@ -128,9 +144,10 @@ public class GameHost
 			m_Print("cannot press " + path);
 			return;
 		}
-		BaseEventData data = new BaseEventData(EventSystem.current);
-		data.selectedObject = go;
-		trigger.Fire(EventTriggerType.PointerDown, data);
+		trigger.Fire(EventTriggerType.PointerDown);
+		// The press starts on the UI object and is held, so a following `move` drags from it.
+		m_Pressed = true;
+		EngineHost.SetPointer(m_Pointer, true);
 		Frames(1);
 	}
 
@@ -141,7 +158,20 @@ public class GameHost
 		Vector3 world = new Vector3(ParseFloat(xy[0]), ParseFloat(xy[1]), 0f);
 		m_Pointer = Camera.main != null ? Camera.main.WorldToScreenPoint(world) : world;
 		m_Pointer.z = 0f;
+		if (!m_Pressed && EventSystem.current != null)
+		{
+			// A press on the world, not on UI, clears the UI selection as the event system does.
+			EventSystem.current.SetSelectedGameObject(null);
+		}
+		m_Pressed = down;
 		EngineHost.SetPointer(m_Pointer, down);
+	}
+
+	protected void Release()
+	{
+		m_Pressed = false;
+		EngineHost.SetPointer(m_Pointer, false);
+		Frames(1);
 	}
 
 	protected void Text(string path)

@@ -38,16 +38,16 @@ public class PowerNode : MonoBehaviour
 	protected bool m_bInNetwork = false;
 
 	// Nodes that joined the network, and every node by its path finding ID.
-	protected static List<PowerNode> ms_NetworkNodes = new List<PowerNode>();
-	protected static Dictionary<int, PowerNode> ms_NodesByID = new Dictionary<int, PowerNode>();
-	protected static int ms_NextID = 0;
+	protected static List<PowerNode> m_NetworkNodes = new List<PowerNode>();
+	protected static Dictionary<int, PowerNode> m_NodesByID = new Dictionary<int, PowerNode>();
+	protected static int m_NextID = 0;
 	// Changes whenever a link is made or cut, so routes found before are searched again.
-	protected static int ms_NetworkVersion = 0;
+	protected static int m_NetworkVersion = 0;
 
 	void Awake()
 	{
-		m_PFNode.SetID(++ms_NextID);
-		ms_NodesByID[m_PFNode.GetID()] = this;
+		m_PFNode.SetID(++m_NextID);
+		m_NodesByID[m_PFNode.GetID()] = this;
 	}
 
 	// Update is called once per frame
@@ -87,18 +87,18 @@ public class PowerNode : MonoBehaviour
 		}
 		if (m_Links.Count > 0)
 		{
-			ms_NetworkVersion++;
+			m_NetworkVersion++;
 		}
 		m_Links.Clear();
 		DestroyPlacingLines();
 
-		ms_NetworkNodes.Remove(this);
-		ms_NodesByID.Remove(m_PFNode.GetID());
+		m_NetworkNodes.Remove(this);
+		m_NodesByID.Remove(m_PFNode.GetID());
 	}
 
 	public static int GetNetworkVersion()
 	{
-		return ms_NetworkVersion;
+		return m_NetworkVersion;
 	}
 
 	public PFNode GetPathFinderNodeObject()
@@ -203,9 +203,9 @@ public class PowerNode : MonoBehaviour
 		m_PlacingTargets.Clear();
 		DestroyPlacingLines();
 
-		ms_NetworkVersion++;
+		m_NetworkVersion++;
 		m_bInNetwork = true;
-		ms_NetworkNodes.Add(this);
+		m_NetworkNodes.Add(this);
 	}
 
 	/// <summary>
@@ -225,7 +225,7 @@ public class PowerNode : MonoBehaviour
 		{
 			PFNode node = open.Dequeue();
 			PowerNode powerNode;
-			if (!ms_NodesByID.TryGetValue(node.GetID(), out powerNode) || powerNode == null)
+			if (!m_NodesByID.TryGetValue(node.GetID(), out powerNode) || powerNode == null)
 			{
 				continue;
 			}
@@ -269,7 +269,7 @@ public class PowerNode : MonoBehaviour
 		PFNode prev = cameFrom[node];
 		while (prev != null)
 		{
-			PowerNode a = ms_NodesByID[node.GetID()];
+			PowerNode a = m_NodesByID[node.GetID()];
 			foreach (PowerLink link in a.m_Links)
 			{
 				if (link.GetOtherEnd(a).m_PFNode == prev)
@@ -289,10 +289,10 @@ public class PowerNode : MonoBehaviour
 	protected void FindLinkTargets(List<PowerNode> result)
 	{
 		result.Clear();
-		ms_NetworkNodes.RemoveAll(n => n == null);
+		m_NetworkNodes.RemoveAll(n => n == null);
 
 		List<float> distances = new List<float>();
-		foreach (PowerNode node in ms_NetworkNodes)
+		foreach (PowerNode node in m_NetworkNodes)
 		{
 			if (node == this || !node.enabled || node.GetNumSpareLinks() <= 0)
 			{
@@ -328,7 +328,7 @@ public class PowerNode : MonoBehaviour
 		Vector2 end = target.transform.position;
 		Vector2 intersection;
 
-		foreach (PowerNode node in ms_NetworkNodes)
+		foreach (PowerNode node in m_NetworkNodes)
 		{
 			foreach (PowerLink link in node.m_Links)
 			{

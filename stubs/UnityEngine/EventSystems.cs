@@ -67,14 +67,19 @@ namespace UnityEngine.EventSystems
 		private List<Entry> m_Delegates;
 		public List<Entry> triggers { get { return m_Delegates ??= new List<Entry>(); } set { m_Delegates = value; } }
 
-		// Host entry point: dispatches an event to the entries of that type, as the input module would.
-		// With no data given it builds one from EventSystem.current; a PointerDown selects this object first.
+		// Host entry point: dispatches an event to the entries of that type, as the input module would. With no data
+		// given it builds one from EventSystem.current, and a PointerDown first selects this object if it has an
+		// interactable Selectable (e.g. a Button), else clears the selection, as Unity's input module and Selectable do.
 		public void Fire(EventTriggerType type, BaseEventData data = null)
 		{
 			if (data == null)
 			{
 				data = new PointerEventData(EventSystem.current) { pointerPress = gameObject };
-				if (type == EventTriggerType.PointerDown || type == EventTriggerType.Select) data.selectedObject = gameObject;
+				if (type == EventTriggerType.PointerDown)
+				{
+					UI.Selectable s = GetComponent<UI.Selectable>();
+					data.selectedObject = s && s.interactable && s.enabled ? gameObject : null;
+				}
 			}
 			foreach (Entry e in triggers.ToArray())
 			{

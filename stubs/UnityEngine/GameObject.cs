@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's GameObject: components, activation, tag/layer, scene-wide Find.
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -58,6 +59,11 @@ namespace UnityEngine
 		internal Component Add(Type t)
 		{
 			var c = (Component)Activator.CreateInstance(t, true);
+			// As Unity's serializer does, a serialized array field of a game component starts empty, not null.
+			for (Type ty = t; ty != null && ty.Assembly != typeof(Object).Assembly; ty = ty.BaseType)
+				foreach (FieldInfo f in ty.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (f.FieldType.IsArray && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null)
+						f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 			c.m_GO = this;
 			m_Comps.Add(c);
 			if (c is Behaviour b) EngineHost.s_Behaviours.Add(b);

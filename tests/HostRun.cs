@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the host (the start of the game) in its own process with its own save folder, feeding it
+// commands as a player would, and returns what it printed.
+public class HostRun
+{
+	public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	public HostRun()
+	{
+		Directory.CreateDirectory(DataDir);
+	}
+
+	public string SavePath => Path.Combine(DataDir, "save.json");
+
+	public string Run(params string[] commands)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+		info.RedirectStandardInput = true;
+		info.RedirectStandardOutput = true;
+		info.RedirectStandardError = true;
+		info.Environment["GAME_DATA_DIR"] = DataDir;
+		info.Environment.Remove("GAME_SERVER_URL");
+		using Process process = Process.Start(info);
+		process.StandardInput.Write(string.Join("\n", commands) + "\n");
+		process.StandardInput.Close();
+		string output = process.StandardOutput.ReadToEnd();
+		string errors = process.StandardError.ReadToEnd();
+		process.WaitForExit();
+		Assert.True(process.ExitCode == 0, "host failed: " + errors);
+		Assert.DoesNotContain("Exception in", output);
+		return output;
+	}
+
+	// What the host printed for the last run of a command (e.g. a `text` command), one line each.
+	public static string After(string output, string command)
+	{
+		string[] lines = output.Split('\n');
+		int at = Array.LastIndexOf(lines, "> " + command);
+		Assert.True(at >= 0, "command not run: " + command);
+		int end = at + 1;
+		while (end < lines.Length && !lines[end].StartsWith("> "))
+		{
+			end++;
+		}
+		return string.Join("\n", lines, at + 1, end - at - 1).Trim();
+	}
+}

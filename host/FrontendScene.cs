@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
@@ -217,8 +218,12 @@ public static class FrontendScene
 		report.m_SummaryCrystalMinedText = Kit.Text("CrystalMinedText", panel);
 		report.m_SummaryEnemiesKilledText = Kit.Text("EnemiesKilledText", panel);
 		report.m_SummarTimeSurvivedText = Kit.Text("TimeSurvivedText", panel);
-		Kit.PathText(panel, "statsRewards/RewardBucksText");
-		Kit.PathText(panel, "statsRewardGems/RewardGemsText");
+		Kit.Image("statusBlock", Kit.Path(panel, "MainPanel/Panel"));
+		foreach (string path in new[] { "MainPanel/Panel/statusBlock/Text", "MainPanel/Panel/titleBar/levelTitle", "statsRewards/RewardBucksText",
+			"statsRewards/RewardBucksBonusText", "statsBucks/BucksText", "statsRewardGems/RewardGemsText", "statsGems/GemsText" })
+		{
+			Kit.PathText(panel, path);
+		}
 		GameObject complete = report.m_CampaignCompletePanel = Kit.UI("CampaignCompletePanel", root);
 		report.m_CampaignCompleteOKButton = Kit.Button("OKButton", complete, report.ClickedCampaignCompleteOKBtn).gameObject;
 		report.m_CampaignDifficultyCompleteText = Kit.Text("DifficultyCompleteText", complete);
@@ -317,6 +322,7 @@ public static class FrontendScene
 		GameObject root = Kit.Canvas("DailyQuestCanvas");
 		DailyQuestCanvas quests = Kit.Add<DailyQuestCanvas>(root);
 		Kit.Add<AnimationEventHandler>(root);
+		Kit.Add<OpenAnimationEvent>(root);
 		quests.m_NoQuestsMessage = Kit.Text("NoQuestsMessage", root, "No quests").gameObject;
 		quests.m_QuestPanels = new GameObject[3];
 		for (int i = 0; i < 3; i++)
@@ -342,5 +348,23 @@ public static class FrontendScene
 		reward.m_RewardButton = Kit.Button("ClaimButton", reward.m_RewardPanel, reward.ClaimRewardButtonPressed).gameObject;
 		reward.m_ProgressText = Kit.Text("ProgressText", root);
 		Kit.Button("BackButton", root, reward.BackButtonPressed);
+	}
+}
+
+// The open animation of a canvas: its last frame sends the Finished event to the canvas's
+// AnimationEventHandler, as the animation event of the scene file's clip does.
+public class OpenAnimationEvent : MonoBehaviour
+{
+	public float m_Length = 0.5f;
+
+	void OnEnable()
+	{
+		StartCoroutine(Play());
+	}
+
+	IEnumerator Play()
+	{
+		yield return new WaitForSeconds(m_Length);
+		GetComponent<AnimationEventHandler>().SendFinishedEvent();
 	}
 }

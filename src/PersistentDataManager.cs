@@ -54,12 +54,15 @@ public static class PersistentDataManager
 	}
 
 	/// <summary>
-	/// Starts over with new defaults and saves them.
+	/// Starts over with new defaults and saves them. The quest and timed reward records are reset
+	/// in place, since DailyQuestManager and TimedRewardManager hold them.
 	/// </summary>
 	public static void Reset()
 	{
-		GetData();
-		m_Data = new PersistentData();
+		PersistentData old = GetData();
+		m_Data = new PersistentData { m_DailyQuests = old.m_DailyQuests, m_TimedReward = old.m_TimedReward };
+		Array.ForEach(m_Data.m_DailyQuests, quest => quest.Reset());
+		m_Data.m_TimedReward.Reset();
 		Save();
 	}
 }

@@ -29,8 +29,9 @@ public class Targeting : MultiComponent
 			m_StickTimer -= Time.deltaTime;
 		}
 
-		// A lost target is replaced at once rather than at the next interval.
-		if (m_CurrentTarget != null && !IsValidTarget(m_CurrentTarget, m_TargetRangeMax))
+		// A lost target (destroyed, gone or out of range) is replaced at once rather than at the next
+		// interval.
+		if (!ReferenceEquals(m_CurrentTarget, null) && (m_CurrentTarget == null || !IsValidTarget(m_CurrentTarget, m_TargetRangeMax)))
 		{
 			m_CurrentTarget = null;
 			m_RetargetTimer = 0.0f;
@@ -50,7 +51,7 @@ public class Targeting : MultiComponent
 	public GameObject GetCurrentTarget()
 	{
 		// Callers may run before this Update in a frame, so the target is checked again here.
-		if (m_CurrentTarget != null && !IsValidTarget(m_CurrentTarget, m_TargetRangeMax))
+		if (!ReferenceEquals(m_CurrentTarget, null) && (m_CurrentTarget == null || !IsValidTarget(m_CurrentTarget, m_TargetRangeMax)))
 		{
 			m_CurrentTarget = null;
 			m_RetargetTimer = 0.0f;

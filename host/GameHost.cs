@@ -15,7 +15,6 @@ public class GameHost
 	protected Action<string> m_Print;
 	protected Vector3 m_Pointer;
 	protected bool m_Pressed;
-	public bool QuitRequested;
 
 	public GameHost(string dataDir, Action<string> print)
 	{
@@ -70,7 +69,6 @@ public class GameHost
 			case "text": Text(arg); break;
 			case "active": GameObject go = FindAny(arg); m_Print(go == null ? "missing " + arg : go.activeInHierarchy ? "active" : "inactive"); break;
 			case "data": PlayerDataPrinter.Print(m_Print); break;
-			case "quit": QuitRequested = true; break;
 			default: m_Print("unknown command: " + words[0]); break;
 		}
 	}

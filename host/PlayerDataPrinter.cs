@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 // The host's `data` command: the saved player data in a few lines, read through PersistentData.
 public static class PlayerDataPrinter
@@ -72,6 +73,8 @@ public static class PlayerDataPrinter
 		TimedRewardSaveData reward = data.TimedRewardGetData();
 		print("timed reward: " + (reward.IsActive() ? reward.m_Reward + ", ready " + new DateTime(reward.m_TimeIssued + reward.m_Duration).ToString("u") : "none"));
 		print("endless best: " + string.Join(" ", EndlessMaps(data)));
+		print("notifications: " + string.Join(", ", UM_NotificationController.instance.ScheduledNotifications.Select(n => n.Title)));
+		print("achievements: " + string.Join(", ", UM_GameServiceManager.instance.UnlockedAchievements));
 	}
 
 	static IEnumerable<string> EndlessMaps(PersistentData data)

@@ -10,6 +10,8 @@ using Xunit;
 public class HostRun
 {
 	public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	// The game's server for the run (GAME_SERVER_URL); none by default.
+	public string ServerUrl;
 
 	public HostRun()
 	{
@@ -26,6 +28,10 @@ public class HostRun
 		info.RedirectStandardError = true;
 		info.Environment["GAME_DATA_DIR"] = DataDir;
 		info.Environment.Remove("GAME_SERVER_URL");
+		if (ServerUrl != null)
+		{
+			info.Environment["GAME_SERVER_URL"] = ServerUrl;
+		}
 		using Process process = Process.Start(info);
 		process.StandardInput.Write(string.Join("\n", commands) + "\n");
 		process.StandardInput.Close();

@@ -26,5 +26,9 @@ public static class Scenes
 			default: Debug.LogError("no scene named " + name); break;
 		}
 		EngineHost.EndSceneBuild();
+		if (name == "Level" || name == "Online1")
+		{
+			LevelScene.AfterBuild();
+		}
 	}
 }

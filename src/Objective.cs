@@ -151,6 +151,7 @@ public class Objective
 			{
 				if (AsteroidManager.GetAsteroidsRemaining() <= 0)
 				{
+					m_Status = Objective.Status.Complete;
 					return true;
 				}
 				return false;

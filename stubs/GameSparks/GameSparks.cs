@@ -62,7 +62,7 @@ namespace GameSparks.Core
 			for (int i = 0; i < 3; i++)
 			{
 				Sectors.Add(new GSData(new Dictionary<string, object> {
-					{ "name", "Sector " + (i + 1) }, { "ownerPlayerID", "" },
+					{ "name", "Sector " + (i + 1) }, { "ownerPlayerID", i == 0 ? "" : "player" + (i + 1) },
 					{ "crystalCurrent", 5000L * (i + 1) }, { "crystalTotal", 10000L * (i + 1) }, { "crystalSeed", 1000L + 97L * i } }));
 			}
 		}

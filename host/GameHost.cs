@@ -65,6 +65,8 @@ public class GameHost
 			case "move": Pointer(arg, true); Frames(1); break;
 			case "release": Release(); break;
 			case "tap": Pointer(arg, true); Frames(1); Release(); break;
+			case "scroll": EngineHost.SetScroll(ParseFloat(arg)); Frames(1); break;
+			case "camera": PrintCamera(); break;
 			case "wait": Wait(ParseFloat(arg)); break;
 			case "text": Text(arg); break;
 			case "active": GameObject go = FindAny(arg); m_Print(go == null ? "missing " + arg : go.activeInHierarchy ? "active" : "inactive"); break;
@@ -172,11 +174,35 @@ public class GameHost
 		Frames(1);
 	}
 
+	// Where Camera.main is and the point of the z = 0 plane at the centre of the screen.
+	protected void PrintCamera()
+	{
+		Camera cam = Camera.main;
+		if (cam == null)
+		{
+			m_Print("no camera");
+			return;
+		}
+		Ray ray = cam.ScreenPointToRay(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+		float distance;
+		new Plane(Vector3.back, Vector3.zero).Raycast(ray, out distance);
+		m_Print("camera " + Format(cam.transform.position) + " looking at " + Format(ray.GetPoint(distance)));
+	}
+
+	static string Format(Vector3 v)
+	{
+		return string.Format(CultureInfo.InvariantCulture, "{0:0.0} {1:0.0} {2:0.0}", v.x, v.y, v.z);
+	}
+
+	// A Text's text, or else a Slider's value or an Image's fill (two decimals).
 	protected void Text(string path)
 	{
 		GameObject go = FindAny(path);
 		Text text = go != null ? go.GetComponent<Text>() : null;
-		m_Print(text == null ? "no text at " + path : text.text);
+		Slider slider = go != null ? go.GetComponent<Slider>() : null;
+		Image image = go != null ? go.GetComponent<Image>() : null;
+		float? value = slider != null ? slider.value : image != null ? image.fillAmount : null;
+		m_Print(text != null ? text.text : value != null ? value.Value.ToString("0.00", CultureInfo.InvariantCulture) : "no text at " + path);
 	}
 
 	// Finds an object by path from a scene root, active or not.

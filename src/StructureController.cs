@@ -91,6 +91,8 @@ public class StructureController : ObjectController
 			}
 			SetState(StructureState.Building);
 			SetState(StructureState.Normal);
+			// Building set the 20% health a construction starts at; a preplaced structure is built.
+			m_Health.SetCurrentHealth(m_Health.GetHealthMax());
 			// Reset so Start and later calls don't treat this structure as preplaced again.
 			m_OverrideStartState = StructureState.Init;
 		}

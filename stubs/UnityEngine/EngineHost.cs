@@ -35,6 +35,8 @@ namespace UnityEngine
 		public static string LayerName(int index) => index >= 0 && index < 32 ? s_LayerNames[index] ?? "" : "";
 		public static int LayerIndex(string name) => name == null ? -1 : Array.IndexOf(s_LayerNames, name);
 		public static void SetPointer(Vector3 screenPos, bool down) => Input.Set(screenPos, down);
+		// Turns the mouse wheel: Input.GetAxis("Mouse ScrollWheel") gives delta for the next frame.
+		public static void SetScroll(float delta) => Input.Scroll(delta);
 		public static void ApplicationPause(bool paused) { foreach (Behaviour b in s_Behaviours.ToArray()) if (b.m_On) Call(b, "OnApplicationPause", paused); }
 
 		// An asset: no messages, not found by Find/FindObjectsOfType/Physics, survives scene loads; Instantiate clones it into the scene.

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Input: one pointer (mouse button 0) set by the host; no touches, keys or axes.
+// Stand-in for the Unity engine's Input: one pointer (mouse button 0) and the mouse wheel set by the host; no touches, keys or other axes.
 using System;
 
 namespace UnityEngine
@@ -15,10 +15,11 @@ namespace UnityEngine
 	public static class Input
 	{
 		static bool s_Down, s_Pressed, s_Released, s_DownNow, s_UpNow;
+		static float s_Scroll, s_ScrollNow;
 		public static Vector3 mousePosition { get; private set; }
 		public static int touchCount => 0;
 		public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-		public static float GetAxis(string axisName) => 0f;
+		public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? s_ScrollNow : 0f;
 		public static bool GetMouseButton(int button) => button == 0 && (s_Down || s_DownNow);
 		public static bool GetMouseButtonDown(int button) => button == 0 && s_DownNow;
 		public static bool GetMouseButtonUp(int button) => button == 0 && s_UpNow;
@@ -29,8 +30,9 @@ namespace UnityEngine
 			if (down != s_Down) { if (down) s_Pressed = true; else s_Released = true; }
 			s_Down = down;
 		}
-		// A press or release seen between two frames shows in the next frame only.
-		internal static void NextFrame() { s_DownNow = s_Pressed; s_UpNow = s_Released; s_Pressed = s_Released = false; }
-		internal static void Reset() { s_Down = s_Pressed = s_Released = s_DownNow = s_UpNow = false; mousePosition = Vector3.zero; }
+		internal static void Scroll(float delta) => s_Scroll += delta;
+		// A press, release or wheel turn seen between two frames shows in the next frame only.
+		internal static void NextFrame() { s_DownNow = s_Pressed; s_UpNow = s_Released; s_Pressed = s_Released = false; s_ScrollNow = s_Scroll; s_Scroll = 0f; }
+		internal static void Reset() { s_Down = s_Pressed = s_Released = s_DownNow = s_UpNow = false; s_Scroll = s_ScrollNow = 0f; mousePosition = Vector3.zero; }
 	}
 }

@@ -245,7 +245,10 @@ public class StructureController : ObjectController
 
 	public override void Kill()
 	{
-		DailyQuestManager.NotifyStructureDestroyed(GetStructureType());
+		if (!IsKilled())
+		{
+			DailyQuestManager.NotifyStructureDestroyed(GetStructureType());
+		}
 
 		base.Kill();
 	}

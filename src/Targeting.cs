@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Chooses the nearest object tagged with one of m_TargetTags within m_TargetRangeMax (distance in
 /// the XY plane). The choice is remade every CMP_TARGETING_TIME seconds unless a temporary stick
-/// holds the current target. Untargetable, cloaked and dying objects are never chosen.
+/// holds the current target. Untargetable, cloaked and dying objects are never chosen, and a
+/// healing weapon's targeting takes only structures that can be healed.
 /// </summary>
 public class Targeting : MultiComponent
 {
@@ -13,6 +14,12 @@ public class Targeting : MultiComponent
 	protected GameObject m_CurrentTarget = null;
 	protected float m_RetargetTimer = 0.0f;
 	protected float m_StickTimer = 0.0f;
+	protected Weapon m_Weapon;
+
+	protected void Awake()
+	{
+		m_Weapon = (Weapon)Utils.GetMultiComponentWithGroupID(GetComponents<Weapon>(), m_GroupID);
+	}
 
 	protected void OnDisable()
 	{
@@ -149,6 +156,16 @@ public class Targeting : MultiComponent
 		if (deathSequence && deathSequence.IsDeathSequenceActive())
 		{
 			return false;
+		}
+
+		// A weapon of this group that heals (negative damage) only takes structures that can be healed.
+		if (m_Weapon && m_Weapon.GetShotDamage() < 0.0f)
+		{
+			StructureController structure = obj.GetComponent<StructureController>();
+			if (structure == null || !structure.CanHeal())
+			{
+				return false;
+			}
 		}
 
 		return Utils.GetXYDistSquared(transform.position, obj.transform.position) <= rangeMax * rangeMax;

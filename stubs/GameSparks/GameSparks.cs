@@ -178,9 +178,10 @@ namespace GameSparks.Api.Requests
 
 namespace GameSparks.Platforms
 {
-	// The SDK's scene component: starts the SDK on Start.
+	// The SDK's scene component: keeps its object across scene loads and starts the SDK on Start.
 	public class GameSparksUnity : UnityEngine.MonoBehaviour
 	{
+		private void Awake() { DontDestroyOnLoad(gameObject); }
 		private void Start() { GS.Initialise(); }
 	}
 }

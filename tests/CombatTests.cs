@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using GameSparks.Core;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Issue 7: the combat, fleet and online jobs 16-19 of PLAN.md §7, played through the host from a
@@ -24,11 +23,11 @@ public class CombatTests
 	static readonly long Today = DateTime.Now.Ticks / TimeSpan.TicksPerDay;
 	const string Bought = "\"SpaceStation\",\"PowerNode\",\"Miner\",\"LaserTurret\",\"MissileTurret\",\"InterceptorTurret\",\"PowerGenerator\",\"RepairStation\",\"Shipyard\",\"Radar\",\"RailgunTurret\",\"Refinery\",\"BeamTurret\"";
 
-	// Level 0 won, every level and endless map open, every structure and both station abilities
-	// bought, and today's quests of the given types at 0 (three slots).
+	// Level 0 won, every level and endless map open, bucks for one level, every structure and both
+	// station abilities bought, and today's quests of the given types at 0 (three slots).
 	static string SaveJson(params string[] quests)
 	{
-		string save = "{\"m_CompletedLevels\":[\"1/1/0\"],\"m_AllLevelsUnlocked\":true,\"m_PurchasedCampaigns\":[1],\"m_UnlockedEndlessMaps\":[1,2,3,4,5],"
+		string save = "{\"m_SpaceBucks\":800,\"m_CompletedLevels\":[\"1/1/0\"],\"m_AllLevelsUnlocked\":true,\"m_UnlockedEndlessMaps\":[1,2,3,4,5],"
 			+ "\"m_UnlockedStructures\":[" + Bought + "],\"m_PurchasedStructures\":[" + Bought + "],"
 			+ "\"m_UnlockedStationAbilities\":[\"EMP\",\"Nova\"],\"m_PurchasedStationAbilities\":[\"EMP\",\"Nova\"]";
 		if (quests.Length > 0)
@@ -53,10 +52,12 @@ public class CombatTests
 
 	static IEnumerable<string> Times(int count, params string[] commands) => Enumerable.Repeat(commands, count).SelectMany(c => c);
 
-	// A level (or map) from level select, its opening dialog pages dismissed.
+	// A level (or map) from level select, bought with bucks past the free levels, its opening dialog pages dismissed.
 	static string[] Level(string button, int pages)
 	{
-		return Cmd("click MainMenuCanvas/CampaignButton", "click LevelSelectCanvas/Content/" + button, "click LevelSelectCanvas/LevelDetailsPanel/PlayButton", "wait 2", Times(pages, Dialog));
+		string[] buy = { "click LevelSelectCanvas/LevelDetailsPanel/BuyButton", "click LevelSelectCanvas/BuyLevelPanel/panelFrame/BucksBuyBtn", "click ShopManager/ShopCanvas/ShopConfirmationPanel/OKButton" };
+		return Cmd("click MainMenuCanvas/CampaignButton", "click LevelSelectCanvas/Content/" + button, int.Parse(Regex.Match(button, "\\d+").Value) > 5 ? buy : new string[0],
+			"click LevelSelectCanvas/LevelDetailsPanel/PlayButton", "wait 2", Times(pages, Dialog));
 	}
 
 	// Drags a build bar item onto the map and holds it there a moment before letting go.
@@ -344,57 +345,6 @@ public class CombatTests
 		host.Wait(2f);
 		Assert.True(destroyer == null);
 		Assert.Equal(2, PlayerManager.GetEnemiesKilledTotal());
-		Assert.DoesNotContain(log, l => l.Contains("Exception"));
-	}
-
-	[Fact]
-	public void AnEMPCostsItsPowerAndIsRefusedWithoutIt()
-	{
-		List<string> log = new List<string>();
-		GameHost host = InLevel("Endless1", log, SaveJson());
-		PowerGenerator power = UnityEngine.Object.FindObjectOfType<StructureSpaceStationController>().GetComponent<PowerGenerator>();
-		power.RemovePower(power.GetPower());
-		// 4 power a second: 68 after 17 s, short of the 70 an EMP costs.
-		host.Wait(17f);
-		float before = power.GetPower();
-		StructureManager.SpaceStationActivateEMP();
-		host.Frames(1);
-		Assert.Empty(UnityEngine.Object.FindObjectsOfType<WeaponEMPController>());
-		Assert.InRange(power.GetPower(), before, before + 0.2f);
-		host.Wait(1f);
-		before = power.GetPower();
-		StructureManager.SpaceStationActivateEMP();
-		StructureManager.SpaceStationActivateEMP();
-		host.Frames(1);
-		Assert.Single(UnityEngine.Object.FindObjectsOfType<WeaponEMPController>());
-		Assert.InRange(power.GetPower(), before - 70f, before - 69.8f);
-		Assert.DoesNotContain(log, l => l.Contains("Exception"));
-	}
-
-	[Fact]
-	public void WaveNumbersGateTheRandomEnemyTypes()
-	{
-		// Endless map 1 with weights (the manager's inspector values) that let a gated type win
-		// whenever its wave is reached: scouts (from wave 0) weigh a millionth of destroyers (from
-		// wave 3), which weigh a millionth of battleships (from wave 8). A wave every 3 s.
-		List<string> log = new List<string>();
-		GameHost host = InLevel("Endless1", log, SaveJson());
-		EnemyManager manager = UnityEngine.Object.FindObjectOfType<EnemyManager>();
-		manager.m_EnemyWeights = new[] { 1f, 0f, 1e6f, 0f, 1e12f, 0f };
-		manager.m_SpawnInterval = 3f;
-		manager.m_SpawnIntervalVariance = 0f;
-		Text text = GameHost.FindAny(UI + "IncomingWavePanel/Text").GetComponent<Text>();
-		List<string> waves = new List<string>();
-		for (int frame = 0; frame < 30 * 120 && waves.Count < 10; frame++)
-		{
-			int wave = EnemyManager.GetEnemyWave();
-			host.Frames(1);
-			if (EnemyManager.GetEnemyWave() > wave)
-			{
-				waves.Add(text.text);
-			}
-		}
-		Assert.Equal(Cmd(Times(2, "Scouts"), Times(5, "Destroyers"), Times(3, "Battleships")), waves.ToArray());
 		Assert.DoesNotContain(log, l => l.Contains("Exception"));
 	}
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -267,6 +268,14 @@ public class FrontendTests
 		string save = File.ReadAllText(host.SavePath);
 		Assert.Matches("\"m_DailyQuestNotificationID\": [1-9]", save);
 		Assert.Matches("\"m_TimedRewardNotificationID\": [1-9]", save);
+		Assert.Contains("achievements: Campaign1Level1", At(output, "data"));
+
+		// A later start: the quest is done and the drone back. Each claim replaces only its own notification.
+		save = Regex.Replace(Regex.Replace(save, "\"m_Progress\": 0", "\"m_Progress\": 100"), "\"m_TimeIssued\": \\d+", "\"m_TimeIssued\": 1");
+		File.WriteAllText(host.SavePath, save);
+		output = host.Run(Campaign, "click " + Nav + "DailyQuestButton", "click " + Quests + "QuestPanel0/ClaimBtn", "click " + Nav + "TimedRewardButton",
+			"click " + Drone + "RewardPanel/ClaimButton", "data");
+		Assert.Contains("notifications: Daily Mission ready!, Scouter Drone returned!", At(output, "data"));
 
 		string debug = "click " + Menu + "DebugPanel/";
 		output = host.Run(debug + "ShowAdButton", debug + "ShowAdRewardButton", debug + "TestNotificationButton", debug + "TestCommsButton",
@@ -324,14 +333,14 @@ public class FrontendTests
 	[Fact]
 	public void ALockedLevelOrDifficultyDoesNotStart()
 	{
-		// The campaign is bought, but level 8 needs level 7 won and Hard needs Normal complete.
-		HostRun host = From("{" + Levels(1, 5) + ",\"m_PurchasedCampaigns\":[1],\"m_SelectedLevel\":8}");
-		string output = host.Run(Campaign, "active " + Select + "Content/Level8Button", "click " + Select + "LevelDetailsPanel/PlayButton", "wait 1",
+		// Level 4 needs level 3 won and Hard needs Normal complete.
+		HostRun host = From("{" + Levels(1, 2) + ",\"m_SelectedLevel\":4}");
+		string output = host.Run(Campaign, "active " + Select + "Content/Level4Button", "click " + Select + "LevelDetailsPanel/PlayButton", "wait 1",
 			"click " + Select + "DifficultyPanelButton", "click " + Select + "DifficultyPanel/HardDifficultyButton", "active " + Select + "LockedDifficultyPanel",
 			"active " + Select.TrimEnd('/'), "data");
-		Assert.Equal("inactive", At(output, "active " + Select + "Content/Level8Button"));
+		Assert.Equal("inactive", At(output, "active " + Select + "Content/Level4Button"));
 		Assert.Equal("active", At(output, "active " + Select + "LockedDifficultyPanel"));
 		Assert.Equal("active", At(output, "active " + Select.TrimEnd('/')));
-		Assert.Contains("selected campaign 1 level 8 Normal Campaign", At(output, "data"));
+		Assert.Contains("selected campaign 1 level 4 Normal Campaign", At(output, "data"));
 	}
 }

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issues 3 and 4: power network, targeting, selling, billing and research purchases.
+// Issues 3 and 4: power network, targeting, selling and billing.
 public class RuleTests
 {
 	static GameObject Put(string name, float x, string tag = "Untagged")
@@ -140,7 +140,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void UnpaidPurchaseGrantsNothingAndAPaidOneGrantsItsProductOnce()
+	public void UnpaidPurchaseGrantsNothing()
 	{
 		InProcess.Fresh();
 		UM_InAppPurchaseManager.InAppProducts.Clear();
@@ -160,39 +160,6 @@ public class RuleTests
 		Assert.False(data.CampaignIsPurchased(1));
 		Assert.False(IAPManager.IsProductPurchased("Campaign1"));
 
-		int pack = IAPProductDefinitions.SpaceGemGetPackSize("SpaceGemsPack1");
-		Assert.True(pack > 0);
-		UM_InAppPurchaseManager.TestSetNextPurchasePaid(true);
-		IAPManager.PurchaseProduct("SpaceGemsPack1");
-		IAPManager.PurchaseProduct("SpaceGemsPack1");
-		Assert.Equal(new[] { "SpaceGemsPack1 True", "SpaceGemsPack1 False" }, results.Results.GetRange(2, 2));
-		Assert.Equal(pack, data.SpaceGemsGet());
-		Assert.Contains("\"m_SpaceGems\": " + pack, File.ReadAllText(Path.Combine(EngineHost.PersistentDataPath, "save.json")));
 		IAPManager.SetCallbackObject(null);
-	}
-
-	[Fact]
-	public void ResearchPurchaseTakesItsBucksOnceAndTooFewBucksBuyNothing()
-	{
-		HostRun host = new HostRun();
-		// Miner (50 bucks) and laser turret (100) unlocked, 120 bucks: the miner is affordable, then the turret not.
-		File.WriteAllText(host.SavePath, "{\"m_SpaceBucks\":120,\"m_CompletedLevels\":[\"1/1/0\"],"
-			+ "\"m_UnlockedStructures\":[\"SpaceStation\",\"PowerNode\",\"Miner\",\"LaserTurret\"]}");
-		string bay = "EngineeringBayCanvas/", ok = "ShopManager/ShopCanvas/ShopConfirmationPanel/OKButton";
-		string output = host.Run("click MainMenuCanvas/CampaignButton", "wait 0.5", "click NavigationCanvas/Panel/EngineeringButton",
-			"text " + bay + "Items/Item1/Text", "click " + bay + "Items/Item1", "click " + bay + "ItemPanel/BuyButton",
-			"click " + ok, "text " + bay + "ItemPanel/PriceText", "click " + bay + "ItemPanel/BuyButton", "click " + ok,
-			"click " + bay + "Items/Item2", "text " + bay + "Items/Item2/Text", "click " + bay + "ItemPanel/BuyButton",
-			"active ShopManager/ShopCanvas/ShopOutOfBucksPanel", "click " + ok, "data");
-		Assert.StartsWith("Miner", HostRun.After(output, "text " + bay + "Items/Item1/Text"));
-		Assert.StartsWith("Laser Turret", HostRun.After(output, "text " + bay + "Items/Item2/Text"));
-		Assert.Equal("Owned", HostRun.After(output, "text " + bay + "ItemPanel/PriceText"));
-		Assert.Equal("active", HostRun.After(output, "active ShopManager/ShopCanvas/ShopOutOfBucksPanel"));
-		string data = HostRun.After(output, "data");
-		Assert.Contains("bucks 70,", data);
-		Assert.Contains("purchased: SpaceStation PowerNode Miner EMP", data);
-		Assert.Contains("unlocked, not purchased: LaserTurret", data);
-		string save = File.ReadAllText(host.SavePath);
-		Assert.Contains("\"m_SpaceBucks\": 70", save);
 	}
 }

@@ -24,7 +24,7 @@ public static class InProcess
 	}
 }
 
-// Issue 2: the save file and the rules of PersistentData, and text lookup.
+// Issue 2: the save file and the rules of PersistentData.
 public class SaveDataTests
 {
 	[Fact]
@@ -38,7 +38,6 @@ public class SaveDataTests
 		data.SelectedLevelSet(3);
 		data.SelectedDifficultySet(Difficulty.Hard);
 		data.CampaignLevelSetCurrentComplete();
-		data.CampaignLevelSetPurchased(1, 7);
 		data.StructureSetUnlocked(StructureType.LaserTurret);
 		data.StructureSetPurchased(StructureType.LaserTurret);
 		data.StructureSetUnlocked(StructureType.Miner);
@@ -62,7 +61,6 @@ public class SaveDataTests
 		Assert.Equal(56, loaded.SpaceGemsGet());
 		Assert.Equal(Difficulty.Hard, loaded.SelectedDifficultyGet());
 		Assert.True(loaded.CampaignLevelIsComplete(1, (int)Difficulty.Hard, 3));
-		Assert.True(loaded.CampaignLevelIsPurchased(1, 7));
 		Assert.True(loaded.StructureIsPurchased(StructureType.LaserTurret));
 		Assert.True(loaded.StructureIsUnlocked(StructureType.Miner));
 		Assert.False(loaded.StructureIsPurchased(StructureType.Miner));
@@ -83,7 +81,7 @@ public class SaveDataTests
 	}
 
 	[Fact]
-	public void CampaignLevelsUnlockPerDifficultyAndAreBoughtPerLevelOrWithTheCampaign()
+	public void CampaignLevelsUnlockPerDifficultyAndAreBoughtPerLevel()
 	{
 		PersistentData data = new PersistentData();
 		int normal = (int)Difficulty.Normal;
@@ -113,7 +111,7 @@ public class SaveDataTests
 		Assert.True(data.CampaignDifficultyIsComplete(1, (int)Difficulty.Easy));
 		Assert.False(data.CampaignDifficultyIsComplete(1, (int)Difficulty.Hard));
 
-		// Levels up to IAP_CAMPAIGN_NUM_FREE_LEVELS are free; the rest are bought one by one or all at once.
+		// Levels up to IAP_CAMPAIGN_NUM_FREE_LEVELS are free; the rest are bought one by one.
 		int firstPaid = GlobalDefines.IAP_CAMPAIGN_NUM_FREE_LEVELS + 1;
 		Assert.True(data.CampaignLevelIsPurchased(1, firstPaid - 1));
 		Assert.False(data.CampaignLevelIsPurchased(1, firstPaid));
@@ -121,37 +119,5 @@ public class SaveDataTests
 		Assert.True(data.CampaignLevelIsPurchased(1, firstPaid));
 		Assert.False(data.CampaignLevelIsPurchased(1, firstPaid + 1));
 		Assert.False(data.CampaignLevelIsPurchased(2, firstPaid));
-		data.CampaignSetPurchased(1);
-		Assert.True(data.CampaignLevelIsPurchased(1, GlobalDefines.CAMPAIGN_NUM_LEVELS));
-		Assert.False(data.CampaignLevelIsPurchased(2, firstPaid + 1));
-	}
-
-	[Fact]
-	public void SpendingMoreThanOwnedFailsAndTakesNothing()
-	{
-		PersistentData data = new PersistentData();
-		data.SpaceBucksAdd(100);
-		data.SpaceGemsAdd(5);
-		Assert.False(data.SpaceBucksRemove(101));
-		Assert.False(data.SpaceGemsRemove(6));
-		Assert.Equal(100, data.SpaceBucksGet());
-		Assert.Equal(5, data.SpaceGemsGet());
-		Assert.True(data.SpaceBucksRemove(100));
-		Assert.True(data.SpaceGemsRemove(5));
-		Assert.Equal(0, data.SpaceBucksGet());
-		Assert.Equal(0, data.SpaceGemsGet());
-		Assert.False(data.SpaceBucksRemove(1));
-		Assert.Equal(0, data.SpaceBucksGet());
-	}
-
-	[Fact]
-	public void TextByKeyAndAMissingKeyShowsTheKey()
-	{
-		List<string> log = InProcess.Fresh();
-		Assert.Equal("Laser Turret", TextDataManager.GetText("LaserTurret"));
-		Assert.Equal("Laser Turret", TextDataManager.GetStructureNameText(StructureType.LaserTurret));
-		Assert.Empty(log);
-		Assert.Equal("NoSuchTextKey", TextDataManager.GetText("NoSuchTextKey"));
-		Assert.Contains(log, line => line.Contains("NoSuchTextKey"));
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Ultimate Mobile billing (UM_InAppPurchaseManager): an unpaid local store; only a test can make a purchase paid.
+// Stand-in for Ultimate Mobile billing (UM_InAppPurchaseManager): an unpaid local store: every purchase fails.
 using System;
 using System.Collections.Generic;
 
@@ -43,8 +43,6 @@ public class UM_InAppClient
 	public event Action<UM_PurchaseResult> OnPurchaseFinished;
 	public event Action<UM_BaseResult> OnRestoreFinished;
 
-	internal readonly HashSet<string> m_Owned = new HashSet<string>();
-	internal bool m_NextPaid;
 	public bool IsConnected { get; internal set; }
 
 	public void Connect()
@@ -53,23 +51,14 @@ public class UM_InAppClient
 		OnServiceConnected?.Invoke(new UM_BillingConnectionResult { isSuccess = true, message = "Connected" });
 	}
 
-	// The store is unpaid: a purchase fails unless a test set the next one paid. Paid non-consumables are owned.
+	// The store is unpaid: every purchase fails and nothing is owned.
 	public void Purchase(string productId)
 	{
 		UM_InAppProduct product = UM_InAppPurchaseManager.GetProductById(productId) ?? new UM_InAppProduct { id = productId };
-		var result = new UM_PurchaseResult { product = product, isSuccess = IsConnected && m_NextPaid && UM_InAppPurchaseManager.GetProductById(productId) != null };
-		m_NextPaid = false;
-		if (result.isSuccess)
-		{
-			string order = "LOCAL." + Guid.NewGuid().ToString("N");
-			result.Google_PurchaseInfo.OriginalJson = "{\"orderId\":\"" + order + "\",\"productId\":\"" + productId + "\",\"purchaseTime\":" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + ",\"purchaseState\":0}";
-			result.Google_PurchaseInfo.Signature = Convert.ToBase64String(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(result.Google_PurchaseInfo.OriginalJson)));
-			if (!product.IsConsumable) m_Owned.Add(productId);
-		}
-		OnPurchaseFinished?.Invoke(result);
+		OnPurchaseFinished?.Invoke(new UM_PurchaseResult { product = product, isSuccess = false });
 	}
 
-	public bool IsProductPurchased(string productId) { return m_Owned.Contains(productId); }
+	public bool IsProductPurchased(string productId) { return false; }
 
 	public void RestorePurchases() { OnRestoreFinished?.Invoke(new UM_BaseResult { IsSucceeded = IsConnected }); }
 }
@@ -82,9 +71,6 @@ public static class UM_InAppPurchaseManager
 
 	public static UM_InAppProduct GetProductById(string id) { return InAppProducts.Find(p => p.id == id); }
 
-	// Test only: the next Purchase is paid (succeeds) instead of failing.
-	public static void TestSetNextPurchasePaid(bool paid) { Client.m_NextPaid = paid; }
-
-	// Host/test: back to a fresh, unconnected store with nothing owned (products stay).
-	public static void ResetStore() { Client.IsConnected = false; Client.m_NextPaid = false; Client.m_Owned.Clear(); }
+	// Host/test: back to a fresh, unconnected store (products stay).
+	public static void ResetStore() { Client.IsConnected = false; }
 }

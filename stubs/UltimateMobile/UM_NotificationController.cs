@@ -1,6 +1,9 @@
-// Stand-in for Ultimate Mobile local/push notifications: schedules are kept in memory (nothing is posted to the system).
+// Stand-in for Ultimate Mobile local/push notifications: nothing is posted to the system; as on a device, the scheduled list and the
+// next id last across starts, in notifications.json in the data folder.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 using SA.Common.Pattern;
 
 public class UM_PushRegistrationResult : UM_BaseResult
@@ -18,21 +21,34 @@ public class UM_LocalNotification
 
 public class UM_NotificationController : Singleton<UM_NotificationController>
 {
+	private class Store
+	{
+		public int NextId = 1;
+		public List<UM_LocalNotification> Scheduled = new List<UM_LocalNotification>();
+	}
+
 	public static event Action<UM_PushRegistrationResult> OnPushIdLoadResult;
 	private static readonly string s_DeviceId = "local-" + Guid.NewGuid().ToString("N");
-	private static int s_NextId = 1;
-	private readonly List<UM_LocalNotification> m_Scheduled = new List<UM_LocalNotification>();
+	private static readonly JsonSerializerOptions s_Json = new JsonSerializerOptions { IncludeFields = true };
 
-	public IReadOnlyList<UM_LocalNotification> ScheduledNotifications { get { return m_Scheduled; } }
+	private static string StorePath { get { return Path.Combine(UnityEngine.Application.persistentDataPath, "notifications.json"); } }
+
+	private static Store Load() { return File.Exists(StorePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(StorePath), s_Json) : new Store(); }
+
+	private static void Save(Store store) { File.WriteAllText(StorePath, JsonSerializer.Serialize(store, s_Json)); }
+
+	public IReadOnlyList<UM_LocalNotification> ScheduledNotifications { get { return Load().Scheduled; } }
 
 	public int ScheduleLocalNotification(string title, string message, int seconds)
 	{
-		var n = new UM_LocalNotification { Id = s_NextId++, Title = title, Message = message, Seconds = seconds, FireTimeUtc = DateTime.UtcNow.AddSeconds(seconds) };
-		m_Scheduled.Add(n);
+		Store store = Load();
+		var n = new UM_LocalNotification { Id = store.NextId++, Title = title, Message = message, Seconds = seconds, FireTimeUtc = DateTime.UtcNow.AddSeconds(seconds) };
+		store.Scheduled.Add(n);
+		Save(store);
 		return n.Id;
 	}
 
-	public void CancelLocalNotification(int id) { m_Scheduled.RemoveAll(n => n.Id == id); }
-	public void CancelAllLocalNotifications() { m_Scheduled.Clear(); }
+	public void CancelLocalNotification(int id) { Store store = Load(); store.Scheduled.RemoveAll(n => n.Id == id); Save(store); }
+	public void CancelAllLocalNotifications() { Store store = Load(); store.Scheduled.Clear(); Save(store); }
 	public void RetrieveDevicePushId() { OnPushIdLoadResult?.Invoke(new UM_PushRegistrationResult { IsSucceeded = true, deviceId = s_DeviceId }); }
 }

@@ -240,6 +240,9 @@ public static class LevelScene
 		}
 
 		GameObject wave = gui.m_IncomingWavePanel = Kit.UI("IncomingWavePanel", canvas);
+		Kit.Add<Animator>(wave);
+		Kit.Add<DeactivateEvent>(wave);
+		Kit.Add<SlideUpAnimationEvent>(wave);
 		gui.m_IncomingWaveText = Kit.Text("Text", wave);
 		gui.m_IncomingWaveTextVal = Kit.Text("ValueText", wave);
 		gui.m_IncomingWaveIcon = Kit.Image("Icon", wave);
@@ -261,5 +264,51 @@ public static class LevelScene
 		gui.m_AlertPing = Kit.Add<ParticleSystem>(Kit.UI("AlertPing", canvas));
 		gui.m_UIAudioSelect = Kit.Add<AudioSource>(Kit.Obj("UIAudioSelect", canvas));
 		gui.m_UIAudioBack = Kit.Add<AudioSource>(Kit.Obj("UIAudioBack", canvas));
+		DebugPanel(canvas, gui);
+	}
+
+	// The debug panel (debug builds): the build panel and draw menu buttons, the quality level, and the
+	// draw menu's toggles of the game UI, the backgrounds (blank placeholders) and the renderers.
+	static void DebugPanel(GameObject canvas, GameUIManager gui)
+	{
+		GameObject panel = gui.m_DebugPanel = Kit.UI("DebugPanel", canvas);
+		DebugCanvas debug = Kit.Add<DebugCanvas>(panel);
+		debug.m_buildpanel = gui.m_BuildPanel;
+		debug.m_qualityText = Kit.Text("QualityText", panel);
+		debug.m_bg = Kit.Obj("Background");
+		debug.m_bgAsteroids = Kit.Obj("BackgroundAsteroids");
+		debug.m_bgSpace = Kit.Obj("BackgroundSpace");
+		Kit.Button("BuildPanelButton", panel, debug.ToggleBuildPanelBtnPressed);
+		Kit.Button("DrawMenuButton", panel, debug.ToggleDrawMenuBtnPressed);
+		GameObject draw = debug.m_DebugDrawPanel = Kit.UI("DrawPanel", panel);
+		Kit.Button("UIButton", draw, debug.DrawMenuToggleUI);
+		Kit.Button("BackgroundButton", draw, debug.DrawMenuToggleBackground);
+		Kit.Button("BGAsteroidsButton", draw, debug.DrawMenuToggleBGAsteroids);
+		Kit.Button("BGSpaceButton", draw, debug.DrawMenuToggleBGSpace);
+		Kit.Button("MeshesButton", draw, debug.DrawMenuToggleMeshes);
+		Kit.Button("StructuresButton", draw, debug.DrawMenuToggleStructures);
+		Kit.Button("EnemiesButton", draw, debug.DrawMenuToggleEnemies);
+		Kit.Button("VectrosityButton", draw, debug.DrawMenuToggleVectrosity);
+		Kit.Button("AsteroidsButton", draw, debug.DrawMenuToggleAsteroids);
+	}
+}
+
+// The incoming-wave panel's slide-up clip: its last frame calls animationEventDeactivate, as the
+// animation event of the scene file's clip does.
+public class SlideUpAnimationEvent : MonoBehaviour
+{
+	public float m_Length = 0.5f;
+	protected float m_Time;
+
+	void Update()
+	{
+		if (!GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("ui_incomingSlideUp"))
+		{
+			m_Time = 0f;
+		}
+		else if ((m_Time += Time.deltaTime) >= m_Length)
+		{
+			GetComponent<DeactivateEvent>().animationEventDeactivate();
+		}
 	}
 }

@@ -381,7 +381,9 @@ public static class Prefabs
 		move.m_MaxSpeed = 6f;
 		move.m_Acceleration = 6f;
 		Kit.Add<Refinery>(station).m_CarrierPrefab = carrier;
-		Kit.Add<Refinery>(Structure<StructureRefineryController>(StructureType.Refinery, "Refinery", 80f, 2.5f, 250, 0f, 1f).gameObject).m_CarrierPrefab = carrier;
+		GameObject refinery = Structure<StructureRefineryController>(StructureType.Refinery, "Refinery", 80f, 2.5f, 250, 0f, 1f).gameObject;
+		Battery(refinery, 20f, 2f);
+		Kit.Add<Refinery>(refinery).m_CarrierPrefab = carrier;
 
 		BuildBar = new GameObject[(int)StructureType.Max - (int)StructureType.PowerNode];
 		System.Array.Copy(Structures, (int)StructureType.PowerNode, BuildBar, 0, BuildBar.Length);

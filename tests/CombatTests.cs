@@ -85,10 +85,12 @@ public class CombatTests
 		// Level 12: after 120 s (objective 1, a dialog) ten scouts come from 280 degrees at 123 s and
 		// hold the waves (their pause) until they are destroyed (objective 2); the stealth fighter,
 		// 2 s after them in the table, comes 2 s after the next dialog. A node on their side of the
-		// station is the first thing they attack.
+		// station is the first thing they attack. The wave panel slides up and hides 8 s after a wave.
+		string panel = "active " + UI + "IncomingWavePanel";
 		string output = From("StructuresDestroyed").Run(Cmd(Level("Level12Button", 3), Drag(Node, -5.91f, 1.04f), Speed, "wait 121", Talking, Dialog, Dialog,
-			"wait 6", Wave, Count, "wait 10", Talking, Wave, "wait 25", Talking, "active Structures/PowerNode(Clone)", Times(6, Dialog), "wait 3", Wave, Count, "data"));
+			"wait 6", Wave, Count, panel, "wait 10", Talking, Wave, panel, "wait 25", Talking, "active Structures/PowerNode(Clone)", Times(6, Dialog), "wait 3", Wave, Count, panel, "data"));
 		Assert.Equal(new[] { "active", "inactive", "active" }, All(output, Talking));
+		Assert.Equal(new[] { "active", "inactive", "active" }, All(output, panel));
 		Assert.Equal(new[] { "Scouts", "Scouts", "Stealth Fighters" }, All(output, Wave));
 		Assert.Equal(new[] { "<color=#FFFFFFFF>10</color> <size=16>X</size>", "<color=#FFFFFFFF>1</color> <size=16>X</size>" }, All(output, Count));
 		Assert.Equal("missing Structures/PowerNode(Clone)", HostRun.After(output, "active Structures/PowerNode(Clone)"));

@@ -276,6 +276,26 @@ public class FrontendTests
 		Assert.Contains("\"m_DailyQuestSystemActive\": false", File.ReadAllText(host.SavePath));
 		Assert.Contains("timed reward: none", At(output, "data", 1));
 		Assert.Contains("quests (inactive): None 0, None 0, None 0", At(output, "data", 1));
+
+		// The Level scene's debug panel (level 1): the build panel off and on, the draw menu, the
+		// quality level, and each draw menu toggle off and on again.
+		string level = "GameUICanvas/DebugPanel/", built = "active GameUICanvas/BuildPanel";
+		string toggles = string.Join("\n", Array.ConvertAll(new[] { "UI", "Background", "BGAsteroids", "BGSpace", "Meshes", "Structures", "Enemies", "Vectrosity", "Asteroids" },
+			t => "click " + level + "DrawPanel/" + t + "Button"));
+		string[] backgrounds = { "active Background", "active BackgroundAsteroids", "active BackgroundSpace" };
+		output = From("{" + Levels(1, 0) + "}").Run(Campaign, "click " + Select + "Content/Level1Button", "click " + Select + "LevelDetailsPanel/PlayButton", "wait 1",
+			"text " + level + "QualityText", "click " + level + "BuildPanelButton", built, "click " + level + "BuildPanelButton", built, "click " + level + "DrawMenuButton",
+			"active " + level + "DrawPanel", toggles, string.Join("\n", backgrounds), toggles, string.Join("\n", backgrounds));
+		Assert.Matches("^Quality Level: [0-9]$", At(output, "text " + level + "QualityText"));
+		Assert.Equal("inactive", At(output, built, 0));
+		Assert.Equal("active", At(output, built, 1));
+		Assert.Equal("active", At(output, "active " + level + "DrawPanel"));
+		Assert.DoesNotContain("cannot click", output);
+		foreach (string background in backgrounds)
+		{
+			Assert.Equal("inactive", At(output, background, 0));
+			Assert.Equal("active", At(output, background, 1));
+		}
 	}
 
 	[Fact]

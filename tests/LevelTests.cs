@@ -81,6 +81,16 @@ public class LevelTests
 		Assert.Equal("missing GameUICanvas", At(output, "active GameUICanvas"));
 		Assert.Equal("active", At(output, "active BattleReportCanvas"));
 		Assert.Contains("completed: Easy 0, Easy 1, Normal 0, Normal 1\n", At(output, "data"));
+
+		// Level 10, bought with bucks in level select: a node between the station and the refinery
+		// powers the refinery up (objective 1), and the level goes on to objective 2 (mine 5000).
+		string select = "click LevelSelectCanvas/", levels = string.Join(",", Enumerable.Range(0, 10).Select(i => "\"1/1/" + i + "\""));
+		output = From("{\"m_SpaceBucks\":800,\"m_CompletedLevels\":[" + levels + "],\"m_UnlockedStructures\":[\"SpaceStation\",\"PowerNode\"],\"m_PurchasedStructures\":[\"SpaceStation\",\"PowerNode\"]}")
+			.Run(Commands(Campaign, select + "Content/Level10Button", select + "LevelDetailsPanel/BuyButton", select + "BuyLevelPanel/panelFrame/BucksBuyBtn",
+			"click ShopManager/ShopCanvas/ShopConfirmationPanel/OKButton", Play, "wait 3", Enumerable.Repeat("click " + Dialog + "DialogButton", 3), "wait 2",
+			Drag(Node, -5f, 5.5f), "wait 30", "click " + Dialog + "DialogButton", "wait 1", Goal));
+		Assert.Contains("Objective 1 complete!", output);
+		Assert.Equal(5000, Number(At(output, Goal)));
 	}
 
 	[Fact]

@@ -67,6 +67,7 @@ public class GameHost
 			case "tap": Pointer(arg, true); Frames(1); Release(); break;
 			case "scroll": EngineHost.SetScroll(ParseFloat(arg)); Frames(1); break;
 			case "camera": PrintCamera(); break;
+			case "where": Where(arg); break;
 			case "wait": Wait(ParseFloat(arg)); break;
 			case "text": Text(arg); break;
 			case "active": GameObject go = FindAny(arg); m_Print(go == null ? "missing " + arg : go.activeInHierarchy ? "active" : "inactive"); break;
@@ -187,6 +188,24 @@ public class GameHost
 		float distance;
 		new Plane(Vector3.back, Vector3.zero).Raycast(ray, out distance);
 		m_Print("camera " + Format(cam.transform.position) + " looking at " + Format(ray.GetPoint(distance)));
+	}
+
+	// Each active child of the object at the path, with its world x and y: what the screen shows of them.
+	protected void Where(string path)
+	{
+		GameObject go = FindAny(path);
+		if (go == null)
+		{
+			m_Print("missing " + path);
+			return;
+		}
+		foreach (Transform child in go.transform)
+		{
+			if (child.gameObject.activeInHierarchy)
+			{
+				m_Print(string.Format(CultureInfo.InvariantCulture, "{0} {1:0.0} {2:0.0}", child.name, child.position.x, child.position.y));
+			}
+		}
 	}
 
 	static string Format(Vector3 v)

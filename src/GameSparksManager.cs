@@ -99,7 +99,6 @@ public class GameSparksManager : MonoBehaviour
         {
             return;
         }
-        new GameCenterConnectRequest().SetDisplayName(displayName).SetExternalPlayerId(playerID).SetPublicKeyUrl(publicKeyUrl).SetSalt(salt).SetSignature(signature).SetTimestamp(timestamp).Send(response => m_Instance.m_PlayerGameCenterAuth = !response.HasErrors);
     }
 
     public static void CommsRequestPlayerDetails()

@@ -15,7 +15,6 @@ public class PlayerManager : MonoBehaviour
 	protected float m_CrystalMinedTotal;
 	protected int[] m_EnemiesKilled = new int[System.Enum.GetValues(typeof(EnemyType)).Length];
 	protected int m_FriendlyShipsBuiltTotal;
-	protected int m_GemsCollectedTotal;
 	protected float m_TotalTime;
 
 	protected static PlayerManager m_Instance = null;
@@ -135,14 +134,10 @@ public class PlayerManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Counts gems picked up in this level; the caller adds them to the saved gems itself.
+	/// Told of gems picked up in this level; the caller adds them to the saved gems itself.
 	/// </summary>
 	public static void GemsCollected(int amount)
 	{
-		if (m_Instance)
-		{
-			m_Instance.m_GemsCollectedTotal += amount;
-		}
 	}
 
 	public static float GetTotalTime()

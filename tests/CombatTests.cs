@@ -218,93 +218,83 @@ public class CombatTests
 	[Fact]
 	public void Job19_TheOnlinePanelFindsAnOwnedSectorAndOnline1IsWonByMiningEveryAsteroid()
 	{
-		// The game's server holds an unowned sector and a small owned one: 150 crystal left, so one
-		// or two small asteroids within 20 of the station; the owner's base goes 40 out and the
-		// sector's laser defence (SectorData) at -12,-12.
-		List<GSData> sectors = new List<GSData>(GSLocalServer.Sectors);
-		GSLocalServer.Sectors.Clear();
-		GSLocalServer.Sectors.Add(Sector("Home", "", 5000));
-		GSLocalServer.Sectors.Add(Sector("Rim", "rival", 150));
-		try
+		// The game's server (sectors.json) holds an unowned sector and a small owned one: 150 crystal
+		// left, so one or two small asteroids within 20 of the station; the owner's base goes 40 out
+		// and the sector's laser defence (SectorData) at -12,-12.
+		HostRun host = From();
+		File.WriteAllText(Path.Combine(host.DataDir, "sectors.json"), "{\"sectors\":[" + Sector("Home", "", 5000) + "," + Sector("Rim", "rival", 150) + "]}");
+		string panel = "LevelSelectCanvas/OnlineGamePanel/", victory = "active " + UI + "VictoryPanel";
+		string[] labels = { "InfoPanel/ConnectedLabel", "InfoPanel/PlayerAuthenticatedLabel", "InfoPanel/PlayerNameLabel", "InfoPanel/PlayerIDLabel", "SectorPanel/NameLabel" };
+		// Just in, the station has no power for a Nova; three, 20 s apart, destroy the defence. Then,
+		// as a player would, every 2 s: a miner beside each asteroid where `where` shows it (nodes
+		// evenly between when it is far), built again when gone; a Nova when scouts stop out of the
+		// guns' reach; on the victory, on to the battle report.
+		string output = host.Run(Cmd("click MainMenuCanvas/CampaignButton", "click LevelSelectCanvas/OnlineGameButton", "wait 0.5", labels.Select(l => "text " + panel + l),
+			"click " + panel + "FindSectorButton", "text " + panel + "SectorPanel/NameLabel", "text " + panel + "SectorPanel/CrystalLabel", "text " + panel + "SectorPanel/OwnedPlayerLabel",
+			"click " + panel + "PlayButton", "wait 2", "where OpponentStructures", "tap 0 0", Nova, Times(3, "wait 20", "tap 0 0", Nova), "wait 5", "where OpponentStructures", "where Asteroids", Speed), seen =>
 		{
-			// A connection of its own: the SDK's state outlives earlier hosts in this process.
-			GS.Disconnect();
-			List<string> log = new List<string>();
-			string dir = InProcess.NewDir(), panel = "LevelSelectCanvas/OnlineGamePanel/";
-			File.WriteAllText(Path.Combine(dir, "save.json"), SaveJson());
-			GameHost host = new GameHost(dir, log.Add);
-			string[] labels = { "InfoPanel/ConnectedLabel", "InfoPanel/PlayerAuthenticatedLabel", "InfoPanel/PlayerNameLabel", "InfoPanel/PlayerIDLabel", "SectorPanel/NameLabel" };
-			foreach (string line in Cmd("click MainMenuCanvas/CampaignButton", "click LevelSelectCanvas/OnlineGameButton", "wait 0.5", labels.Select(l => "text " + panel + l),
-				"click " + panel + "FindSectorButton", "text " + panel + "SectorPanel/NameLabel", "text " + panel + "SectorPanel/CrystalLabel", "text " + panel + "SectorPanel/OwnedPlayerLabel",
-				"click " + panel + "PlayButton", "wait 2", "tap 0 0", Nova))
+			if (seen.Contains("> data") || All(seen, victory).Length > 150)
 			{
-				host.Exec(line);
+				return null;
 			}
-			string output = string.Join("\n", log);
-			Assert.Equal(new[] { "Connected", "Yes", GSLocalServer.PlayerDisplayName, GSLocalServer.PlayerId }, labels.Take(4).Select(l => HostRun.After(output, "text " + panel + l)).ToArray());
-			Assert.Equal(new[] { "Home", "Rim" }, All(output, "text " + panel + "SectorPanel/NameLabel"));
-			Assert.Equal("150", HostRun.After(output, "text " + panel + "SectorPanel/CrystalLabel"));
-			Assert.Equal("rival", HostRun.After(output, "text " + panel + "SectorPanel/OwnedPlayerLabel"));
-			GameObject opponentBase = GameObject.Find("OpponentStructures/OpponentBase(Clone)"), defence = GameObject.Find("OpponentStructures/OpponentLaserDefense(Clone)");
-			Assert.True(opponentBase != null && defence != null);
-			Assert.Equal(40f, opponentBase.transform.position.magnitude, 2);
-			Assert.Equal(new Vector3(-12f, -12f, 0f), defence.transform.position);
-			// Just in, the station has no power for a Nova; three, 20 s apart, destroy the defence.
-			Assert.StartsWith("cannot click", HostRun.After(output, Nova));
-			for (int i = 0; i < 3; i++)
+			if (seen.Contains("> " + victory) && HostRun.After(seen, victory) == "active")
 			{
-				host.Wait(20f);
-				host.Exec("tap 0 0");
-				host.Exec(Nova);
+				return new[] { "tap 0 0", "wait 2", "active BattleReportCanvas", "data" };
 			}
-			host.Wait(5f);
-			Assert.True(defence == null);
-
-			// As a player would: a miner beside each asteroid that has none (nodes every 6 toward it from
-			// the station when it is far; scouts pick off what is out of the guns' reach), and a Nova
-			// when scouts stop out there and the station has the power.
-			CrystalStore[] asteroids = UnityEngine.Object.FindObjectsOfType<CrystalStore>();
-			PowerGenerator power = UnityEngine.Object.FindObjectOfType<StructureSpaceStationController>().GetComponent<PowerGenerator>();
-			GameObject victory = GameHost.FindAny(UI + "VictoryPanel");
-			host.Exec(Speed);
-			for (int i = 0; i < 300 && !victory.activeInHierarchy; i++)
+			// Once the last asteroid is mined out, nothing more until the victory shows.
+			if (seen.Contains("Objective 1 complete!"))
 			{
-				foreach (CrystalStore store in asteroids.Where(a => a && a.m_Crystal > 0f && PlayerManager.GetCrystal() >= 150f))
+				return Cmd("wait 2", victory);
+			}
+			List<string> next = new List<string>();
+			if (seen.Contains("> where Enemies") && Where(seen, "Enemies").Any(e => e.magnitude > 18f && e.magnitude < 36f))
+			{
+				next.AddRange(new[] { "tap 0 0", Nova });
+			}
+			Vector3[] built = seen.Contains("> where Structures") ? Where(seen, "Structures") : new Vector3[0];
+			foreach (Vector3 asteroid in Where(seen, "Asteroids"))
+			{
+				Vector3 spot = asteroid - asteroid.normalized * 2.2f;
+				int nodes = (int)Math.Ceiling(spot.magnitude / 7.5f) - 1;
+				for (int k = 0; k <= nodes; k++)
 				{
-					Vector3 way = store.transform.position.normalized, spot = store.transform.position - way * (store.transform.localScale.x * 0.5f + 1.5f);
-					if (!UnityEngine.Object.FindObjectsOfType<StructureMinerController>().Any(m => (m.transform.position - spot).magnitude < 1f))
+					Vector3 at = k < nodes ? spot * (k + 1) / (nodes + 1) : spot;
+					if (!built.Any(b => (b - at).magnitude < 1.5f))
 					{
-						for (float d = 6f; spot.magnitude - (d - 6f) > 7.5f; d += 6f)
-						{
-							Array.ForEach(Drag(Node, way.x * d, way.y * d), host.Exec);
-						}
-						Array.ForEach(Drag(Miner, spot.x, spot.y), host.Exec);
+						next.AddRange(Drag(k < nodes ? Node : Miner, at.x, at.y));
 					}
 				}
-				host.Wait(2f);
-				if (power.GetPower() >= 80f && UnityEngine.Object.FindObjectsOfType<EnemyController>().Any(e => e.transform.position.magnitude > 18f && e.transform.position.magnitude < 36f))
-				{
-					host.Exec("tap 0 0");
-					host.Exec(Nova);
-				}
 			}
-			Assert.True(victory.activeInHierarchy, "crystal left: " + string.Join(", ", asteroids.Where(a => a).Select(a => a.m_Crystal)));
-			Assert.Contains("Objective 1 complete!", log);
-			Assert.Equal(0, AsteroidManager.GetAsteroidsRemaining());
-			Assert.Equal(GameMode.Online, PersistentDataManager.GetData().m_RewardsGameMode);
-			Assert.True(PersistentDataManager.GetData().m_RewardsSuccess);
-			Assert.DoesNotContain(log, l => l.Contains("Exception"));
-		}
-		finally
-		{
-			GSLocalServer.Sectors.Clear();
-			GSLocalServer.Sectors.AddRange(sectors);
-		}
+			return Cmd(next, "wait 2", "where Structures", "where Enemies", victory);
+		});
+		Assert.Equal(new[] { "Connected", "Yes", GSLocalServer.PlayerDisplayName, GSLocalServer.PlayerId }, labels.Take(4).Select(l => HostRun.After(output, "text " + panel + l)).ToArray());
+		Assert.Equal(new[] { "Home", "Rim" }, All(output, "text " + panel + "SectorPanel/NameLabel"));
+		Assert.Equal("150", HostRun.After(output, "text " + panel + "SectorPanel/CrystalLabel"));
+		Assert.Equal("rival", HostRun.After(output, "text " + panel + "SectorPanel/OwnedPlayerLabel"));
+		string[] opponent = All(output, "where OpponentStructures");
+		Assert.InRange(Where(opponent[0]).First().magnitude, 39.9f, 40.1f);
+		Assert.EndsWith("\nOpponentLaserDefense(Clone) -12.0 -12.0", opponent[0]);
+		Assert.StartsWith("cannot click", All(output, Nova)[0]);
+		Assert.DoesNotContain("LaserDefense", opponent[1]);
+		Assert.Equal("active", HostRun.After(output, victory));
+		Assert.Contains("Objective 1 complete!", output);
+		Assert.Equal("active", HostRun.After(output, "active BattleReportCanvas"));
+		Assert.Contains(" Online\n", HostRun.After(output, "data"));
+		string save = File.ReadAllText(host.SavePath);
+		Assert.Contains("\"m_RewardsGameMode\": \"Online\"", save);
+		Assert.Contains("\"m_RewardsSuccess\": true", save);
 	}
 
-	static GSData Sector(string name, string owner, long crystal)
+	static string Sector(string name, string owner, long crystal)
 	{
-		return new GSData(new Dictionary<string, object> { { "name", name }, { "ownerPlayerID", owner }, { "crystalCurrent", crystal }, { "crystalTotal", 4000L }, { "crystalSeed", 7L } });
+		return "{\"name\":\"" + name + "\",\"ownerPlayerID\":\"" + owner + "\",\"crystalCurrent\":" + crystal + ",\"crystalTotal\":4000,\"crystalSeed\":7}";
+	}
+
+	// The world x y of each object `where` printed (its last run for that path, or a printed block).
+	static Vector3[] Where(string output, string path = null)
+	{
+		string lines = path == null ? output : HostRun.After(output, "where " + path);
+		return lines.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(' ')).Select(w => new Vector3(float.Parse(w[^2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(w[^1], System.Globalization.CultureInfo.InvariantCulture), 0f)).ToArray();
 	}
 
 	// The host in this process with a level chosen by name, its first second played.

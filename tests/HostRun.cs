@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -22,6 +23,13 @@ public class HostRun
 
 	public string Run(params string[] commands)
 	{
+		return Run(commands, output => null);
+	}
+
+	// Runs the commands, then the ones `next` makes of all that the host printed so far, until it
+	// gives none: as a player reads the screen (e.g. `where`) before typing on.
+	public string Run(string[] commands, Func<string, string[]> next)
+	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 		info.RedirectStandardInput = true;
 		info.RedirectStandardOutput = true;
@@ -33,14 +41,25 @@ public class HostRun
 			info.Environment["GAME_SERVER_URL"] = ServerUrl;
 		}
 		using Process process = Process.Start(info);
-		process.StandardInput.Write(string.Join("\n", commands) + "\n");
+		StringBuilder output = new StringBuilder();
+		while (commands != null)
+		{
+			// `wait 0` takes no time: its echo marks the end of what these commands printed.
+			process.StandardInput.Write(string.Join("\n", commands) + "\nwait 0\n");
+			process.StandardInput.Flush();
+			for (string line; (line = process.StandardOutput.ReadLine()) != null && line != "> wait 0";)
+			{
+				output.Append(line).Append('\n');
+			}
+			commands = next(output.ToString());
+		}
 		process.StandardInput.Close();
-		string output = process.StandardOutput.ReadToEnd();
+		output.Append(process.StandardOutput.ReadToEnd());
 		string errors = process.StandardError.ReadToEnd();
 		process.WaitForExit();
 		Assert.True(process.ExitCode == 0, "host failed: " + errors);
-		Assert.DoesNotContain("Exception in", output);
-		return output;
+		Assert.DoesNotContain("Exception in", output.ToString());
+		return output.ToString();
 	}
 
 	// What the host printed for the last run of a command (e.g. a `text` command), one line each.

@@ -1,6 +1,8 @@
-// Stand-in for the GameSparks client SDK: requests are answered at once by a small local in-memory server (GSLocalServer).
+// Stand-in for the GameSparks client SDK: requests are answered at once by a small local server (GSLocalServer), whose
+// sector list is the data folder's sectors.json when present.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
 
@@ -17,12 +19,6 @@ namespace GameSparks.Core
 		public List<GSData> GetGSDataList(string key) { return BaseData.TryGetValue(key, out object v) && v is IEnumerable<GSData> l ? new List<GSData>(l) : null; }
 	}
 
-	public class GSRequestData : GSData
-	{
-		public GSRequestData AddString(string key, string value) { BaseData[key] = value; return this; }
-		public GSRequestData AddNumber(string key, long value) { BaseData[key] = value; return this; }
-	}
-
 	public static class GS
 	{
 		public static Action<bool> GameSparksAvailable { get; set; }
@@ -34,43 +30,46 @@ namespace GameSparks.Core
 		public static void Initialise()
 		{
 			if (Available) return;
-			Available = GSLocalServer.Reachable;
+			Available = true;
 			GameSparksAvailable?.Invoke(Available);
-		}
-
-		public static void Disconnect()
-		{
-			bool was = Available;
-			Available = false; GSLocalServer.m_AuthedPlayer = null;
-			if (was) GameSparksAvailable?.Invoke(false);
 		}
 	}
 
-	// The local server behind the stand-in. Host/tests may change Reachable, the player and the sector store.
+	// The local server behind the stand-in.
 	public static class GSLocalServer
 	{
 		public const string SectorListEventKey = "GET_SECTORS";
-		public static bool Reachable = true;
 		public static string PlayerDisplayName = string.IsNullOrEmpty(Environment.UserName) ? "Player" : Environment.UserName;
 		public static string PlayerId = "local-" + PlayerDisplayName;
-		// Each sector: name, ownerPlayerID (string), crystalCurrent, crystalTotal, crystalSeed (numbers).
-		public static readonly List<GSData> Sectors = new List<GSData>();
 		internal static string m_AuthedPlayer;
 
-		static GSLocalServer()
+		// Each sector: name, ownerPlayerID (string), crystalCurrent, crystalTotal, crystalSeed (numbers). The server's data is
+		// sectors.json in the data folder when it is there, as GET_SECTORS answers it ({"sectors":[...]}); else three built in.
+		internal static List<GSData> Sectors()
 		{
+			List<GSData> sectors = new List<GSData>();
+			string path = Path.Combine(UnityEngine.Application.persistentDataPath, "sectors.json");
+			if (File.Exists(path))
+			{
+				foreach (object sector in (List<object>)((Dictionary<string, object>)MiniJSON.Json.Deserialize(File.ReadAllText(path)))["sectors"])
+				{
+					sectors.Add(new GSData((Dictionary<string, object>)sector));
+				}
+				return sectors;
+			}
 			for (int i = 0; i < 3; i++)
 			{
-				Sectors.Add(new GSData(new Dictionary<string, object> {
+				sectors.Add(new GSData(new Dictionary<string, object> {
 					{ "name", "Sector " + (i + 1) }, { "ownerPlayerID", i == 0 ? "" : "player" + (i + 1) },
 					{ "crystalCurrent", 5000L * (i + 1) }, { "crystalTotal", 10000L * (i + 1) }, { "crystalSeed", 1000L + 97L * i } }));
 			}
+			return sectors;
 		}
 
 		internal static T Answer<T>(T response, Func<T, string> work) where T : GSTypedResponse
 		{
 			GS.Initialise();
-			string error = !GS.Available ? "timeout" : work(response);
+			string error = work(response);
 			if (error != null) response.Errors = new GSData(new Dictionary<string, object> { { "error", error } });
 			return response;
 		}
@@ -90,7 +89,6 @@ namespace GameSparks.Api.Responses
 	{
 		public string UserId { get; internal set; }
 		public string DisplayName { get; internal set; }
-		public bool? NewPlayer { get; internal set; }
 	}
 
 	public class AccountDetailsResponse : GSTypedResponse
@@ -106,37 +104,15 @@ namespace GameSparks.Api.Requests
 {
 	public class DeviceAuthenticationRequest
 	{
-		private string m_DisplayName;
-		public DeviceAuthenticationRequest SetDisplayName(string displayName) { m_DisplayName = displayName; return this; }
 		public void Send(Action<AuthenticationResponse> callback)
 		{
 			callback?.Invoke(GSLocalServer.Answer(new AuthenticationResponse(), r =>
 			{
-				if (!string.IsNullOrEmpty(m_DisplayName)) GSLocalServer.PlayerDisplayName = m_DisplayName;
-				r.NewPlayer = GSLocalServer.m_AuthedPlayer == null;
 				GSLocalServer.m_AuthedPlayer = r.UserId = GSLocalServer.PlayerId;
 				r.DisplayName = GSLocalServer.PlayerDisplayName;
 				return null;
 			}));
 			if (GS.Authenticated) GS.GameSparksAuthenticated?.Invoke(GSLocalServer.PlayerId);
-		}
-	}
-
-	// The local server cannot check a Game Center signature with Apple: a complete request is refused as unauthorised.
-	public class GameCenterConnectRequest
-	{
-		private readonly Dictionary<string, object> m_Data = new Dictionary<string, object>();
-		private GameCenterConnectRequest Set(string key, object value) { m_Data[key] = value; return this; }
-		public GameCenterConnectRequest SetDisplayName(string displayName) { return Set("displayName", displayName); }
-		public GameCenterConnectRequest SetExternalPlayerId(string externalPlayerId) { return Set("externalPlayerId", externalPlayerId); }
-		public GameCenterConnectRequest SetPublicKeyUrl(string publicKeyUrl) { return Set("publicKeyUrl", publicKeyUrl); }
-		public GameCenterConnectRequest SetSalt(string salt) { return Set("salt", salt); }
-		public GameCenterConnectRequest SetSignature(string signature) { return Set("signature", signature); }
-		public GameCenterConnectRequest SetTimestamp(long timestamp) { return Set("timestamp", timestamp); }
-		public void Send(Action<AuthenticationResponse> callback)
-		{
-			callback?.Invoke(GSLocalServer.Answer(new AuthenticationResponse(), r =>
-				m_Data.ContainsKey("externalPlayerId") && m_Data.ContainsKey("signature") && m_Data.ContainsKey("publicKeyUrl") ? "NOTAUTHORIZED" : "REQUIRED"));
 		}
 	}
 
@@ -154,22 +130,18 @@ namespace GameSparks.Api.Requests
 		}
 	}
 
-	// The local server knows one event: SectorListEventKey, answering ScriptData "sectors" (from attribute "offset", at most "count").
+	// The local server knows one event: SectorListEventKey, answering ScriptData "sectors".
 	public class LogEventRequest
 	{
 		private string m_Key;
-		private readonly GSRequestData m_Attributes = new GSRequestData();
 		public LogEventRequest SetEventKey(string eventKey) { m_Key = eventKey; return this; }
-		public LogEventRequest SetEventAttribute(string key, string value) { m_Attributes.AddString(key, value); return this; }
-		public LogEventRequest SetEventAttribute(string key, long value) { m_Attributes.AddNumber(key, value); return this; }
 		public void Send(Action<LogEventResponse> callback)
 		{
 			callback?.Invoke(GSLocalServer.Answer(new LogEventResponse(), r =>
 			{
 				if (GSLocalServer.m_AuthedPlayer == null) return "NOTAUTHORIZED";
 				if (m_Key != GSLocalServer.SectorListEventKey) return "eventKey INVALID";
-				int from = Math.Max(0, m_Attributes.GetInt("offset") ?? 0), n = Math.Max(0, Math.Min(m_Attributes.GetInt("count") ?? int.MaxValue, GSLocalServer.Sectors.Count - from));
-				r.ScriptData = new GSData(new Dictionary<string, object> { { "sectors", from < GSLocalServer.Sectors.Count ? GSLocalServer.Sectors.GetRange(from, n) : new List<GSData>() } });
+				r.ScriptData = new GSData(new Dictionary<string, object> { { "sectors", GSLocalServer.Sectors() } });
 				return null;
 			}));
 		}

@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): shows nothing and reports the result the host/test set.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): shows nothing and reports the ad as watched to the end.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -12,21 +12,13 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		// Host/test settings: whether a placement is ready and what the next shown ad reports.
-		public static bool HostAdsReady = true;
-		public static ShowResult HostShowResult = ShowResult.Finished;
-		public static int ShowCount { get; private set; }
-
-		public static bool isSupported { get { return true; } }
 		public static bool isInitialized { get; private set; } = true;
 		public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
-		public static bool IsReady(string placementId) { return isInitialized && HostAdsReady; }
+		public static bool IsReady(string placementId) { return isInitialized; }
 		public static void Show(string placementId) { Show(placementId, null); }
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
-			ShowResult result = IsReady(placementId) ? HostShowResult : ShowResult.Failed;
-			if (result != ShowResult.Failed) ShowCount++;
-			showOptions?.resultCallback?.Invoke(result);
+			showOptions?.resultCallback?.Invoke(IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed);
 		}
 	}
 }

@@ -146,7 +146,6 @@ public class RuleTests
 		UM_InAppPurchaseManager.InAppProducts.Clear();
 		UM_InAppPurchaseManager.InAppProducts.Add(new UM_InAppProduct { id = "SpaceGemsPack1", IsConsumable = true, ActualPrice = "0.99" });
 		UM_InAppPurchaseManager.InAppProducts.Add(new UM_InAppProduct { id = "Campaign1", ActualPrice = "2.99" });
-		UM_InAppPurchaseManager.ResetStore();
 		IAPManager.Init();
 		UM_InAppPurchaseManager.Client.Connect();
 		PurchaseLog results = new PurchaseLog();

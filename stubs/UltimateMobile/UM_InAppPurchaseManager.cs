@@ -70,7 +70,4 @@ public static class UM_InAppPurchaseManager
 	public static readonly List<UM_InAppProduct> InAppProducts = new List<UM_InAppProduct>();
 
 	public static UM_InAppProduct GetProductById(string id) { return InAppProducts.Find(p => p.id == id); }
-
-	// Host/test: back to a fresh, unconnected store (products stay).
-	public static void ResetStore() { Client.IsConnected = false; }
 }

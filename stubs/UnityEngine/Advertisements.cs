@@ -12,13 +12,10 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool isInitialized { get; private set; } = true;
-		public static void Initialize(string gameId, bool testMode = false) { isInitialized = true; }
-		public static bool IsReady(string placementId) { return isInitialized; }
-		public static void Show(string placementId) { Show(placementId, null); }
+		public static bool IsReady(string placementId) { return true; }
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
-			showOptions?.resultCallback?.Invoke(IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed);
+			showOptions?.resultCallback?.Invoke(ShowResult.Finished);
 		}
 	}
 }

@@ -158,14 +158,15 @@ public class AsteroidManager : MonoBehaviour
     {
         LevelDefinition levelDefinition = LevelDefinitionManager.GetCurrentLevelDefinition();
 
+        // First create an empty game object; without a level definition the inspector's values
+        // spawn under it.
+        m_AsteroidParent = new GameObject();
+        m_AsteroidParent.name = "Asteroids";
+
         if (levelDefinition == null)
         {
             return;
         }
-
-        // First create an empty game object
-        m_AsteroidParent = new GameObject();
-        m_AsteroidParent.name = "Asteroids";
 
         GameObject newAsteroid = null;
         foreach (AsteroidData asteroidData in levelDefinition.m_AsteroidManagerData.m_Asteroids)

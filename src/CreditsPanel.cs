@@ -13,6 +13,7 @@ public class CreditsPanel : MonoBehaviour {
 	void Start () {
 		messageTime = 0;
 		messageRect = GetComponent<RectTransform>();
+		messagePos = messageRect.anchoredPosition;
 		// The wrap threshold is 544 × 1.75 = 952. At that point the text jumps back to y = -1280.
 		messageRect_originHeight = 544;
 
@@ -24,14 +25,14 @@ public class CreditsPanel : MonoBehaviour {
 		if(messageRect.anchoredPosition.y >= (messageRect_originHeight * 1.75f))
 		{
 			messageRect.anchoredPosition = new Vector2(0, -1280);
+			messagePos = messageRect.anchoredPosition;
 			messageTime = 0;
 		}
 		else
 		{
 			messageTime = messageTime + Time.deltaTime;
-			messagePos = RectTransformUtility.WorldToScreenPoint(null,messageRect.position);
-			// y is the rect's current screen y plus the time since the last wrap multiplied by
-			// scrollSpeed.
+			// y is where the text stood at Start or the last wrap plus the time since then
+			// multiplied by scrollSpeed.
 			messageRect.anchoredPosition = new Vector2(0, messagePos.y + (messageTime * scrollSpeed));
 		}
 

@@ -97,7 +97,10 @@ public class CrystalStore : MonoBehaviour
 				m_AsteroidBrokenObject.SetActive(true);
 				m_GemGlowObject.SetActive(true);
 				m_AsteroidObject.SetActive(false);
-				m_CrystalObject[m_SelectedCrystalObject].SetActive(false);
+				if (m_SelectedCrystalObject >= 0)
+				{
+					m_CrystalObject[m_SelectedCrystalObject].SetActive(false);
+				}
 				gameObject.tag = "Untagged";
 				DailyQuestManager.NotifyAsteroidFullyMined();
 				AsteroidManager.AsteroidFullyMined();

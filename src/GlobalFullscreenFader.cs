@@ -69,9 +69,16 @@ public class GlobalFullscreenFader : MonoBehaviour
         {
             // The stopped fade's callback never runs.
             m_Instance.StopCoroutine(m_Instance.m_FadeCoroutine);
+            m_Instance.m_FadeCoroutine = null;
         }
 
-        m_Instance.m_FadeCoroutine = m_Instance.StartCoroutine(m_Instance.FadeCoroutine(endColor, time, finishedCB));
+        // A fade with nothing to wait for (same colour, or no time) finishes inside StartCoroutine;
+        // a fade that its callback started has set the handle by then and keeps it.
+        Coroutine fadeCoroutine = m_Instance.StartCoroutine(m_Instance.FadeCoroutine(endColor, time, finishedCB));
+        if (m_Instance.m_FadeCoroutine == null)
+        {
+            m_Instance.m_FadeCoroutine = fadeCoroutine;
+        }
     }
 
     public static void SetScreenColor(Color col)

@@ -44,6 +44,11 @@ public class GlobalMusicManager : MonoBehaviour {
     {
         if (m_MusicSource == src)
         {
+            // A switch stopped while fading this music leaves it playing at full volume.
+            if (src != null)
+            {
+                src.volume = 1f;
+            }
             m_MusicSwitchRoutine = null;
             yield break;
         }

@@ -12,6 +12,7 @@ public static class InputManager
 	static Vector2 m_FilteredValue = Vector2.zero;
 	static float m_FilteredZoomMagnitude = 0.0f;
 	static float m_FilteredZoomDelta = 0.0f;
+	static int m_LastTouchCount = 0;
 
 	/// <summary>
 	/// Relies on UpdateInputSmoothing having run this frame.
@@ -93,7 +94,8 @@ public static class InputManager
 			if (Input.touchCount == 1)
 			{
 				Touch touch0 = Input.GetTouch(0);
-				if (touch0.phase == TouchPhase.Began)
+				// Also snaps when a pinch ends with one finger left down.
+				if (touch0.phase == TouchPhase.Began || m_LastTouchCount != 1)
 				{
 					m_FilteredValue = (Vector2)touch0.position;
 				}
@@ -123,6 +125,7 @@ public static class InputManager
 					m_FilteredZoomMagnitude = filteredMagnitude;
 				}
 			}
+			m_LastTouchCount = Input.touchCount;
 		}
 	}
 }

@@ -15,6 +15,7 @@ public class NewsFeedTicker : MonoBehaviour
         messageTime = 0.0f;
         m_Text = this.GetComponent<Text>();
         messageRect = GetComponent<Text>().rectTransform;
+        messagePos = messageRect.anchoredPosition;
     }
 
     // Update is called once per frame
@@ -27,12 +28,14 @@ public class NewsFeedTicker : MonoBehaviour
         if (messageRect.anchoredPosition.x + messageRect_originWidth <= -messageRect_originWidth)
         {
             messageRect.anchoredPosition = new Vector2(messageRect_originWidth, 0);
+            messagePos = messageRect.anchoredPosition;
             messageTime = 0.0f;
             return;
         }
         messageTime += Time.deltaTime;
 
-        messagePos = RectTransformUtility.WorldToScreenPoint(null, messageRect.position);
+        // x is where the text stood at Start or the last restart, less the time since then
+        // multiplied by scrollSpeed.
         messageRect.anchoredPosition = new Vector2(messagePos.x - messageTime * scrollSpeed, 0);
     }
 

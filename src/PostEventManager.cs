@@ -15,6 +15,11 @@ public class PostEventManager : MonoBehaviour
 
 		foreach (MonoBehaviour tpo in mblist)
 		{
+			// Each GameObject is handled once, from its first MonoBehaviour.
+			if (tpo.GetComponent<MonoBehaviour>() != tpo)
+			{
+				continue;
+			}
 			//Gets all class of type MonoBehaviour attached to the GameObject.
 			pietems = tpo.GetComponents<IPostEvents>();
 			// A GameObject may hold several IPostEvents components; each gets its call.

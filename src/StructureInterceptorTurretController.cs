@@ -61,14 +61,16 @@ public class StructureInterceptorTurretController : StructureController {
 		}
 
 		// Update items across all laser groups
+		// The main weapon's range before any boost: the main weapon is one of the groups.
+		float rangeMax = m_MainWeapon.GetFiringRangeMax();
 		foreach (Weapon weapon in m_Weapons) {
 			// This skips entries that are null or already destroyed, since a destroyed Unity
 			// object tests as false.
 			if (weapon) {
 				// Every group gets the main weapon's boosted range instead of its own, so all
 				// lasers share one firing range.
-				weapon.SetFiringRangeMax(m_MainWeapon.GetFiringRangeMax() +
-					m_MainWeapon.GetFiringRangeMax() * GetUpgradePersistentRangeBoost());						//Range max
+				weapon.SetFiringRangeMax(rangeMax +
+					rangeMax * GetUpgradePersistentRangeBoost());						//Range max
 			}
 		}
 		

@@ -65,7 +65,7 @@ public class StructureRadarController : StructureController
 				// Catch up on upgrades
 				for (int i = 0; i <= m_CurrentUpgradeLevel; i++)
 				{
-					m_RangeOverride += m_UpgradeRangeIncrease[i] * upgradeEffect;
+					m_RangeOverride += (m_UpgradeRangeIncrease[i] + m_UpgradeRangeIncrease[i] * upgradeEffect);
 				}
 
 				m_Radar.m_DetectRangeMax = m_RangeOverride;

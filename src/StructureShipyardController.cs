@@ -187,8 +187,9 @@ public class StructureShipyardController : StructureController
         }
 
         bool bRepair = false;
-        // If we have power
-        if (m_PowerBattery && m_PowerBattery.GetPower() >= 0.5f)
+        // Without power the beams let go of every fighter.
+        bool bPowered = m_PowerBattery && m_PowerBattery.GetPower() >= 0.5f;
+        if (m_PowerBattery)
         {
             // Do the repairs
             for (int i = 0; i < 16; i++)
@@ -203,7 +204,7 @@ public class StructureShipyardController : StructureController
                         // A squared distance of 16 means within 4 units, with z ignored.
                         // RemovePower comes last, so power is only drawn for damaged fighters that
                         // are in range.
-                        if (unitHealth.GetCurrentHealth() < unitHealth.GetHealthMax() && distVec.sqrMagnitude <= 16 && m_PowerBattery.RemovePower(0.7f * Time.deltaTime) > 0)
+                        if (bPowered && unitHealth.GetCurrentHealth() < unitHealth.GetHealthMax() && distVec.sqrMagnitude <= 16 && m_PowerBattery.RemovePower(0.7f * Time.deltaTime) > 0)
                         {
                             unitHealth.ChangeHealth(0.4f * Time.deltaTime);
 

@@ -86,4 +86,10 @@ public class WeaponEMPController : MonoBehaviour
             Utils.ApplyEMPPhysicsForceToTargetsInArea(transform.position, 25.0f * (m_LifeTime / 3.0f), SCALE_MOD_SPEED, m_LayerMask);
         }
     }
+
+    void OnDestroy()
+    {
+        // The material copy that Update made goes with the EMP.
+        Destroy(m_MeshRenderer.material);
+    }
 }

@@ -108,4 +108,19 @@ public class WeaponNovaController : MonoBehaviour
             }
         }
     }
+
+    void OnDestroy()
+    {
+        // The material copies that SetMeshAlpha made go with the blast.
+        if (m_MeshRenderers != null)
+        {
+            foreach (MeshRenderer mr in m_MeshRenderers)
+            {
+                if (mr)
+                {
+                    Destroy(mr.material);
+                }
+            }
+        }
+    }
 }

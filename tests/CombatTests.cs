@@ -211,11 +211,15 @@ public class CombatTests
 		// later. Cloaked, the guns cannot see them; a radar at -5.5,0 reveals them near and the
 		// station's guns destroy them.
 		string seen = "active Enemies/EnemyStealthFighter(Clone)/nme_fighter";
-		output = From().Run(Cmd(Level("Level16Button", 5), Drag(Radar, -5.5f, 0f), Speed, "wait 183", Times(24, "wait 1", seen), "wait 10", seen));
+		string bonus = "text " + Sel + "Bonus/RangeText";
+		output = From().Run(Cmd(Level("Level16Button", 5), Drag(Radar, -5.5f, 0f), Speed, "wait 183", Times(24, "wait 1", seen), "wait 10", seen,
+			"tap -5.5 0", bonus, "click " + Sel + "UpgradeButton", "tap -5.5 0", bonus));
 		string[] polls = All(output, seen);
 		Assert.Equal("inactive", polls[0]);
 		Assert.Contains("active", polls);
 		Assert.Equal("missing " + seen.Substring(7), polls.Last());
+		// Its detection range of 20 grows by 3 a level: the next level's bonus is 3/20, then 3/23.
+		Assert.Equal(new[] { "+15%", "+13%" }, All(output, bonus));
 	}
 
 	[Fact]

@@ -54,6 +54,10 @@ public class FrontendTests
 		return (end < 0 ? answer : answer.Substring(0, end)).Trim();
 	}
 
+	// The world x or y of the first object that a `where` printed.
+	static float X(string where) => float.Parse(where.Split('\n')[0].Split(' ')[1], System.Globalization.CultureInfo.InvariantCulture);
+	static float Y(string where) => float.Parse(where.Split('\n')[0].Split(' ')[2], System.Globalization.CultureInfo.InvariantCulture);
+
 	// The game's server on this machine: GET /serverinfo answers the json, anything else "ok".
 	static HttpListener Server(string json, out string url)
 	{
@@ -83,12 +87,15 @@ public class FrontendTests
 		using HttpListener server = Server("{\"newsString\":\"Crystal prices up\",\"saleBonus\":[0,0,0,0]}", out string url);
 		HostRun host = new HostRun { ServerUrl = url };
 		string panel = "active " + Menu + "ServerInfoPanel";
-		string output = host.Run("text " + Menu + "VersionText", "text " + Menu + "SocialText", panel, "wait 300", panel, "text " + Menu + "ServerInfoPanel/NewsText");
+		string ticker = "where " + Menu + "ServerInfoPanel";
+		string output = host.Run("text " + Menu + "VersionText", "text " + Menu + "SocialText", panel, "wait 300", panel, "text " + Menu + "ServerInfoPanel/NewsText", ticker, "wait 1", ticker);
 		Assert.Equal("1.0", At(output, "text " + Menu + "VersionText"));
 		Assert.Equal(string.IsNullOrEmpty(Environment.UserName) ? "Player" : Environment.UserName, At(output, "text " + Menu + "SocialText"));
 		Assert.Equal("inactive", At(output, panel, 0));
 		Assert.Equal("active", At(output, panel, 1));
 		Assert.Equal("Crystal prices up", At(output, "text " + Menu + "ServerInfoPanel/NewsText"));
+		// The news scrolls left at a steady 60 a second.
+		Assert.Equal(-60f, X(At(output, ticker, 1)) - X(At(output, ticker, 0)), 1f);
 	}
 
 	[Fact]
@@ -97,10 +104,13 @@ public class FrontendTests
 		HostRun host = new HostRun();
 		string output = host.Run("click " + Menu + "OptionsButton", "slide " + Menu + "OptionsPanel/MusicSlider -20", "slide " + Menu + "OptionsPanel/VoiceSlider -35",
 			"click " + Menu + "OptionsPanel/CloseButton", "active " + Menu + "OptionsPanel",
-			"click " + Menu + "CreditsButton", "active " + Menu + "CreditsPanel", "wait 1", "click " + Menu + "CreditsPanel/CloseButton", "active " + Menu + "CreditsPanel");
+			"click " + Menu + "CreditsButton", "active " + Menu + "CreditsPanel", "where " + Menu + "CreditsPanel", "wait 1", "where " + Menu + "CreditsPanel",
+			"click " + Menu + "CreditsPanel/CloseButton", "active " + Menu + "CreditsPanel");
 		Assert.Equal("inactive", At(output, "active " + Menu + "OptionsPanel"));
 		Assert.Equal("active", At(output, "active " + Menu + "CreditsPanel", 0));
 		Assert.Equal("inactive", At(output, "active " + Menu + "CreditsPanel", 1));
+		// The credits scroll up at a steady 40 a second.
+		Assert.Equal(40f, Y(At(output, "where " + Menu + "CreditsPanel", 1)) - Y(At(output, "where " + Menu + "CreditsPanel", 0)), 1f);
 		string save = File.ReadAllText(host.SavePath);
 		Assert.Contains("\"m_VolumeMusic\": -20,", save);
 		Assert.Contains("\"m_VolumeSFX\": 0,", save);

@@ -7,7 +7,7 @@ using GameSparks.Core;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: the combat, fleet and online jobs 16-19 of PLAN.md §7, played through the host from a
+// Combat, the fleet and the online mode, played through the host from a
 // given save, and the rules under them. World coordinates throughout: the station sits at 0,0 and
 // its two guns reach 20 from (-2,0) and (2,0); enemies spawn 75-85 out at their wave's angle
 // (degrees clockwise from +y) and go for the nearest friendly.
@@ -81,7 +81,7 @@ public class CombatTests
 	static int Last(string goal) => int.Parse(goal.Split('\n').Last());
 
 	[Fact]
-	public void Job16_ScriptedWavesKeepTheirOrderAndPauseAndEndlessWavesGrowWithTheWaveNumber()
+	public void ScriptedWavesKeepTheirOrderAndPauseAndEndlessWavesGrowWithTheWaveNumber()
 	{
 		// Level 12: after 120 s (objective 1, a dialog) ten scouts come from 280 degrees at 123 s and
 		// hold the waves (their pause) until they are destroyed (objective 2); the stealth fighter,
@@ -121,7 +121,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void Job17_EachTurretTypeDestroysTheScoutThatAttacksIt()
+	public void EachTurretTypeDestroysTheScoutThatAttacksIt()
 	{
 		// Level 2 (no random asteroids): one scout from 200 degrees 20 s after the opening dialog,
 		// which holds the waves while a turret is built 17 out on that side on two nodes. The
@@ -142,7 +142,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void Job17_TheStationsEMPStunsItsNovaKillsTheOutpostEMPCoolsDownAndKillsCount()
+	public void TheStationsEMPStunsItsNovaKillsTheOutpostEMPCoolsDownAndKillsCount()
 	{
 		// Level 17: twenty scouts in four waves 1 s apart. The EMP takes 70 of the station's 100
 		// power and stuns those near; right after it neither ability has its power; the Nova (80)
@@ -168,7 +168,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void Job18_AShipyardBuildsFightersForCrystalLaunchesSwitchesAndRepairsThem()
+	public void AShipyardBuildsFightersForCrystalLaunchesSwitchesAndRepairsThem()
 	{
 		// Level 3: power the shipyard at -10,-6 (objective 1), build 4 fighters (objective 2: 475
 		// crystal pays for 4 at 100, not a fifth), cycle the behaviour; then the waves come and the
@@ -193,7 +193,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void Job18_RepairDronesKeepADamagedStructureStandingAndRadarRevealsStealthFighters()
+	public void RepairDronesKeepADamagedStructureStandingAndRadarRevealsStealthFighters()
 	{
 		// Level 2, built while the opening dialog holds the waves: nodes 6, 12 and 17 out at 200
 		// degrees and a repair station at -8,-12 (range 10). The first scout stops out of the station
@@ -223,7 +223,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void Job19_TheOnlinePanelFindsAnOwnedSectorAndOnline1IsWonByMiningEveryAsteroid()
+	public void TheOnlinePanelFindsAnOwnedSectorAndOnline1IsWonByMiningEveryAsteroid()
 	{
 		// The game's server (sectors.json) holds an unowned sector and a small owned one: 150 crystal
 		// left, so one or two small asteroids within 20 of the station; the owner's base goes 40 out

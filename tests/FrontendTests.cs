@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
-// Issue 5: the frontend jobs 1-10 of PLAN.md §7, played through the host from a given save, and the
+// The frontend, played through the host from a given save, and the
 // rules they rest on.
 public class FrontendTests
 {
@@ -82,7 +82,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job1_MainMenuShowsVersionSignInNameAndTheServerNews()
+	public void MainMenuShowsVersionSignInNameAndTheServerNews()
 	{
 		using HttpListener server = Server("{\"newsString\":\"Crystal prices up\",\"saleBonus\":[0,0,0,0]}", out string url);
 		HostRun host = new HostRun { ServerUrl = url };
@@ -99,7 +99,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job2_VolumesAreSavedWhenOptionsCloseAndCreditsOpenAndClose()
+	public void VolumesAreSavedWhenOptionsCloseAndCreditsOpenAndClose()
 	{
 		HostRun host = new HostRun();
 		string output = host.Run("click " + Menu + "OptionsButton", "slide " + Menu + "OptionsPanel/MusicSlider -20", "slide " + Menu + "OptionsPanel/VoiceSlider -35",
@@ -118,7 +118,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job3_CampaignPlaysTheIntroPagesThenThePrologueAndLaterOpensLevelSelect()
+	public void CampaignPlaysTheIntroPagesThenThePrologueAndLaterOpensLevelSelect()
 	{
 		string next = "click IntroCanvas/NextButton", page = "text IntroCanvas/StoryText";
 		string output = new HostRun().Run(Campaign, page, next, page, next, page, next, "wait 1", "active IntroCanvas", "data");
@@ -136,7 +136,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job4_LevelSelectShowsRequirementsBuysALevelAfterAnAdAndStartsProtect()
+	public void LevelSelectShowsRequirementsBuysALevelAfterAnAdAndStartsProtect()
 	{
 		// 790 bucks: 10 short of a level until the reward ad pays 10.
 		HostRun host = From("{\"m_SpaceBucks\":790," + Levels(1, 5) + ",\"m_UnlockedStructures\":[\"SpaceStation\",\"PowerNode\",\"Miner\"],\"m_UnlockedEndlessMaps\":[1]}");
@@ -164,7 +164,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job5_ShopFailsUnpaidPurchasesRestoresAndSellsGems()
+	public void ShopFailsUnpaidPurchasesRestoresAndSellsGems()
 	{
 		HostRun host = From("{\"m_SpaceBucks\":5,\"m_SpaceGems\":15," + Levels(1, 0) + "}");
 		string main = Shop + "ShopMainPanel/", message = "text " + Shop + "ShopIAPProgressPanel/MessageText", ok = "click " + Shop + "ShopIAPProgressPanel/OKButton";
@@ -186,7 +186,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job6_EngineeringBayBuysAnAbilityAndUpgradeLevelsAndTheBadgeCounts()
+	public void EngineeringBayBuysAnAbilityAndUpgradeLevelsAndTheBadgeCounts()
 	{
 		// Laser turret and Nova unlocked, not bought: the badge shows 2.
 		HostRun host = From("{\"m_SpaceBucks\":2300," + Levels(1, 0) + ",\"m_UnlockedStructures\":[\"SpaceStation\",\"PowerNode\",\"Miner\",\"LaserTurret\"],"
@@ -208,7 +208,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job7_ANewDayIssuesAQuestAndACompleteQuestIsClaimed()
+	public void ANewDayIssuesAQuestAndACompleteQuestIsClaimed()
 	{
 		// Checked yesterday: one quest is due for the blank slot. Prospector (25 asteroids) is complete.
 		HostRun host = From("{\"m_SpaceBucks\":10," + Levels(1, 1) + ",\"m_DailyQuestSystemActive\":true,\"m_DailyQuestLastCheckedDay\":" + (Today - 1)
@@ -223,7 +223,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job8_AReturnedDroneIsClaimedAndSentOutAgain()
+	public void AReturnedDroneIsClaimedAndSentOutAgain()
 	{
 		long now = DateTime.Now.Ticks;
 		HostRun host = From("{\"m_SpaceBucks\":10,\"m_SpaceGems\":1," + Levels(1, 1) + ",\"m_TimedReward\":{\"m_Reward\":\"Combo_Medium\",\"m_TimeIssued\":"
@@ -242,7 +242,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job9_BattleReportPaysOnceShowsTheUnlockAndTheCampaignCompletion()
+	public void BattleReportPaysOnceShowsTheUnlockAndTheCampaignCompletion()
 	{
 		// Level 1 won at Normal: 100 for the level + 3% of 1000 crystals = 130, +20% for Normal = 156.
 		HostRun host = From("{\"m_SpaceBucks\":50," + Levels(1, 0) + ",\"m_SelectedLevel\":1," + Result(1, "Campaign", "Normal", 1000, 40, 0) + "}");
@@ -268,7 +268,7 @@ public class FrontendTests
 	}
 
 	[Fact]
-	public void Job10_AWonLevelSchedulesDroneAndQuestNotificationsAndDebugButtonsWork()
+	public void AWonLevelSchedulesDroneAndQuestNotificationsAndDebugButtonsWork()
 	{
 		HostRun host = From("{" + Levels(1, 0) + ",\"m_SelectedLevel\":1," + Result(1, "Campaign", "Normal", 0, 0, 0) + "}");
 		string output = host.Run("wait 8", "click " + Report + "Panel/OKButton", "active " + Nav + "TimedRewardButton", "active " + Quests.TrimEnd('/'), "data");

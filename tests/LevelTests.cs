@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Issue 6: the Level scene's jobs 11-15 and 20 of PLAN.md §7, played through the host from a given
+// The Level scene, played through the host from a given
 // save, and the rules under them. Level 2 ("mine 500 crystal"): station at 0,0, laser turrets at
 // -7,7 and 8,-7, asteroids at 13,5 (scale 2) and 4,15 (scale 1.6). World coordinates throughout.
 public class LevelTests
@@ -62,7 +62,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job11_ALevelStartsPausesChangesSpeedAndQuitsToTheFrontend()
+	public void ALevelStartsPausesChangesSpeedAndQuitsToTheFrontend()
 	{
 		string wave = "text " + UI + "IncomingWavePanel/Text", pause = "click " + UI + "SystemPanel/PauseButton", menu = "active " + UI + "PauseMenuPanel";
 		string output = From(Level2Save).Run(Commands(Level2, "active Structures/LaserTurretObjective2", Crystal, pause, menu,
@@ -94,7 +94,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job11_TheLevelIsLostWhenTheStationIsDestroyed()
+	public void TheLevelIsLostWhenTheStationIsDestroyed()
 	{
 		// Endless map 5 with nothing built: the waves destroy the station within about six minutes.
 		HostRun host = From("{\"m_CompletedLevels\":[\"1/1/0\",\"1/1/1\"],\"m_UnlockedEndlessMaps\":[1,2,3,4,5]}");
@@ -109,7 +109,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job12_AStructureIsDraggedBuiltWithStationPowerSelectedUpgradedAndSold()
+	public void AStructureIsDraggedBuiltWithStationPowerSelectedUpgradedAndSold()
 	{
 		string built = "active Structures/PowerNode(Clone)/BuildFX(Clone)", power = "text " + UI + "VitalsPanel/StationPower";
 		string output = From(Level2Save).Run(Commands(Level2, Drag(Node, -3.5f, 3.5f), Drag(Laser, 4f, -3.5f), "wait 1", Crystal, built,
@@ -190,7 +190,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job13_NodesGeneratorsAndBatteriesCarryPowerAndGemsBuyBoosts()
+	public void NodesGeneratorsAndBatteriesCarryPowerAndGemsBuyBoosts()
 	{
 		// A miner powered through a node from the station; the node sold, its battery runs down;
 		// a node and a generator later, the node sold again: the generator alone keeps it charged.
@@ -219,7 +219,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job14_MinersEmptyAnAsteroidThatDropsAGemAndFinishedMinersAreSold()
+	public void MinersEmptyAnAsteroidThatDropsAGemAndFinishedMinersAreSold()
 	{
 		string call = Sel + "CallCarrierButton", minerFill = "text " + Player + "MinerPowerButton/Fill", minerPress = "click " + Player + "MinerPowerButton";
 		string finished = Player + "SellMinersButton", pickup = "active SpaceGemPickup(Clone)";
@@ -268,7 +268,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job15_ThePrologueTalksMovesTheCameraAndWarpsOutToTheFrontend()
+	public void ThePrologueTalksMovesTheCameraAndWarpsOutToTheFrontend()
 	{
 		string next = "click IntroCanvas/NextButton", page = "text " + Dialog + "DialogText", dismiss = "click " + Dialog + "DialogButton";
 		string output = new HostRun().Run(Commands(Campaign, next, next, next, "wait 3",
@@ -297,7 +297,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job15_Level2IsWonByMiningItsCrystalAndEndsWithTheWarpAndTheReport()
+	public void Level2IsWonByMiningItsCrystalAndEndsWithTheWarpAndTheReport()
 	{
 		// A node, two miners at the big asteroid; 2x speed. The last crystal pauses on a dialog line;
 		// dismissed, the victory sequence flies the camera along the victory spline and the station warps out.
@@ -325,7 +325,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void Job20_TheCameraFliesInPansZoomsReturnsToTheStationAndShakes()
+	public void TheCameraFliesInPansZoomsReturnsToTheStationAndShakes()
 	{
 		string output = From("{\"m_CompletedLevels\":[\"1/1/0\",\"1/1/1\"],\"m_UnlockedEndlessMaps\":[1]}").Run(Campaign,
 			"click LevelSelectCanvas/Content/Endless1Button", Play, "wait 1", Cam, "wait 2", Cam,

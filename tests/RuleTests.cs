@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issues 3 and 4: power network, targeting, selling and billing.
+// Power network, targeting, selling and billing.
 public class RuleTests
 {
 	static GameObject Put(string name, float x, string tag = "Untagged")

@@ -24,7 +24,7 @@ public static class InProcess
 	}
 }
 
-// Issue 2: the save file and the rules of PersistentData.
+// The save file and the rules of PersistentData.
 public class SaveDataTests
 {
 	[Fact]

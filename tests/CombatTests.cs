@@ -7,10 +7,10 @@ using GameSparks.Core;
 using UnityEngine;
 using Xunit;
 
-// Combat, the fleet and the online mode, played through the host from a
-// given save, and the rules under them. World coordinates throughout: the station sits at 0,0 and
-// its two guns reach 20 from (-2,0) and (2,0); enemies spawn 75-85 out at their wave's angle
-// (degrees clockwise from +y) and go for the nearest friendly.
+// Combat, the fleet and the online mode, played through the host from a given save, and the rules
+// under them. World coordinates throughout: the station sits at 0,0 and its two guns reach 20 from
+// (-2,0) and (2,0); enemies spawn 75-85 out at their wave's angle (degrees clockwise from +y) and go
+// for the nearest friendly.
 public class CombatTests
 {
 	const string UI = "GameUICanvas/", Sel = UI + "SelectedObjectPanel/", Yard = UI + "ShipyardPanel/", Station = UI + "SpaceStationPanel/";

@@ -7,8 +7,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
-// The frontend, played through the host from a given save, and the
-// rules they rest on.
+// The frontend, played through the host from a given save, and the rules it rests on.
 public class FrontendTests
 {
 	const string Menu = "MainMenuCanvas/", Select = "LevelSelectCanvas/", Shop = "ShopManager/ShopCanvas/", Quests = "DailyQuestCanvas/";

@@ -4,9 +4,9 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// The Level scene, played through the host from a given
-// save, and the rules under them. Level 2 ("mine 500 crystal"): station at 0,0, laser turrets at
-// -7,7 and 8,-7, asteroids at 13,5 (scale 2) and 4,15 (scale 1.6). World coordinates throughout.
+// The Level scene, played through the host from a given save, and the rules under them. Level 2
+// ("mine 500 crystal"): station at 0,0, laser turrets at -7,7 and 8,-7, asteroids at 13,5 (scale 2)
+// and 4,15 (scale 1.6). World coordinates throughout.
 public class LevelTests
 {
 	const string UI = "GameUICanvas/", Sel = UI + "SelectedObjectPanel/", Player = UI + "PlayerPanel/", Dialog = UI + "DialogPanel/";

@@ -226,13 +226,13 @@ public class GameUIManager : MonoBehaviour
         m_BuildBarButtons = new GameObject[m_BuildBarObjects.Length];
 		for (int i = 0; i < m_BuildBarObjects.Length; ++i)
 		{
-			var obj = Instantiate(m_BuildBarButtonPrefab, m_BuildBarButtonPrefab.transform.position, m_BuildBarButtonPrefab.transform.rotation) as GameObject;
-			obj.transform.SetParent(m_BuildPanel.transform, false);
+			var button = Instantiate(m_BuildBarButtonPrefab, m_BuildBarButtonPrefab.transform.position, m_BuildBarButtonPrefab.transform.rotation) as GameObject;
+			button.transform.SetParent(m_BuildPanel.transform, false);
 			// The index suffix in the name is what PointerDownMethod parses to find the build
 			// item.
-			obj.name = m_BuildBarButtonPrefab.name + i;
+			button.name = m_BuildBarButtonPrefab.name + i;
 
-            EventTrigger trigger = obj.GetComponent<EventTrigger>();
+            EventTrigger trigger = button.GetComponent<EventTrigger>();
             EventTrigger.Entry pointerDownEvent = new EventTrigger.Entry();
             pointerDownEvent.eventID = EventTriggerType.PointerDown;
             pointerDownEvent.callback = new EventTrigger.TriggerEvent();
@@ -240,7 +240,7 @@ public class GameUIManager : MonoBehaviour
             pointerDownEvent.callback.AddListener(myMethodDelegate);
             trigger.triggers.Add(pointerDownEvent);
             
-			m_BuildBarButtons[i] = obj;
+			m_BuildBarButtons[i] = button;
         }
 
 		// Must run after the buttons above exist, because it indexes m_BuildBarButtons.
@@ -627,17 +627,17 @@ public class GameUIManager : MonoBehaviour
 
     public void MinerPanelActiveMinersPressed()
     {
-        float newEnabledPercentage = StructureManager.MinersGetEnabledPercentage();
+        float enabledPercentage = StructureManager.MinersGetEnabledPercentage();
 
         // Cycles 100 -> 0 -> 50 -> 100. These are exact float compares, so any other stored value
         // jumps to 100.
-        if(newEnabledPercentage == 100.0f)
+        if(enabledPercentage == 100.0f)
         {
             StructureManager.MinersSetEnabledPercentage(0.0f);
         }
         else
         {
-            if(newEnabledPercentage == 0.0f)
+            if(enabledPercentage == 0.0f)
             {
                 StructureManager.MinersSetEnabledPercentage(50.0f);
             }
@@ -662,16 +662,16 @@ public class GameUIManager : MonoBehaviour
 
     public void ConstructionPercentagePressed()
     {
-        float newEnabledPercentage = StructureManager.ConstructionGetEnabledPercentage();
+        float enabledPercentage = StructureManager.ConstructionGetEnabledPercentage();
 
         // Same cycle as the miners: 100 -> 0 -> 50 -> 100, and any other value goes to 100.
-        if (newEnabledPercentage == 100.0f)
+        if (enabledPercentage == 100.0f)
         {
             StructureManager.ConstructionSetEnabledPercentage(0.0f);
         }
         else
         {
-            if (newEnabledPercentage == 0.0f)
+            if (enabledPercentage == 0.0f)
             {
                 StructureManager.ConstructionSetEnabledPercentage(50.0f);
             }
@@ -787,18 +787,18 @@ public class GameUIManager : MonoBehaviour
 	protected void InitBuildButtons()
     {
         int offset = 0;
-        UIBuildButton infoTemp = null;
+        UIBuildButton buildButton = null;
 
         for (int i = 0; i < m_BuildBarObjects.Length; i++)
         {
             if (m_BuildBarButtons[i])
             {
-                infoTemp = m_BuildBarButtons[i].GetComponent<UIBuildButton>();
+                buildButton = m_BuildBarButtons[i].GetComponent<UIBuildButton>();
                 // m_BuildBarImage must have at least as many entries as m_BuildBarObjects, in the
                 // same order.
-                infoTemp.m_Icon.sprite = m_BuildBarImage[i];
-                infoTemp.m_ItemName.text = GetName(m_BuildBarObjects[i]);
-                infoTemp.m_Price.text = GetPrice(m_BuildBarObjects[i]).ToString();
+                buildButton.m_Icon.sprite = m_BuildBarImage[i];
+                buildButton.m_ItemName.text = GetName(m_BuildBarObjects[i]);
+                buildButton.m_Price.text = GetPrice(m_BuildBarObjects[i]).ToString();
 
                 if (!IsAvailable(m_BuildBarObjects[i]))
                 {
@@ -867,32 +867,32 @@ public class GameUIManager : MonoBehaviour
 
     protected void UpdateBuildObjects()
     {
-        UIBuildButton temp = null;
+        UIBuildButton buildButton = null;
 
         for (int i = 0; i < m_BuildBarObjects.Length; ++i)
         {
             if (m_BuildBarButtons[i] && m_BuildBarButtons[i].activeInHierarchy)
             {
-                temp = m_BuildBarButtons[i].GetComponent<UIBuildButton>();
+                buildButton = m_BuildBarButtons[i].GetComponent<UIBuildButton>();
 
                 // Affordable items get full-opacity text and the enabled animation. Unaffordable
                 // ones get half opacity, a smaller bold price and the disabled animation. This is
                 // re-evaluated every frame.
                 if (PlayerManager.GetCrystal() >= GetPrice(m_BuildBarObjects[i]))
                 {
-                    temp.m_Price.color = new Color(1.0f, 0.85f, 0.0f, 1.0f);
-                    temp.m_Price.fontSize = 20;
-                    temp.m_Price.fontStyle = FontStyle.Normal;
-                    temp.m_IconAnimator.Play("ui_buildEnabled");
-                    temp.m_ItemName.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+                    buildButton.m_Price.color = new Color(1.0f, 0.85f, 0.0f, 1.0f);
+                    buildButton.m_Price.fontSize = 20;
+                    buildButton.m_Price.fontStyle = FontStyle.Normal;
+                    buildButton.m_IconAnimator.Play("ui_buildEnabled");
+                    buildButton.m_ItemName.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
                 }
                 else
                 {
-                    temp.m_Price.color = new Color(1.0f, 0.85f, 0.0f, 0.5f);
-                    temp.m_Price.fontSize = 14;
-                    temp.m_Price.fontStyle = FontStyle.Bold;
-                    temp.m_IconAnimator.Play("ui_buildDisabled");
-                    temp.m_ItemName.color = new Color(1.0f, 1.0f, 1.0f, 0.5f);
+                    buildButton.m_Price.color = new Color(1.0f, 0.85f, 0.0f, 0.5f);
+                    buildButton.m_Price.fontSize = 14;
+                    buildButton.m_Price.fontStyle = FontStyle.Bold;
+                    buildButton.m_IconAnimator.Play("ui_buildDisabled");
+                    buildButton.m_ItemName.color = new Color(1.0f, 1.0f, 1.0f, 0.5f);
                 }
             }
         }
@@ -994,14 +994,14 @@ public class GameUIManager : MonoBehaviour
 			if (panel)
 			{
 				// Move the panel to the new position
-				RectTransform P = panel.GetComponent<RectTransform>();
-				if (P)
+				RectTransform panelRect = panel.GetComponent<RectTransform>();
+				if (panelRect)
 				{
 					// Anchors the panel at the object's viewport position. This runs every frame,
 					// so the panel follows the object as the camera moves.
 					Vector2 pos = Camera.main.WorldToViewportPoint(m_SelectedObject.transform.position);
-					P.anchorMin = pos;
-					P.anchorMax = pos;
+					panelRect.anchorMin = pos;
+					panelRect.anchorMax = pos;
 					panel.SetActive(true);
 				}
 
@@ -1189,14 +1189,14 @@ public class GameUIManager : MonoBehaviour
 								// This counts links in use, the maximum minus the spare ones. With
 								// 4 maximum and 1 spare it shows "3/4"; with none spare it shows
 								// "Max".
-								int spareLinks = node.m_MaxLinks - node.GetNumSpareLinks();
-								if(spareLinks == node.m_MaxLinks)
+								int usedLinks = node.m_MaxLinks - node.GetNumSpareLinks();
+								if(usedLinks == node.m_MaxLinks)
 								{
 									m_PowerLinksUsedText.GetComponent<Text>().text = "Max";
 								}
 								else
 								{
-									m_PowerLinksUsedText.GetComponent<Text>().text = spareLinks + "/" + node.m_MaxLinks;
+									m_PowerLinksUsedText.GetComponent<Text>().text = usedLinks + "/" + node.m_MaxLinks;
 								}
 							}
 						}
@@ -1503,18 +1503,18 @@ public class GameUIManager : MonoBehaviour
 	{
 		if (m_GUI && m_GUI.m_UIArrowPrefab)
 		{
-			GameObject obj = Instantiate(m_GUI.m_UIArrowPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+			GameObject arrow = Instantiate(m_GUI.m_UIArrowPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
 			
-			if (obj)
+			if (arrow)
 			{
-				obj.transform.SetParent(m_GUI.m_SpawnedWorldUIParent);
-				RectTransform rectTransform = obj.GetComponent<RectTransform>();
+				arrow.transform.SetParent(m_GUI.m_SpawnedWorldUIParent);
+				RectTransform rectTransform = arrow.GetComponent<RectTransform>();
 				rectTransform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 				rectTransform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 				// Returned inactive, and the caller has to activate it.
-				obj.SetActive(false);
+				arrow.SetActive(false);
 				
-				return obj;
+				return arrow;
 			}
 		}
 		
@@ -1525,18 +1525,18 @@ public class GameUIManager : MonoBehaviour
 	{
 		if (m_GUI && m_GUI.m_UIBarPrefab && m_GUI.m_UIBarTimerPrefab && m_GUI.m_UIBarResourcePrefab)
 		{
-			GameObject obj = null;
+			GameObject bar = null;
 			if (barType == UIBar.Type.Timer)
 			{
-				obj = Instantiate(m_GUI.m_UIBarTimerPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+				bar = Instantiate(m_GUI.m_UIBarTimerPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
 			}
 			else if (barType == UIBar.Type.Resource)
 			{
-				obj = Instantiate(m_GUI.m_UIBarResourcePrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+				bar = Instantiate(m_GUI.m_UIBarResourcePrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
 			}
 			else if(barType == UIBar.Type.Default)
 			{
-				obj = Instantiate(m_GUI.m_UIBarPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+				bar = Instantiate(m_GUI.m_UIBarPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
 			}
 			else
 			{
@@ -1544,15 +1544,15 @@ public class GameUIManager : MonoBehaviour
 				Debug.LogError("Unhandled UIBar type: " + barType);
 			}
 				
-			if (obj)
+			if (bar)
 			{
-				obj.transform.SetParent(m_GUI.m_SpawnedWorldUIParent);
-				RectTransform rectTransform = obj.GetComponent<RectTransform>();
+				bar.transform.SetParent(m_GUI.m_SpawnedWorldUIParent);
+				RectTransform rectTransform = bar.GetComponent<RectTransform>();
 				rectTransform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
 				rectTransform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 				rectTransform.localRotation = Quaternion.identity;
 				
-				return obj;
+				return bar;
 			}
 		}
 		
@@ -1722,11 +1722,11 @@ public class GameUIManager : MonoBehaviour
             else
             {
                 m_GUI.m_ConfirmBoostPanel.SetActive(true);
-                Button bConfirm = m_GUI.m_ConfirmBoostPanel.GetComponent<Button>();
-                if(bConfirm)
+                Button confirmButton = m_GUI.m_ConfirmBoostPanel.GetComponent<Button>();
+                if(confirmButton)
                 {
                     // The energy boost confirm button can only be pressed with at least 5 gems.
-                    bConfirm.interactable = (PersistentDataManager.GetData().SpaceGemsGet() >= 5);
+                    confirmButton.interactable = (PersistentDataManager.GetData().SpaceGemsGet() >= 5);
                 }
             }
         }
@@ -1743,11 +1743,11 @@ public class GameUIManager : MonoBehaviour
             else
             {
                 m_GUI.m_ConfirmBoostShieldPanel.SetActive(true);
-                Button bConfirm = m_GUI.m_ConfirmBoostShieldPanel.GetComponent<Button>();
-                if (bConfirm)
+                Button confirmButton = m_GUI.m_ConfirmBoostShieldPanel.GetComponent<Button>();
+                if (confirmButton)
                 {
                     // The shield boost confirm button needs at least 20 gems.
-                    bConfirm.interactable = (PersistentDataManager.GetData().SpaceGemsGet() >= 20);
+                    confirmButton.interactable = (PersistentDataManager.GetData().SpaceGemsGet() >= 20);
                 }
             }
         }

@@ -117,7 +117,7 @@ public static class ObjectiveData
 	public static Objective[] GetObjectivesForLevel()
 	{
 		PersistentData persistentData = PersistentDataManager.GetData();
-		Objective[] array = null;
+		Objective[] objectives = null;
 		// Only campaign 1 has goals; any other campaign in Campaign mode falls through and returns
 		// null.
 		if (persistentData.SelectedGameModeGet() == GameMode.Campaign && persistentData.SelectedCampaignGet() == 1)
@@ -139,18 +139,18 @@ public static class ObjectiveData
 						objective.Reset();
 					}
 				}
-				array = m_CampaignObjectives[level];
+				objectives = m_CampaignObjectives[level];
 			}
 		}
 		else if (persistentData.SelectedGameModeGet() == GameMode.Online)
 		{
 			// Online matches build a fresh objective on every call, so unlike campaign goals it
 			// needs no reset.
-			array = new Objective[1];
-			array[0] = new Objective(1, Objective.Type.MineAllAsteroids, string.Empty, 0, "OnlineGameObjective1", 0, false);
+			objectives = new Objective[1];
+			objectives[0] = new Objective(1, Objective.Type.MineAllAsteroids, string.Empty, 0, "OnlineGameObjective1", 0, false);
 		}
 		// Null is returned for other game modes, other campaigns, or an out-of-range level, so
 		// callers must handle a missing list.
-		return array;
+		return objectives;
 	}
 }

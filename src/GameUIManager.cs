@@ -226,7 +226,7 @@ public class GameUIManager : MonoBehaviour
         m_BuildBarButtons = new GameObject[m_BuildBarObjects.Length];
 		for (int i = 0; i < m_BuildBarObjects.Length; ++i)
 		{
-			var button = Instantiate(m_BuildBarButtonPrefab, m_BuildBarButtonPrefab.transform.position, m_BuildBarButtonPrefab.transform.rotation) as GameObject;
+			var button = Instantiate(m_BuildBarButtonPrefab, m_BuildBarButtonPrefab.transform.position, m_BuildBarButtonPrefab.transform.rotation);
 			button.transform.SetParent(m_BuildPanel.transform, false);
 			// The index suffix in the name is what PointerDownMethod parses to find the build
 			// item.
@@ -482,7 +482,7 @@ public class GameUIManager : MonoBehaviour
             Vector3 buildPosition = Utils.ScreenPosToWorldPos(InputManager.GetPrimaryPointerPosition());
             
             // Build the item
-            m_BuildingObject = Instantiate(m_BuildBarObjects[BuildItemIndex], buildPosition, Quaternion.identity) as GameObject;
+            m_BuildingObject = Instantiate(m_BuildBarObjects[BuildItemIndex], buildPosition, Quaternion.identity);
 
             // Update state
             if (m_BuildingObject)
@@ -1503,7 +1503,7 @@ public class GameUIManager : MonoBehaviour
 	{
 		if (m_GUI && m_GUI.m_UIArrowPrefab)
 		{
-			GameObject arrow = Instantiate(m_GUI.m_UIArrowPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+			GameObject arrow = Instantiate(m_GUI.m_UIArrowPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			
 			if (arrow)
 			{
@@ -1528,15 +1528,15 @@ public class GameUIManager : MonoBehaviour
 			GameObject bar = null;
 			if (barType == UIBar.Type.Timer)
 			{
-				bar = Instantiate(m_GUI.m_UIBarTimerPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+				bar = Instantiate(m_GUI.m_UIBarTimerPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			}
 			else if (barType == UIBar.Type.Resource)
 			{
-				bar = Instantiate(m_GUI.m_UIBarResourcePrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+				bar = Instantiate(m_GUI.m_UIBarResourcePrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			}
 			else if(barType == UIBar.Type.Default)
 			{
-				bar = Instantiate(m_GUI.m_UIBarPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity) as GameObject;
+				bar = Instantiate(m_GUI.m_UIBarPrefab, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			}
 			else
 			{

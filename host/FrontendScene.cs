@@ -120,13 +120,13 @@ public static class FrontendScene
 		GameObject content = ls.m_LevelSelectContentView = Kit.UI("Content", root);
 		ls.m_PrologueButton = Kit.Button("PrologueButton", content, () => ls.ClickedCampaignLevelStartBtn(0)).gameObject;
 		ls.m_IntroButton = Kit.Button("IntroButton", content, ls.ClickedIntroButton).gameObject;
-		for (int i = 1; i <= 18; i++)
+		for (int i = 1; i <= GlobalDefines.CAMPAIGN_NUM_LEVELS; i++)
 		{
 			int level = i;
 			Kit.Button("Level" + i + "Button", content, () => ls.ClickedCampaignLevelStartBtn(level));
 			Kit.UI("Level" + i + "_unlocked", content);
 		}
-		for (int i = 1; i <= 5; i++)
+		for (int i = 1; i <= GlobalDefines.ENDLESS_NUM_LEVELS; i++)
 		{
 			int map = i;
 			GameObject endless = Kit.Button("Endless" + i + "Button", content, () => ls.ClickedEndlessLevelStartBtn(map)).gameObject;
@@ -324,8 +324,8 @@ public static class FrontendScene
 		Kit.Add<AnimationEventHandler>(root);
 		Kit.Add<OpenAnimationEvent>(root);
 		quests.m_NoQuestsMessage = Kit.Text("NoQuestsMessage", root, "No quests").gameObject;
-		quests.m_QuestPanels = new GameObject[3];
-		for (int i = 0; i < 3; i++)
+		quests.m_QuestPanels = new GameObject[GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX];
+		for (int i = 0; i < GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX; i++)
 		{
 			int index = i;
 			GameObject panel = quests.m_QuestPanels[i] = Kit.UI("QuestPanel" + i, root);

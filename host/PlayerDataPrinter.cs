@@ -14,7 +14,7 @@ public static class PlayerDataPrinter
 		List<string> levels = new List<string>();
 		for (int difficulty = 0; difficulty < 4; difficulty++)
 		{
-			for (int level = 0; level <= 18; level++)
+			for (int level = 0; level <= GlobalDefines.CAMPAIGN_NUM_LEVELS; level++)
 			{
 				if (data.CampaignLevelIsComplete(1, difficulty, level))
 				{
@@ -79,7 +79,7 @@ public static class PlayerDataPrinter
 
 	static IEnumerable<string> EndlessMaps(PersistentData data)
 	{
-		for (int map = 1; map <= 5; map++)
+		for (int map = 1; map <= GlobalDefines.ENDLESS_NUM_LEVELS; map++)
 		{
 			if (data.EndlessMapIsUnlocked(map))
 			{

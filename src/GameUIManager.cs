@@ -907,7 +907,7 @@ public class GameUIManager : MonoBehaviour
             {
                 // Screen y grows upward, so on mobile the structure is drawn 96 px above the touch
                 // point.
-                pos.y += 96.0f;
+                pos.y += GlobalDefines.CONTROLS_MOBILE_BUILDING_Y_OFFSET;
             }
             
             m_BuildingObject.transform.position = Utils.ScreenPosToWorldPos(pos);
@@ -1726,7 +1726,7 @@ public class GameUIManager : MonoBehaviour
                 if(confirmButton)
                 {
                     // The energy boost confirm button can only be pressed with at least 5 gems.
-                    confirmButton.interactable = (PersistentDataManager.GetData().SpaceGemsGet() >= 5);
+                    confirmButton.interactable = (PersistentDataManager.GetData().SpaceGemsGet() >= GlobalDefines.GEM_BOOST_STATION_ENERGY_CHARGE_COST);
                 }
             }
         }
@@ -1747,7 +1747,7 @@ public class GameUIManager : MonoBehaviour
                 if (confirmButton)
                 {
                     // The shield boost confirm button needs at least 20 gems.
-                    confirmButton.interactable = (PersistentDataManager.GetData().SpaceGemsGet() >= 20);
+                    confirmButton.interactable = (PersistentDataManager.GetData().SpaceGemsGet() >= GlobalDefines.GEM_INVULNERABILITY_COST);
                 }
             }
         }

@@ -258,7 +258,7 @@ public class EnemyManager : MonoBehaviour
 
                 FXManager.SpawnWarpFX(Pos);
 
-                GameObject enemyObj = Instantiate(enemyPrefab, Pos, Quaternion.identity) as GameObject;
+                GameObject enemyObj = Instantiate(enemyPrefab, Pos, Quaternion.identity);
                 enemyObj.transform.SetParent(m_EnemyParent.transform);
                 // Turns the enemy's up axis toward the origin.
                 enemyObj.transform.rotation = Quaternion.LookRotation(Vector3.forward, new Vector3(-Pos.x, -Pos.y, 0));

@@ -41,7 +41,7 @@ public class EnemyMothershipController : EnemyController
 				// this can cause a crash for some reason if it's an object pool
 				if(m_FighterPrefab != null)
 				{
-					GameObject objOjb = Instantiate(m_FighterPrefab, transform.position, Quaternion.identity) as GameObject;
+					GameObject objOjb = Instantiate(m_FighterPrefab, transform.position, Quaternion.identity);
 					if(objOjb)
 					{
 						// The fighter spawns inside the mothership, so collisions between them are

@@ -114,7 +114,7 @@ public class OutpostManager : MonoBehaviour
 			return;
 		}
 
-		GameObject outpost = Instantiate(prefab, new Vector3(position.x, position.y, 0.0f), Quaternion.identity) as GameObject;
+		GameObject outpost = Instantiate(prefab, new Vector3(position.x, position.y, 0.0f), Quaternion.identity);
 		if (outpost)
 		{
 			if (!string.IsNullOrEmpty(nameOverride))

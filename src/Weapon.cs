@@ -212,7 +212,7 @@ public class Weapon : MultiComponent
             if (m_WeaponPrefab.GetComponent<ProjectileController>() != null) {
                 shot = ObjectPoolManager.SpawnObject(m_WeaponPrefab, spawnPos, Quaternion.identity);
             } else {
-                shot = (GameObject)Instantiate(m_WeaponPrefab, spawnPos, Quaternion.identity);
+                shot = Instantiate(m_WeaponPrefab, spawnPos, Quaternion.identity);
             }
 
             if (shot) {

@@ -43,7 +43,7 @@ public class WeaponEMPController : MonoBehaviour
     void Update()
     {
         m_LifeTime += Time.deltaTime;
-        if (m_LifeTime >= 3.0f)
+        if (m_LifeTime >= GlobalDefines.STRUCTURE_SPACE_STATION_EMP_LIFETIME)
         {
             m_MeshRenderer.enabled = false;
             if (m_ParticleSystem)
@@ -64,7 +64,7 @@ public class WeaponEMPController : MonoBehaviour
         }
 
         // The radius grows linearly: at 1.5 s it is 12.5 and the scale, a diameter, is 25.
-        float distMagnitude = 25.0f * (m_LifeTime / 3.0f);
+        float distMagnitude = GlobalDefines.STRUCTURE_SPACE_STATION_EMP_RANGE * (m_LifeTime / GlobalDefines.STRUCTURE_SPACE_STATION_EMP_LIFETIME);
         float scale = distMagnitude * 2.0f;
 
         // Wobble of up to ±2.5%, opposite on x and y, while z stays at the base scale.
@@ -72,18 +72,18 @@ public class WeaponEMPController : MonoBehaviour
         transform.localScale = new Vector3(scale * (1 + scaleMod), scale * (1 - scaleMod), scale);
         transform.Rotate(0, 0, Time.deltaTime * ROTATE_SPEED);
 
-        m_MeshRenderer.material.SetFloat(distortionID, (1.0f - (m_LifeTime / 3.0f)) * 100.0f);
-        m_MeshRenderer.material.SetColor(colourID, new Color(1, 1, 1, (1.0f - (m_LifeTime / 3.0f))));
+        m_MeshRenderer.material.SetFloat(distortionID, (1.0f - (m_LifeTime / GlobalDefines.STRUCTURE_SPACE_STATION_EMP_LIFETIME)) * 100.0f);
+        m_MeshRenderer.material.SetColor(colourID, new Color(1, 1, 1, (1.0f - (m_LifeTime / GlobalDefines.STRUCTURE_SPACE_STATION_EMP_LIFETIME))));
 
-        Utils.ApplyEMPToTargetsInArea(transform.position, distMagnitude, 3.0f, m_LayerMask);
+        Utils.ApplyEMPToTargetsInArea(transform.position, distMagnitude, GlobalDefines.STRUCTURE_SPACE_STATION_EMP_STUN_TIME, m_LayerMask);
     }
 
     void FixedUpdate()
     {
-        if (m_LifeTime < 3.0f)
+        if (m_LifeTime < GlobalDefines.STRUCTURE_SPACE_STATION_EMP_LIFETIME)
         {
             // Uses the same radius formula as Update so the push matches the visible ring.
-            Utils.ApplyEMPPhysicsForceToTargetsInArea(transform.position, 25.0f * (m_LifeTime / 3.0f), SCALE_MOD_SPEED, m_LayerMask);
+            Utils.ApplyEMPPhysicsForceToTargetsInArea(transform.position, GlobalDefines.STRUCTURE_SPACE_STATION_EMP_RANGE * (m_LifeTime / GlobalDefines.STRUCTURE_SPACE_STATION_EMP_LIFETIME), GlobalDefines.PHYSICS_EMP_FORCE, m_LayerMask);
         }
     }
 

@@ -30,10 +30,10 @@ public class WeaponNovaController : MonoBehaviour
         float lastLifeTime = m_LifeTime;
 
         m_LifeTime += Time.deltaTime;
-        if (m_LifeTime > 4.0f)
+        if (m_LifeTime > GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_LIFETIME)
         {
-            // Clamped to exactly 4 so the `< 4.0f` check in FixedUpdate stops the push.
-            m_LifeTime = 4.0f;
+            // Clamped to exactly the lifetime (4 s) so the `<` check in FixedUpdate stops the push.
+            m_LifeTime = GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_LIFETIME;
 
             foreach (MeshRenderer mr in m_MeshRenderers)
             {
@@ -59,7 +59,7 @@ public class WeaponNovaController : MonoBehaviour
             return;
         }
 
-        float distMagnitude = 40.0f * (m_LifeTime / 4.0f);
+        float distMagnitude = GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_RANGE * (m_LifeTime / GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_LIFETIME);
         float scale = distMagnitude * 2.0f;
         transform.localScale = new Vector3(scale, scale, scale);
 
@@ -80,7 +80,7 @@ public class WeaponNovaController : MonoBehaviour
         {
             // Damage includes EnemyStructure, while the push in FixedUpdate does not.
             int mask = LayerMask.GetMask("Enemy", "EnemyStructure", "SmallEnemy");
-            float damage = lastLifeTime * (10.0f + (10.0f * PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.Nova_Damage)));
+            float damage = lastLifeTime * (GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_BASE_DAMAGE + (GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_BASE_DAMAGE * PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.Nova_Damage)));
 
             Utils.ApplyDamageToTargetsInArea(transform.position, distMagnitude, damage, mask, false);
         }
@@ -88,9 +88,9 @@ public class WeaponNovaController : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (m_LifeTime < 4.0f)
+        if (m_LifeTime < GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_LIFETIME)
         {
-            Utils.ApplyEMPPhysicsForceToTargetsInArea(transform.position, 40.0f * (m_LifeTime / 4.0f), 8.0f, LayerMask.GetMask("Enemy", "SmallEnemy"));
+            Utils.ApplyEMPPhysicsForceToTargetsInArea(transform.position, GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_RANGE * (m_LifeTime / GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_LIFETIME), GlobalDefines.PHYSICS_NOVA_FORCE, LayerMask.GetMask("Enemy", "SmallEnemy"));
         }
     }
 

@@ -56,8 +56,8 @@ public class Cloaking : MonoBehaviour
 		}
 
 		// Extends a shorter reveal to three seconds but never cuts a longer one short.
-		if (m_RevealTimer < 3f)
-			m_RevealTimer = 3f;
+		if (m_RevealTimer < GlobalDefines.CMP_CLOAKING_REVEAL_TIME)
+			m_RevealTimer = GlobalDefines.CMP_CLOAKING_REVEAL_TIME;
 	}
 
 	public void RevealForTime(float time)

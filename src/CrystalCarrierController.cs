@@ -133,7 +133,7 @@ public class CrystalCarrierController : ObjectController
 	void UpdateStates()
 	{
 		// will get overriden if in a specific state
-		m_TargetHeight = 4.0f;
+		m_TargetHeight = GlobalDefines.STRUCTURE_REFINERY_CARRIER_HEIGHT;
 		
 		switch(m_CarrierState)
 		{
@@ -162,7 +162,7 @@ public class CrystalCarrierController : ObjectController
 				float distSqu = Utils.GetXYDistSquared(transform.position, m_Miner.transform.position);
 				if( distSqu < HeightChangeDistanceSqu)
 				{
-					m_TargetHeight = 1.5f;
+					m_TargetHeight = GlobalDefines.STRUCTURE_REFINERY_CARRIER_PICKUP_HEIGHT;
 				}
 				
 				// A squared distance of 0.6 means about 0.77 units in XY.
@@ -179,7 +179,7 @@ public class CrystalCarrierController : ObjectController
 			break;
 			
 		case CarrierState.Filling:
-			m_TargetHeight = 1.5f;
+			m_TargetHeight = GlobalDefines.STRUCTURE_REFINERY_CARRIER_PICKUP_HEIGHT;
 			
 			m_FillTimer += Time.deltaTime;
 			if(m_FillTimer >= FillTime)

@@ -68,7 +68,7 @@ public class DeathSequence : MonoBehaviour
             {
                 if(m_ScreenShake)
                 {
-                    GameCameraController.StartCameraShake(0.6f, 0.4f);
+                    GameCameraController.StartCameraShake(GlobalDefines.CAMERA_SHAKE_ENEMY_DESTROY_DURATION, GlobalDefines.CAMERA_SHAKE_ENEMY_DESTROY_MAGNITUDE);
                 }
 
                 FXManager.SpawnExplosion(transform.position, 1.0f);

@@ -117,7 +117,7 @@ public class EnemyManager : MonoBehaviour
         // m_Position is degrees clockwise from +y: 0 gives direction (0, 1) and 90 gives (1, 0).
         // The distance is random between the min and max, and z is fixed at -2.
         Vector3 enemySpawnPos = new Vector3(Mathf.Sin(Mathf.Deg2Rad * wave.m_Position), Mathf.Cos(Mathf.Deg2Rad * wave.m_Position), 0).normalized * Random.Range(m_SpawnDistanceMin, m_SpawnDistanceMax);
-        enemySpawnPos.z = -2f;
+        enemySpawnPos.z = GlobalDefines.ENEMY_FLY_HEIGHT;
 
         StartCoroutine(SpawnSequence(enemyObj, enemySpawnPos, wave.m_Quantity));
         GameUIManager.ShowIncomingWaveUI(wave.m_Quantity, enemyObj.transform.name);
@@ -225,10 +225,10 @@ public class EnemyManager : MonoBehaviour
 
         //New bonus for high waves
         float healthBonusMulti = 0;
-        if (m_WaveNumber > 20)
+        if (m_WaveNumber > GlobalDefines.ENEMY_HEALTH_BONUS_START_WAVE)
         {
             // Waves past 20 get 2% extra max health per wave: wave 30 gives 1.2 × base.
-            healthBonusMulti = (m_WaveNumber - 20) * 0.02f;
+            healthBonusMulti = (m_WaveNumber - GlobalDefines.ENEMY_HEALTH_BONUS_START_WAVE) * GlobalDefines.ENEMY_HEALTH_BONUS_PER_WAVE;
         }
 
 

@@ -139,7 +139,7 @@ public class ProjectileController : WeaponController
                     if (rb)
                     {
                         // Rail rounds push with an impulse of 20, all other types with 0.3.
-                        float kickMag = m_ImpactType == ImpactType.Rail ? 20.0f : 0.3f;
+                        float kickMag = m_ImpactType == ImpactType.Rail ? GlobalDefines.PHYSICS_PROJECTILE_RAIL_FORCE : GlobalDefines.PHYSICS_PROJECTILE_FORCE;
 
                         rb.AddForceAtPosition(dirNormalised * kickMag, currentPos, ForceMode.Impulse);
                     }

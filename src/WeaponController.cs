@@ -107,7 +107,7 @@ public class WeaponController : ObjectController
                 {
                     // Only the x width is used. A collider 4 wide gives an offset within ±1.2 on
                     // each axis. Without a collider it is ±1.
-                    tgtMagnitude = col.bounds.size.x / 2.0f * 0.60f;    // Only keep it within 60% of the object's half size
+                    tgtMagnitude = col.bounds.size.x / 2.0f * GlobalDefines.WEAPON_TARGET_VISUAL_OFFSET_BOUNDS_MULTI;    // Only keep it within 60% of the object's half size
                 }
                 m_TargetPosOffset.Set(Random.Range(-tgtMagnitude, tgtMagnitude), Random.Range(-tgtMagnitude, tgtMagnitude), Random.Range(-tgtMagnitude, tgtMagnitude));
             }

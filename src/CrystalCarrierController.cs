@@ -27,7 +27,7 @@ public class CrystalCarrierController : ObjectController
 	private Refinery m_Refinery;
 	private Miner m_Miner;
 	private float m_CarriedCrystal;
-	private Animation m_CrystallsFillAnim;
+	private Animation m_CrystalsFillAnim;
 	private float m_FillTimer;
 	private float m_TargetHeight;
 
@@ -52,10 +52,10 @@ public class CrystalCarrierController : ObjectController
 			m_CrystalRelease.Stop();
 		}
 		
-		m_CrystallsFillAnim = m_CrystalsFill.GetComponent<Animation>();
-		if(m_CrystallsFillAnim)
+		m_CrystalsFillAnim = m_CrystalsFill.GetComponent<Animation>();
+		if(m_CrystalsFillAnim)
 		{
-			m_CrystallsFillAnim.Stop();
+			m_CrystalsFillAnim.Stop();
 		}
 
 		m_MV = GetComponent<MovementVelocity>();
@@ -105,16 +105,16 @@ public class CrystalCarrierController : ObjectController
 		// clamped so it never overshoots the target.
 		if(pos.z != m_TargetHeight)
 		{
-			float coef = pos.z < m_TargetHeight ? HeightChangeSpeed : -HeightChangeSpeed;
+			float heightSpeed = pos.z < m_TargetHeight ? HeightChangeSpeed : -HeightChangeSpeed;
 			
-			pos.z += Time.fixedDeltaTime * coef;
+			pos.z += Time.fixedDeltaTime * heightSpeed;
 			
-			if(coef > 0.0f && pos.z > m_TargetHeight)
+			if(heightSpeed > 0.0f && pos.z > m_TargetHeight)
 			{
 				pos.z = m_TargetHeight;
 			}
 			
-			if(coef < 0.0f && pos.z < m_TargetHeight)
+			if(heightSpeed < 0.0f && pos.z < m_TargetHeight)
 			{
 				pos.z = m_TargetHeight;
 			}
@@ -200,12 +200,12 @@ public class CrystalCarrierController : ObjectController
 			else
 			{
 				// look for a miner that has crystals waiting.
-				Miner miner2 = FindMiner();
+				Miner nextMiner = FindMiner();
 				
 				// miner will be null if one was not found
-				if(miner2 != null)
+				if(nextMiner != null)
 				{
-					m_Miner = miner2;
+					m_Miner = nextMiner;
 					SetCarrierState(CarrierState.GoingToCollect);
 				}
 				else
@@ -284,10 +284,10 @@ public class CrystalCarrierController : ObjectController
 				}
 				
 				// run a little animation for the fill
-				if(m_CrystalsFill &&  m_CrystallsFillAnim)
+				if(m_CrystalsFill &&  m_CrystalsFillAnim)
 				{
 					m_CrystalsFill.SetActive(true);
-					m_CrystallsFillAnim.Play();
+					m_CrystalsFillAnim.Play();
 				}
 				
 				// reset for next pass

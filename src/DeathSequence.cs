@@ -43,12 +43,12 @@ public class DeathSequence : MonoBehaviour
         Collider colObj = GetComponent<Collider>();
         if(colObj)
         {
-            var bounds = colObj.bounds.size;
+            var boundsSize = colObj.bounds.size;
             // Half the smaller x/y extent gives the explosion scatter radius. Example: bounds 4x2
             // give 1.
-            m_Size = Mathf.Min(bounds.x, bounds.y) * 0.5f;
+            m_Size = Mathf.Min(boundsSize.x, boundsSize.y) * 0.5f;
             // Trail attaches at the bottom edge of the bounds.
-            m_TrailOffset = new Vector3(0, -bounds.y * 0.5f, 0);
+            m_TrailOffset = new Vector3(0, -boundsSize.y * 0.5f, 0);
         }
         else
         {
@@ -127,9 +127,9 @@ public class DeathSequence : MonoBehaviour
 
         if(m_SmokeTrail)
         {
-            GameObject go = FXManager.SpawnSmokeTrailFX(transform.position);
-            SmokeTrailFX s = go.GetComponent<SmokeTrailFX>();
-            s.SetParent(gameObject, m_TrailOffset);
+            GameObject smokeTrailObject = FXManager.SpawnSmokeTrailFX(transform.position);
+            SmokeTrailFX smokeTrail = smokeTrailObject.GetComponent<SmokeTrailFX>();
+            smokeTrail.SetParent(gameObject, m_TrailOffset);
         }
     }
 
@@ -161,11 +161,11 @@ public class DeathSequence : MonoBehaviour
     /// </summary>
     IEnumerator SpawnExplosions()
     {
-        float t = 0;
+        float explosionTimer = 0;
         while(m_SequenceTimer > 0)
         {
-            t -= Time.deltaTime;
-            if(t <= 0)
+            explosionTimer -= Time.deltaTime;
+            if(explosionTimer <= 0)
             {
                 Vector3 pos = transform.position;
                 pos.x += Random.Range(-m_Size, m_Size);
@@ -173,7 +173,7 @@ public class DeathSequence : MonoBehaviour
 
                 FXManager.SpawnExplosion(pos, 0);
 
-                t += m_ExplosionsTime;
+                explosionTimer += m_ExplosionsTime;
             }
             yield return null;
         }

@@ -267,8 +267,8 @@ public class EnemyManager : MonoBehaviour
                     Health healthCmp = enemyObj.GetComponent<Health>();
                     if (healthCmp)
                     {
-                        float bonusHealth = healthCmp.GetHealthMax();
-                        healthCmp.SetHealthMax(bonusHealth + bonusHealth * healthBonusMulti);
+                        float baseHealthMax = healthCmp.GetHealthMax();
+                        healthCmp.SetHealthMax(baseHealthMax + baseHealthMax * healthBonusMulti);
                     }
                 }
             }

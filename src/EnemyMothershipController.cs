@@ -41,12 +41,12 @@ public class EnemyMothershipController : EnemyController
 				// this can cause a crash for some reason if it's an object pool
 				if(m_FighterPrefab != null)
 				{
-					GameObject objOjb = Instantiate(m_FighterPrefab, transform.position, Quaternion.identity);
-					if(objOjb)
+					GameObject fighter = Instantiate(m_FighterPrefab, transform.position, Quaternion.identity);
+					if(fighter)
 					{
 						// The fighter spawns inside the mothership, so collisions between them are
 						// ignored.
-						Physics.IgnoreCollision(objOjb.GetComponent<Collider>(), GetComponent<Collider>());
+						Physics.IgnoreCollision(fighter.GetComponent<Collider>(), GetComponent<Collider>());
 					}
 				}
 				
@@ -62,9 +62,9 @@ public class EnemyMothershipController : EnemyController
 	
 	protected bool HasAnyTarget()
 	{
-		foreach(Targeting target in m_Targetings)
+		foreach(Targeting targeting in m_Targetings)
 		{
-			if(target.GetCurrentTarget() != null && target.GetCurrentTargetRange() <= m_MainWeapon.GetFiringRangeMax())
+			if(targeting.GetCurrentTarget() != null && targeting.GetCurrentTargetRange() <= m_MainWeapon.GetFiringRangeMax())
 			{
 				return true;
 			}

@@ -311,11 +311,11 @@ public class Health : MonoBehaviour
             float hpCoef = m_currentHealth / m_HealthMax;
             for (int index = 0; index < m_SpawnedDamageFX.Length; ++index)
             {
-                var em = m_SpawnedDamageFX[index].emission;
+                var emission = m_SpawnedDamageFX[index].emission;
                 bool shouldBeEmitting = (hpCoef <= m_DamageFX[index].healthCoef);
                 // Writes only on a change, so the emission module is not set every frame.
-                if (em.enabled != shouldBeEmitting)
-                    em.enabled = shouldBeEmitting;
+                if (emission.enabled != shouldBeEmitting)
+                    emission.enabled = shouldBeEmitting;
             }
         }
     }

@@ -48,7 +48,7 @@ public class BattleReportCanvas : MonoBehaviour {
 		int levelSet = data.SelectedLevelGet();
 		GameMode mode = data.SelectedGameModeGet();
 		// Ads show in every mode except Campaign levels below 3.
-		if( (mode != GameMode.Campaign) || ((mode == GameMode.Campaign)&&(levelSet >= 3)) )
+		if( (mode != GameMode.Campaign) || ((mode == GameMode.Campaign)&&(levelSet >= GlobalDefines.ADS_START_CAMPAIGN_LEVEL)) )
 		{
 			AdManager.ShowAd(OnAdManagerAdShown);
 		}
@@ -117,7 +117,7 @@ public class BattleReportCanvas : MonoBehaviour {
 				{
 					// Level 18 is the last level, so selection stops advancing there and winning
 					// it completes the campaign.
-					if(levelSet < 18)
+					if(levelSet < GlobalDefines.CAMPAIGN_NUM_LEVELS)
 					{
 						data.SelectedLevelSet(levelSet + 1);
 					}
@@ -128,7 +128,7 @@ public class BattleReportCanvas : MonoBehaviour {
 						totalBucksReward = totalBucksReward + rewards.m_Bucks; // winning level rewards
 					}
 
-					if(levelSet == 18)
+					if(levelSet == GlobalDefines.CAMPAIGN_NUM_LEVELS)
 					{
 						Debug.Log ("Campaign complete!");
 						campaignComplete = true;
@@ -219,7 +219,7 @@ public class BattleReportCanvas : MonoBehaviour {
 			// Order matters, because each later bonus is a fraction of the running total. For
 			// example, level 100 + 3% of 1000 crystals (30) + mission 200 + bonus 70 gives 400.
 			// Protect then adds 80 (20%).
-			int bucksDifficultyBonus = (int)(crystalsMined * 0.03f);
+			int bucksDifficultyBonus = (int)(crystalsMined * GlobalDefines.ENDLESS_REWARDS_BUCKS_CRYSTAL_MULTI);
 			totalBucksReward = totalBucksReward + bucksDifficultyBonus; // 3% of crystals mined
 			totalBucksReward = totalBucksReward + bucksReward; // mission reward
 			totalBucksReward = totalBucksReward + bucksBonusReward;
@@ -227,7 +227,7 @@ public class BattleReportCanvas : MonoBehaviour {
 			int protectionBonus = 0;
 			if(mode == GameMode.Protect) // bonus for protection mission
 			{
-				protectionBonus = protectionBonus + (int)(totalBucksReward * 0.2f);
+				protectionBonus = protectionBonus + (int)(totalBucksReward * GlobalDefines.ENDLESS_REWARDS_BUCKS_PROTECT_BONUS);
 			}
 			// Despite its name, this also holds the difficulty bonus in every mode. Both fractions
 			// come from the same subtotal, so they do not compound.
@@ -242,7 +242,7 @@ public class BattleReportCanvas : MonoBehaviour {
 				{
 					// A won Endless or Protect mission doubles everything so far. For example, 480
 					// becomes 960.
-					totalBucksReward = totalBucksReward + (int)(totalBucksReward * 1f);
+					totalBucksReward = totalBucksReward + (int)(totalBucksReward * GlobalDefines.ENDLESS_REWARDS_BUCKS_VICTORY_BONUS);
 
 					StartCoroutine(TriggerDelayedEndlessLevelAchievement(levelSet));
 				}

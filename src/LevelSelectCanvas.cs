@@ -56,7 +56,7 @@ public class LevelSelectCanvas : MonoBehaviour
 		{
 			// The amount shown must stay equal to the SpaceBucksAdd amount in
 			// OnAdManagerRewardAdShown.
-			m_WatchRewardAdButtonText.text = "Earn <color=#B9FB3CFF>" + 10 + "</color> Bucks!";
+			m_WatchRewardAdButtonText.text = "Earn <color=#B9FB3CFF>" + GlobalDefines.ADS_WATCH_BUCKS_REWARD + "</color> Bucks!";
 		}
 		
 		if(m_PlayButton)
@@ -282,7 +282,7 @@ public class LevelSelectCanvas : MonoBehaviour
 				// Scans levels 0 to 18 and stops at the first locked one. If levels 0 to 5 are
 				// unlocked and 6 is locked, level 5 is selected. If level 0 is locked, the result
 				// is still 0.
-				for(int index = 0; index <= 18; index++)
+				for(int index = 0; index <= GlobalDefines.CAMPAIGN_NUM_LEVELS; index++)
 				{
 					if(persistentData.CampaignLevelIsUnlocked(selCampaign, difficulty, index))
 					{
@@ -405,7 +405,7 @@ public class LevelSelectCanvas : MonoBehaviour
 		{
 			Debug.Log("Adding Ad Reward");
 			
-			PersistentDataManager.GetData().SpaceBucksAdd(10);
+			PersistentDataManager.GetData().SpaceBucksAdd(GlobalDefines.ADS_WATCH_BUCKS_REWARD);
 			
 			PersistentDataManager.Save();
 			
@@ -424,7 +424,7 @@ public class LevelSelectCanvas : MonoBehaviour
 		
 		// Only levels 1 to 18 get buttons. Level 0 is the prologue and is launched through
 		// ClickedCampaignLevelStartBtn.
-		for(int index = 1; index <= 18; index++)
+		for(int index = 1; index <= GlobalDefines.CAMPAIGN_NUM_LEVELS; index++)
 		{
 			Transform levelButton = m_LevelSelectContentView.transform.Find("Level" + index + "Button");
 			
@@ -443,7 +443,7 @@ public class LevelSelectCanvas : MonoBehaviour
 			}
 		}
 		
-		for(int index = 1; index <= 5; index++)
+		for(int index = 1; index <= GlobalDefines.ENDLESS_NUM_LEVELS; index++)
 		{
 			Transform endlessButton = m_LevelSelectContentView.transform.Find("Endless" + index + "Button");
 			

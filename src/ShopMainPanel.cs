@@ -63,7 +63,7 @@ public class ShopMainPanel : MonoBehaviour
 			if( data.SpaceGemsRemove( GEM_SELL_PACK_SIZE[packIndex] ) )
 			{
 				MetricsManager.ShopSellGemsClickedEvent( packIndex );
-				data.SpaceBucksAdd( GEM_SELL_PACK_SIZE[packIndex] * 10 );
+				data.SpaceBucksAdd( GEM_SELL_PACK_SIZE[packIndex] * GlobalDefines.IAP_GEM_BUCKS_VALUE );
 				PersistentDataManager.Save();
 				UpdateControlsToData();
 			}

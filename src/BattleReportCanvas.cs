@@ -204,13 +204,13 @@ public class BattleReportCanvas : MonoBehaviour {
 			m_UnlockText.text = newItem;
 
 			// best mining percent bonus
-			bool bestMinedPercent = false;
+			bool newBestMinedPercent = false;
 			// The best percent is kept per level and difficulty, whether the mission was won or
 			// lost.
 			if(mode ==  GameMode.Endless || mode == GameMode.Protect) // no restriction on best mining percent on win 
 			{
-				bestMinedPercent = data.EndlessMapSetBestMiningPercent(minedPercent, levelSet, (int)diff);
-				if(bestMinedPercent)
+				newBestMinedPercent = data.EndlessMapSetBestMiningPercent(minedPercent, levelSet, (int)diff);
+				if(newBestMinedPercent)
 				{
 					Debug.Log("New Best Mining Percent!: " + minedPercent);
 				}
@@ -219,20 +219,20 @@ public class BattleReportCanvas : MonoBehaviour {
 			// Order matters, because each later bonus is a fraction of the running total. For
 			// example, level 100 + 3% of 1000 crystals (30) + mission 200 + bonus 70 gives 400.
 			// Protect then adds 80 (20%).
-			int bucksDifficultyBonus = (int)(crystalsMined * GlobalDefines.ENDLESS_REWARDS_BUCKS_CRYSTAL_MULTI);
-			totalBucksReward = totalBucksReward + bucksDifficultyBonus; // 3% of crystals mined
+			int bucksMiningBonus = (int)(crystalsMined * GlobalDefines.ENDLESS_REWARDS_BUCKS_CRYSTAL_MULTI);
+			totalBucksReward = totalBucksReward + bucksMiningBonus; // 3% of crystals mined
 			totalBucksReward = totalBucksReward + bucksReward; // mission reward
 			totalBucksReward = totalBucksReward + bucksBonusReward;
 
-			int protectionBonus = 0;
+			int modeAndDifficultyBonus = 0;
 			if(mode == GameMode.Protect) // bonus for protection mission
 			{
-				protectionBonus = protectionBonus + (int)(totalBucksReward * GlobalDefines.ENDLESS_REWARDS_BUCKS_PROTECT_BONUS);
+				modeAndDifficultyBonus = modeAndDifficultyBonus + (int)(totalBucksReward * GlobalDefines.ENDLESS_REWARDS_BUCKS_PROTECT_BONUS);
 			}
-			// Despite its name, this also holds the difficulty bonus in every mode. Both fractions
+			// Besides the Protect bonus, this holds the difficulty bonus in every mode. Both fractions
 			// come from the same subtotal, so they do not compound.
-			protectionBonus = protectionBonus + (int)(totalBucksReward * GlobalDefines.DIFFICULTY_REWARD_BUCKS_BONUS[(int)diff]);
-			totalBucksReward = totalBucksReward + protectionBonus;
+			modeAndDifficultyBonus = modeAndDifficultyBonus + (int)(totalBucksReward * GlobalDefines.DIFFICULTY_REWARD_BUCKS_BONUS[(int)diff]);
+			totalBucksReward = totalBucksReward + modeAndDifficultyBonus;
 
 
 			// success bonus for endless
@@ -272,7 +272,7 @@ public class BattleReportCanvas : MonoBehaviour {
 			PersistentDataManager.Save();
 
 			MetricsManager.AddRewardsEvent(campaignSet, levelSet, diff, mode, 
-			                                 levelBucksReward, bucksDifficultyBonus, bucksReward, bucksBonusReward, protectionBonus, gemsReward);
+			                                 levelBucksReward, bucksMiningBonus, bucksReward, bucksBonusReward, modeAndDifficultyBonus, gemsReward);
 
 			// This level skips the report and goes straight to level select, but its rewards are
 			// still paid above.
@@ -343,7 +343,7 @@ public class BattleReportCanvas : MonoBehaviour {
 					m_MinedPercentPanel.SetActive(true);
 					m_MinedPercentText.text = minedPercent.ToString() + "%";
 					m_BestMinedPercentText.text = data.EndlessMapGetBestMiningPercent(levelSet, (int)diff).ToString() + "%";
-					m_NewBestLabel.SetActive(bestMinedPercent);
+					m_NewBestLabel.SetActive(newBestMinedPercent);
 				}
 				else
 				{
@@ -460,22 +460,21 @@ public class BattleReportCanvas : MonoBehaviour {
 	/// </summary>
 	private IEnumerator ChangeNumberTextDisplay(Text txt, int startNumber, int targetNumber, int totalStart, int totalTarget, bool bBucks, float time)
 	{
-		int CurrentValue = startNumber;
-		if(CurrentValue != targetNumber)
+		if(startNumber != targetNumber)
 		{
-			float numTimer = time;
+			float timeLeft = time;
 
-			while(numTimer > 0f)
+			while(timeLeft > 0f)
 			{
-				txt.text = ((int)((numTimer/time) * CurrentValue)).ToString();
+				txt.text = ((int)((timeLeft/time) * startNumber)).ToString();
 
-				int targetValue = totalTarget - (int)((numTimer/time) * ((float)totalTarget - (float)totalStart));
+				int currentTotal = totalTarget - (int)((timeLeft/time) * ((float)totalTarget - (float)totalStart));
 				if(bBucks)
-					NavigationCanvas.ForceBucksAmount(targetValue);
+					NavigationCanvas.ForceBucksAmount(currentTotal);
 				else
-					NavigationCanvas.ForceGemsAmount(targetValue);
+					NavigationCanvas.ForceGemsAmount(currentTotal);
 
-				numTimer = numTimer - Time.deltaTime;
+				timeLeft = timeLeft - Time.deltaTime;
 				yield return null;
 			}
 			

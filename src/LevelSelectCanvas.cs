@@ -599,22 +599,22 @@ public class LevelSelectCanvas : MonoBehaviour
 				}
 				
 				// Activate a marker on selected buttons
-				Transform firstButton = null;
+				Transform selectedButton = null;
 				
 				// Campaign and endless share one selected-level number, so the button name depends
 				// on the mode.
 				if(selGameMode == GameMode.Campaign)
 				{
-					firstButton = m_LevelSelectContentView.transform.Find("Level" + selLevel + "Button");
+					selectedButton = m_LevelSelectContentView.transform.Find("Level" + selLevel + "Button");
 				}
 				else
 				{
-					firstButton = m_LevelSelectContentView.transform.Find("Endless" + selLevel + "Button");
+					selectedButton = m_LevelSelectContentView.transform.Find("Endless" + selLevel + "Button");
 				}
 				
-				if(firstButton)
+				if(selectedButton)
 				{
-					SetActiveMarker(firstButton.gameObject);
+					SetActiveMarker(selectedButton.gameObject);
 				}
 				
 				if(m_EndlessModePanel)

@@ -86,18 +86,18 @@ public class DebugCanvas : MonoBehaviour {
 		// fresh search. Renderers created while hidden are never touched.
 		if (m_meshes==null) {
 			m_meshes = FindObjectsOfType<MeshRenderer>();
-			foreach (MeshRenderer go in m_meshes) {
+			foreach (MeshRenderer meshRenderer in m_meshes) {
 				// Unity objects destroyed since the search compare equal to null, so they are
 				// skipped.
-				if(go!=null) {
-					go.enabled = false;
+				if(meshRenderer!=null) {
+					meshRenderer.enabled = false;
 				}
 			}
 		}
 		else {
-			foreach (MeshRenderer go in m_meshes) {
-				if(go!=null) {
-					go.enabled = true;
+			foreach (MeshRenderer meshRenderer in m_meshes) {
+				if(meshRenderer!=null) {
+					meshRenderer.enabled = true;
 				}
 			}
 			m_meshes = null;
@@ -107,28 +107,28 @@ public class DebugCanvas : MonoBehaviour {
 	public void DrawMenuToggleStructures() {
 		if (m_structures==null) {
 			// find all the mesh
-			List<Renderer> objs = new List<Renderer>();
+			List<Renderer> renderers = new List<Renderer>();
 			StructureController[] structures = FindObjectsOfType<StructureController>();
-			foreach (StructureController go in structures) {
-				if(go!=null) {
+			foreach (StructureController structure in structures) {
+				if(structure!=null) {
 					// This covers the controller's own object and its children. A renderer under
 					// nested controllers can be listed twice, and toggling it twice does no harm.
-					Renderer[] r = go.GetComponentsInChildren<Renderer>();
-					objs.AddRange( r );
+					Renderer[] childRenderers = structure.GetComponentsInChildren<Renderer>();
+					renderers.AddRange( childRenderers );
 				}
 			}
-			m_structures = objs.ToArray();
+			m_structures = renderers.ToArray();
 			// disable all the mesh
-			foreach (Renderer go in m_structures) {
-				if(go!=null) {
-					go.enabled = false;
+			foreach (Renderer renderer in m_structures) {
+				if(renderer!=null) {
+					renderer.enabled = false;
 				}
 			}
 		}
 		else {
-			foreach (Renderer go in m_structures) {
-				if(go!=null) {
-					go.enabled = true;
+			foreach (Renderer renderer in m_structures) {
+				if(renderer!=null) {
+					renderer.enabled = true;
 				}
 			}
 			m_structures = null;
@@ -138,26 +138,26 @@ public class DebugCanvas : MonoBehaviour {
 	public void DrawMenuToggleEnemies() {
 		if (m_enemies==null) {
 			// find all the mesh
-			List<Renderer> objs = new List<Renderer>();
-			EnemyController[] structures = FindObjectsOfType<EnemyController>();
-			foreach (EnemyController go in structures) {
-				if(go!=null) {
-					Renderer[] r = go.GetComponentsInChildren<Renderer>();
-					objs.AddRange( r );
+			List<Renderer> renderers = new List<Renderer>();
+			EnemyController[] enemies = FindObjectsOfType<EnemyController>();
+			foreach (EnemyController enemy in enemies) {
+				if(enemy!=null) {
+					Renderer[] childRenderers = enemy.GetComponentsInChildren<Renderer>();
+					renderers.AddRange( childRenderers );
 				}
 			}
-			m_enemies = objs.ToArray();
+			m_enemies = renderers.ToArray();
 			// disable all the mesh
-			foreach (Renderer go in m_enemies) {
-				if(go!=null) {
-					go.enabled = false;
+			foreach (Renderer renderer in m_enemies) {
+				if(renderer!=null) {
+					renderer.enabled = false;
 				}
 			}
 		}
 		else {
-			foreach (Renderer go in m_enemies) {
-				if(go!=null) {
-					go.enabled = true;
+			foreach (Renderer renderer in m_enemies) {
+				if(renderer!=null) {
+					renderer.enabled = true;
 				}
 			}
 			m_enemies = null;
@@ -168,20 +168,20 @@ public class DebugCanvas : MonoBehaviour {
 		if (m_vectrosity==null) {
 			// find all the mesh
 			m_vectrosity = FindObjectsOfType<VectorObject3D>();
-			foreach (VectorObject3D go in m_vectrosity) {
-				if(go!=null) {
+			foreach (VectorObject3D vectorObject in m_vectrosity) {
+				if(vectorObject!=null) {
 					// The MeshRenderer and the vector component are switched off together and are
 					// restored together.
-					go.GetComponent<MeshRenderer>().enabled = false;
-					go.enabled = false;
+					vectorObject.GetComponent<MeshRenderer>().enabled = false;
+					vectorObject.enabled = false;
 				}
 			}
 		}
 		else {
-			foreach (VectorObject3D go in m_vectrosity) {
-				if(go!=null) {
-					go.GetComponent<MeshRenderer>().enabled = true;
-					go.enabled = true;
+			foreach (VectorObject3D vectorObject in m_vectrosity) {
+				if(vectorObject!=null) {
+					vectorObject.GetComponent<MeshRenderer>().enabled = true;
+					vectorObject.enabled = true;
 				}
 			}
 			m_vectrosity = null;
@@ -191,26 +191,26 @@ public class DebugCanvas : MonoBehaviour {
 	public void DrawMenuToggleAsteroids() {
 		if (m_asteroids==null) {
 			// find all the mesh
-			List<Renderer> objs = new List<Renderer>();
+			List<Renderer> renderers = new List<Renderer>();
 			CrystalStore[] asteroids = FindObjectsOfType<CrystalStore>();
-			foreach (CrystalStore go in asteroids) {
-				if(go!=null) {
-					Renderer[] r = go.GetComponentsInChildren<Renderer>();
-					objs.AddRange( r );
+			foreach (CrystalStore asteroid in asteroids) {
+				if(asteroid!=null) {
+					Renderer[] childRenderers = asteroid.GetComponentsInChildren<Renderer>();
+					renderers.AddRange( childRenderers );
 				}
 			}
-			m_asteroids = objs.ToArray();
+			m_asteroids = renderers.ToArray();
 			// disable all the mesh
-			foreach (Renderer go in m_asteroids) {
-				if(go!=null) {
-					go.enabled = false;
+			foreach (Renderer renderer in m_asteroids) {
+				if(renderer!=null) {
+					renderer.enabled = false;
 				}
 			}
 		}
 		else {
-			foreach (Renderer go in m_asteroids) {
-				if(go!=null) {
-					go.enabled = true;
+			foreach (Renderer renderer in m_asteroids) {
+				if(renderer!=null) {
+					renderer.enabled = true;
 				}
 			}
 			m_asteroids = null;

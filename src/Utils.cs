@@ -13,7 +13,7 @@ public static class Utils
 
     public static long SystemGetTimeTicksForOneDay()
     {
-        return (long)(864000000000.0);
+        return TimeSpan.TicksPerDay;
     }
 
     public static int SystemGetTimeSecondsForOneDay()
@@ -23,12 +23,12 @@ public static class Utils
 
     public static float SystemGetTimeHoursFromTicks(long ticks)
     {
-        return (float) (ticks / (double) 36000000000);
+        return (float) (ticks / (double) TimeSpan.TicksPerHour);
     }
 
     public static float SystemGetTimeTicksToSeconds(long ticks)
     {
-        return (float) (ticks / (double) 10000000);
+        return (float) (ticks / (double) TimeSpan.TicksPerSecond);
     }
 
     //Convert 3D world positions into UI Canvas coords

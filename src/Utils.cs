@@ -34,8 +34,8 @@ public static class Utils
     //Convert 3D world positions into UI Canvas coords
     public static Vector2 WorldPosToUIPos(Vector3 worldPos)
     {
-        Vector3 vector = Camera.main.WorldToScreenPoint(worldPos);
-        return new Vector2(vector.x, Screen.height - vector.y);
+        Vector3 screenPos = Camera.main.WorldToScreenPoint(worldPos);
+        return new Vector2(screenPos.x, Screen.height - screenPos.y);
     }
 
     public static Vector3 ScreenPosToWorldPos(Vector2 screenPos)
@@ -224,10 +224,10 @@ public static class Utils
     //Should avoid calling this and editing the FX object directly as it's recommended to not call SetActive on effects.
     public static void FXObjectSetActive(GameObject obj, bool bActive)
     {
-        if ((bool)obj)
+        if (obj)
         {
             ParticleSystem ps = obj.GetComponent<ParticleSystem>();
-            if ((bool)ps)
+            if (ps)
             {
                 ParticleSystem.EmissionModule em = ps.emission;
                 em.enabled = bActive;

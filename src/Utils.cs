@@ -138,7 +138,7 @@ public static class Utils
 
     public static void ApplyDamageToTargetsInArea(Vector3 pos, float range, float damage, int layerMask, bool applyForce = true)
     {
-        float forceRange = range * 2.0f;
+        float forceRange = range * GlobalDefines.PHYSICS_EXPLOSION_RANGE_MULTI;
         Collider[] hitColliders = Physics.OverlapSphere(pos, range, layerMask);
         foreach (Collider collider in hitColliders)
         {
@@ -154,7 +154,7 @@ public static class Utils
                 rb = collider.GetComponent<Rigidbody>();
                 if (rb)
                 {
-                    rb.AddExplosionForce(14.0f, pos, forceRange, 0f, ForceMode.Impulse); //Applies force to only rigidbodies
+                    rb.AddExplosionForce(GlobalDefines.PHYSICS_EXPLOSION_FORCE, pos, forceRange, 0f, ForceMode.Impulse); //Applies force to only rigidbodies
                 }
             }
         }

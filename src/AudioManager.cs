@@ -290,7 +290,7 @@ public class AudioManager : MonoBehaviour
 	/// </summary>
 	protected GameObject m_ManagedSFXObject;
 	// build out of pairs of sfx. Up to 8 at a time
-    protected AudioSource[,] m_ManagedSFXSources = new AudioSource[(int)ManagedSFX.Max,8];
+    protected AudioSource[,] m_ManagedSFXSources = new AudioSource[(int)ManagedSFX.Max,GlobalDefines.AUDIO_MANAGED_SFX_NUM_SOURCES_MAX];
 
     // Used to maintain a minimum interval between plays
     protected float[] m_ManagedSFXIntervalTimer = new float[(int)ManagedSFX.Max];
@@ -414,7 +414,7 @@ public class AudioManager : MonoBehaviour
             if (m_Instance.m_ManagedSFXIntervalTimer[sfxIdx] == 0.0f)
             {
                 // find the first free one and play it
-                for (int i = 0; i < 8; i++)
+                for (int i = 0; i < GlobalDefines.AUDIO_MANAGED_SFX_NUM_SOURCES_MAX; i++)
                 {
                     // Sources, pitch and interval are all taken for the variant picked above, not
                     // the type passed in. Slots past NUM_SOURCES are null.

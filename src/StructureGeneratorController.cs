@@ -33,16 +33,16 @@ public class StructureGeneratorController : StructureController {
 			// The upgrade effect is a fraction added on top of the current value, so a max of 100
 			// with an effect of 0.25 becomes 125. All boosts are applied before base.Start() runs.
 			m_Health.SetHealthMax(m_Health.GetHealthMax() +
-				m_Health.GetHealthMax() * persistentData.PersistentUpgradeGetEffect(17));					//Health max
+				m_Health.GetHealthMax() * persistentData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.PowerGenerator_Health));					//Health max
 		}
 		
 		if (m_PowerGenerator) {
 			// Speed and power max scale independently. A speed of 4 with an effect of 0.5 becomes
 			// 6.
 			m_PowerGenerator.SetPowerGenSpeed(m_PowerGenerator.GetPowerGenSpeed() +
-				m_PowerGenerator.GetPowerGenSpeed() * persistentData.PersistentUpgradeGetEffect(18)); 		//Gen speed
+				m_PowerGenerator.GetPowerGenSpeed() * persistentData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.PowerGenerator_Speed)); 		//Gen speed
 			m_PowerGenerator.SetPowerMax(m_PowerGenerator.GetPowerMax() +
-				m_PowerGenerator.GetPowerMax() * persistentData.PersistentUpgradeGetEffect(19));			//Power max
+				m_PowerGenerator.GetPowerMax() * persistentData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.PowerGenerator_Capacity));			//Power max
 			
 		}
 		
@@ -149,7 +149,7 @@ public class StructureGeneratorController : StructureController {
 		// The level must be a valid index into m_UpgradeDamageIncrease. An increase of 2 with an
 		// effect of 0.5 gives 3.
 		return m_UpgradeDamageIncrease[level] + m_UpgradeDamageIncrease[level] * 
-				PersistentDataManager.GetData().PersistentUpgradeGetEffect(18); 	//Gen speed
+				PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.PowerGenerator_Speed); 	//Gen speed
 	}
 	
 	/// <summary>

@@ -14,7 +14,7 @@ public class StructureInterceptorTurretController : StructureController {
 		// Handle multiple lasers possibilities. In Awake, much before Weapon.Start() functions are called.
 
 		// Destroy Targeting components to get down to the not-destroyed amount of lasers requested.
-		int numLasersRequested = 1 + (int)PersistentDataManager.GetData().PersistentUpgradeGetEffect(16);
+		int numLasersRequested = 1 + (int)PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.InterceptorTurret_Num_Lasers);
 		// The effect is cut to an int, so an effect of 1.7 gives 2 lasers. A count outside 1..3 is
 		// only logged, and every component is kept. At exactly 3 nothing is removed.
 		if (numLasersRequested < 1 || numLasersRequested > 3) {
@@ -57,7 +57,7 @@ public class StructureInterceptorTurretController : StructureController {
 		
 		if (m_Health) {
 			m_Health.SetHealthMax(m_Health.GetHealthMax() +
-				m_Health.GetHealthMax() * persistentData.PersistentUpgradeGetEffect(14));					//Health max
+				m_Health.GetHealthMax() * persistentData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.InterceptorTurret_Health));					//Health max
 		}
 
 		// Update items across all laser groups
@@ -110,6 +110,6 @@ public class StructureInterceptorTurretController : StructureController {
     /// <returns>The upgrade persistent range boost.</returns>
     protected override float GetUpgradePersistentRangeBoost() {
         // One effect drives both the weapon and the targeting ranges.
-        return PersistentDataManager.GetData().PersistentUpgradeGetEffect(15);
+        return PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.InterceptorTurret_Range);
     }
 }

@@ -16,7 +16,7 @@ public class StructureLaserTurretController : StructureController {
 		
 		if (m_Health) {
 			m_Health.SetHealthMax(m_Health.GetHealthMax() +
-				m_Health.GetHealthMax() * persistentData.PersistentUpgradeGetEffect(8));					//Health max
+				m_Health.GetHealthMax() * persistentData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.LaserTurret_Health));					//Health max
 		}
 		
 		if (m_MainWeapon) {
@@ -61,7 +61,7 @@ public class StructureLaserTurretController : StructureController {
     /// <returns>The upgrade persistent range boost.</returns>
     protected override float GetUpgradePersistentRangeBoost() {
         // This is read fresh from persistent data on every call, not cached.
-        return PersistentDataManager.GetData().PersistentUpgradeGetEffect(10);
+        return PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.LaserTurret_Range);
     }
     
     /// <summary>
@@ -69,6 +69,6 @@ public class StructureLaserTurretController : StructureController {
     /// </summary>
     /// <returns>The upgrade persistent damage boost.</returns>
     protected override float GetUpgradePersistentDamageBoost() {
-        return PersistentDataManager.GetData().PersistentUpgradeGetEffect(9);
+        return PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.LaserTurret_Damage);
     }
 }

@@ -41,11 +41,11 @@ public class StructureMinerController : StructureController
         {
             // Max health gains a fraction of itself. For example, 100 with an effect of 0.2
             // becomes 120.
-            m_Health.SetHealthMax(m_Health.GetHealthMax() + m_Health.GetHealthMax()*pData.PersistentUpgradeGetEffect(6));
+            m_Health.SetHealthMax(m_Health.GetHealthMax() + m_Health.GetHealthMax()*pData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Miner_Health));
         }
         if(m_Miner)
         {
-            m_Miner.SetMiningSpeed(m_Miner.GetMiningSpeed() + m_Miner.GetMiningSpeed() * pData.PersistentUpgradeGetEffect(7));
+            m_Miner.SetMiningSpeed(m_Miner.GetMiningSpeed() + m_Miner.GetMiningSpeed() * pData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Miner_Speed));
         }
 
         base.Start();
@@ -177,7 +177,7 @@ public class StructureMinerController : StructureController
 
 	public override float GetEffectivenessIncreaseForLevel(int level)
 	{
-		return m_UpgradeDamageIncrease[level] + m_UpgradeDamageIncrease[level] * PersistentDataManager.GetData().PersistentUpgradeGetEffect(7);
+		return m_UpgradeDamageIncrease[level] + m_UpgradeDamageIncrease[level] * PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.Miner_Speed);
 	}
 
 	public override float GetCurrentEffectiveness()

@@ -19,7 +19,7 @@ public class StructureRadarController : StructureController
         base.Start();
         if (m_Radar)
         {
-            float upgradeEffect = PersistentDataManager.GetData().PersistentUpgradeGetEffect(35);
+            float upgradeEffect = PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.Radar_Range);
 
             m_Radar.m_DetectRangeMax += m_Radar.m_DetectRangeMax * upgradeEffect;
             // The boosted base is kept so Upgrade can rebuild the range from it.
@@ -58,7 +58,7 @@ public class StructureRadarController : StructureController
 		{
 			if (m_Radar)
 			{
-				float upgradeEffect = PersistentDataManager.GetData().PersistentUpgradeGetEffect(35);
+				float upgradeEffect = PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.Radar_Range);
 
 				// Reset
 				m_RangeOverride = m_InitialDetectRange;

@@ -52,10 +52,10 @@ public class StructureRepairStationController : StructureController
 		PersistentData pData = PersistentDataManager.GetData();
 		if (m_Health)
 		{
-			m_Health.SetHealthMax(m_Health.GetHealthMax() + m_Health.GetHealthMax() * pData.PersistentUpgradeGetEffect(20));
+			m_Health.SetHealthMax(m_Health.GetHealthMax() + m_Health.GetHealthMax() * pData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.RepairStation_Health));
 		}
 		// For example, a repair range of 10 with an effect of 0.2 becomes 12.
-		m_RepairRange += m_RepairRange * pData.PersistentUpgradeGetEffect(21);
+		m_RepairRange += m_RepairRange * pData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.RepairStation_Range);
 
 		base.Start();
 
@@ -135,7 +135,7 @@ public class StructureRepairStationController : StructureController
             m_RangeOverride = m_RepairRange;
             for (int i = 0; i <= m_CurrentUpgradeLevel; i++)
             {
-                m_RangeOverride += (m_UpgradeRangeIncrease[i] + m_UpgradeRangeIncrease[i] * PersistentDataManager.GetData().PersistentUpgradeGetEffect(21));
+                m_RangeOverride += (m_UpgradeRangeIncrease[i] + m_UpgradeRangeIncrease[i] * PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.RepairStation_Range));
             }
 
 			// Newly unlocked bays show now. Their drones spawn in the next Update.

@@ -62,7 +62,7 @@ public class StructureShipyardController : StructureController
 
         PersistentData pData = PersistentDataManager.GetData();
         // Boosted before base.Awake. Start copies it into m_RangeOverride.
-        m_DefendRange += m_DefendRange * pData.PersistentUpgradeGetEffect(24);
+        m_DefendRange += m_DefendRange * pData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Shipyard_Range);
 
         base.Awake();
     }
@@ -74,7 +74,7 @@ public class StructureShipyardController : StructureController
 		PersistentData pData = PersistentDataManager.GetData();
 		if (m_Health)
 		{
-			m_Health.SetHealthMax(m_Health.GetHealthMax() + m_Health.GetHealthMax() * pData.PersistentUpgradeGetEffect(23));
+			m_Health.SetHealthMax(m_Health.GetHealthMax() + m_Health.GetHealthMax() * pData.PersistentUpgradeGetEffect((int)PersistentUpgradeType.Shipyard_Health));
 		}
 
 		if (m_RepairBeamPrefab)
@@ -342,7 +342,7 @@ public class StructureShipyardController : StructureController
         {
             // For example, a boosted defend range of 33 plus level increases of 0 and 5 with an
             // effect of 0.1 gives 38.5 at level 1.
-            m_RangeOverride += (m_UpgradeRangeIncrease[i] + m_UpgradeRangeIncrease[i] * PersistentDataManager.GetData().PersistentUpgradeGetEffect(24));
+            m_RangeOverride += (m_UpgradeRangeIncrease[i] + m_UpgradeRangeIncrease[i] * PersistentDataManager.GetData().PersistentUpgradeGetEffect((int)PersistentUpgradeType.Shipyard_Range));
         }
     }
 

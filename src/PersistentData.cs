@@ -266,15 +266,15 @@ public class PersistentData
 	/// </summary>
 	public int StructureGetNumPurchasable()
 	{
-		int num = 0;
+		int numPurchasable = 0;
 		for (StructureType type = StructureType.SpaceStation; type < StructureType.Max; type++)
 		{
 			if (StructureIsUnlocked(type) && !StructureIsPurchased(type))
 			{
-				num++;
+				numPurchasable++;
 			}
 		}
-		return num;
+		return numPurchasable;
 	}
 
 	public bool StationAbilityIsUnlocked(StationAbilityType type)
@@ -309,15 +309,15 @@ public class PersistentData
 
 	public int StationAbilityGetNumPurchasable()
 	{
-		int num = 0;
+		int numPurchasable = 0;
 		for (StationAbilityType type = StationAbilityType.EMP; type <= StationAbilityType.Nova; type++)
 		{
 			if (StationAbilityIsUnlocked(type) && !StationAbilityIsPurchased(type))
 			{
-				num++;
+				numPurchasable++;
 			}
 		}
-		return num;
+		return numPurchasable;
 	}
 
 	/// <summary>

@@ -120,16 +120,16 @@ public static class DailyQuestManager
 	/// </summary>
 	public static DailyQuest GetQuest(int index)
 	{
-		int quest = 0;
+		int questIndex = 0;
 
-		foreach (DailyQuest quest2 in m_Quests)
+		foreach (DailyQuest quest in m_Quests)
 		{
-			if ( quest2.IsActive() || quest2.IsComplete() )
+			if ( quest.IsActive() || quest.IsComplete() )
 			{
-				if (index == quest)
-					return quest2;
+				if (index == questIndex)
+					return quest;
 
-				quest++;
+				questIndex++;
 			}
 		}
 
@@ -297,14 +297,14 @@ public static class DailyQuestManager
 
 	private static long GetMostRecentQuestDays()
 	{
-		long recentQuestTime = 0 ;
+		long recentQuestDay = 0 ;
 		foreach (DailyQuest quest in m_Quests)
 		{
-			if ( quest.GetDayIssued() > recentQuestTime )
-				recentQuestTime = quest.GetDayIssued();
+			if ( quest.GetDayIssued() > recentQuestDay )
+				recentQuestDay = quest.GetDayIssued();
 		}	
 
-		return recentQuestTime;
+		return recentQuestDay;
 	}
 
 	private static int GetAvailableQuestIndex()

@@ -286,8 +286,8 @@ public static class DailyQuestManager
 		DailyQuestSaveData[] questStates = persist.DailyQuestGetData();
 
 		// Get quest data from quest states
-		m_Quests = new DailyQuest[ 3 ];
-		for (int i = 0; i < 3; ++i)
+		m_Quests = new DailyQuest[ GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX ];
+		for (int i = 0; i < GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX; ++i)
 		{
 			// Reads the first three saved states, so the saved array must hold at least three
 			// entries.

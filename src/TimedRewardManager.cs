@@ -22,14 +22,14 @@ public static class TimedRewardManager
 		long randomDuration = 0;
 			
 		// Set the reward duration time
-		randomDuration = (long)UnityEngine.Random.Range( Utils.SystemGetTimeTicksForOneDay() * 0.5f, Utils.SystemGetTimeTicksForOneDay() * 1.2f );
+		randomDuration = (long)UnityEngine.Random.Range( Utils.SystemGetTimeTicksForOneDay() * GlobalDefines.TIMED_REWARD_DURATION_MIN_DAYS, Utils.SystemGetTimeTicksForOneDay() * GlobalDefines.TIMED_REWARD_DURATION_MAX_DAYS );
 
 		// Pick a reward
 		// Calc all the weights
 		int totalWeight = 0;
 		// Only the first 10 weights are summed, and their order must match TimedRewardType so
 		// index i maps to reward i.
-		for( int i = 0; i < 10; i++ )
+		for( int i = 0; i < (int)TimedRewardType.Max; i++ )
 		{
 			totalWeight += GlobalDefines.TIMED_REWARD_WEIGHT[i];
 		}
@@ -42,7 +42,7 @@ public static class TimedRewardManager
 		// Reused as a running sum; the first entry whose running sum exceeds randomWeight wins, so
 		// a zero weight is never picked.
 		totalWeight = 0;
-		for( int i = 0; i < 10; i++ )
+		for( int i = 0; i < (int)TimedRewardType.Max; i++ )
 		{
 			totalWeight += GlobalDefines.TIMED_REWARD_WEIGHT[i];
 			if( randomWeight < totalWeight)

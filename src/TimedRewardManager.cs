@@ -111,8 +111,7 @@ public static class TimedRewardManager
 			{
 				// Sometime in the future
 				long remainingTimeTicks = ( m_Data.m_TimeIssued + m_Data.m_Duration ) - Utils.SystemGetTimeStampTicks();				
-				float hours = Utils.SystemGetTimeHoursFromTicks( remainingTimeTicks );
-				return hours;
+				return Utils.SystemGetTimeHoursFromTicks( remainingTimeTicks );
 			}
 		}
 

@@ -137,8 +137,8 @@ public class StructureController : ObjectController
 				// Power still needed to finish the build. Each power unit adds 0.25 *
 				// invisRampFactor health. For example, with HealthMax 100, factor 1 and health 20,
 				// the 80 missing health needs 80 / 0.25 = 320 power.
-				float constructionPowerRequired = (missingHealth / 0.25f) / invisRampFactor;
-				float drainSpeed = 2.5f * Time.deltaTime;
+				float constructionPowerRequired = (missingHealth / GlobalDefines.STRUCTURE_BUILD_HEALTH_POWER_MULTI) / invisRampFactor;
+				float drainSpeed = GlobalDefines.STRUCTURE_BUILD_POWER_DRAIN_SPEED * Time.deltaTime;
 				if (drainSpeed > constructionPowerRequired) {
 					drainSpeed = constructionPowerRequired;
 				}
@@ -149,7 +149,7 @@ public class StructureController : ObjectController
 				{
 					// A random 0.5–1 s interval before the next path search, so structures placed
 					// together don't all search in the same frame.
-					m_BuildTimer += 1.0f * UnityEngine.Random.Range(0.5f, 1.0f);
+					m_BuildTimer += GlobalDefines.CMP_POWER_NODE_PATHFIND_TIME * UnityEngine.Random.Range(0.5f, 1.0f);
 					m_BuildGen = m_PowerNode.PathFindToGenerator();
 				}
 
@@ -167,7 +167,7 @@ public class StructureController : ObjectController
 					bPowerDrain = resultSpeed > 0.0f;
 
 					// Change health
-					m_Health.ChangeHealth(resultSpeed * 0.25f * invisRampFactor);
+					m_Health.ChangeHealth(resultSpeed * GlobalDefines.STRUCTURE_BUILD_HEALTH_POWER_MULTI * invisRampFactor);
 
 					// Finish building the structure once it is done
 					if (m_Health.GetCurrentHealth() >= m_Health.m_HealthMax)
@@ -778,9 +778,9 @@ public class StructureController : ObjectController
 		
 		// Dividing by the parent scale keeps the world scale at 0.013. A parent scale of 2 gives a
 		// local scale of 0.0065.
-		structureStatusObj.transform.localScale = new Vector3(0.013f / transform.localScale.x
-		, 0.013f / transform.localScale.y
-		, 0.013f / transform.localScale.z);
+		structureStatusObj.transform.localScale = new Vector3(GlobalDefines.STRUCTURE_STATUS_SIZE / transform.localScale.x
+		, GlobalDefines.STRUCTURE_STATUS_SIZE / transform.localScale.y
+		, GlobalDefines.STRUCTURE_STATUS_SIZE / transform.localScale.z);
 		
 		m_StructureStatusObject = structureStatusObj.GetComponent<StructureStatus>();
 	}

@@ -23,8 +23,8 @@ public class StructureShipyardController : StructureController
     /// <summary>
     /// Indices match m_RepairBeamFX. GetNumUnitsMax must not exceed 16.
     /// </summary>
-    protected GameObject[] m_Units = new GameObject[16];
-    protected RepairBeamFX[] m_RepairBeamFX = new RepairBeamFX[16];
+    protected GameObject[] m_Units = new GameObject[GlobalDefines.STRUCTURE_SHIPYARD_NUM_UNITS_MAX];
+    protected RepairBeamFX[] m_RepairBeamFX = new RepairBeamFX[GlobalDefines.STRUCTURE_SHIPYARD_NUM_UNITS_MAX];
 
     protected UnitBehaviour m_UnitBehaviour;
 
@@ -80,7 +80,7 @@ public class StructureShipyardController : StructureController
 		if (m_RepairBeamPrefab)
 		{
 			// One beam per unit slot, indexed like m_Units.
-			for (int i = 0; i < 16; i++)
+			for (int i = 0; i < GlobalDefines.STRUCTURE_SHIPYARD_NUM_UNITS_MAX; i++)
 			{
 				GameObject repairBeamObject = Instantiate(m_RepairBeamPrefab);
 
@@ -188,11 +188,11 @@ public class StructureShipyardController : StructureController
 
         bool bRepair = false;
         // Without power the beams let go of every fighter.
-        bool bPowered = m_PowerBattery && m_PowerBattery.GetPower() >= 0.5f;
+        bool bPowered = m_PowerBattery && m_PowerBattery.GetPower() >= GlobalDefines.STRUCTURE_SHIPYARD_HEAL_POWER_MIN;
         if (m_PowerBattery)
         {
             // Do the repairs
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < GlobalDefines.STRUCTURE_SHIPYARD_NUM_UNITS_MAX; i++)
             {
                 if (m_Units[i] != null && m_RepairBeamFX[i] != null)
                 {
@@ -204,9 +204,9 @@ public class StructureShipyardController : StructureController
                         // A squared distance of 16 means within 4 units, with z ignored.
                         // RemovePower comes last, so power is only drawn for damaged fighters that
                         // are in range.
-                        if (bPowered && unitHealth.GetCurrentHealth() < unitHealth.GetHealthMax() && distVec.sqrMagnitude <= 16 && m_PowerBattery.RemovePower(0.7f * Time.deltaTime) > 0)
+                        if (bPowered && unitHealth.GetCurrentHealth() < unitHealth.GetHealthMax() && distVec.sqrMagnitude <= GlobalDefines.STRUCTURE_SHIPYARD_HEAL_DISTANCE_SQU && m_PowerBattery.RemovePower(GlobalDefines.STRUCTURE_SHIPYARD_HEAL_POWER_DRAIN_SPEED * Time.deltaTime) > 0)
                         {
-                            unitHealth.ChangeHealth(0.4f * Time.deltaTime);
+                            unitHealth.ChangeHealth(GlobalDefines.STRUCTURE_SHIPYARD_HEAL_SPEED * Time.deltaTime);
 
                             // Visual too
                             m_RepairBeamFX[i].SetStartObject(gameObject);
@@ -307,7 +307,7 @@ public class StructureShipyardController : StructureController
 	public override float GetEffectivenessIncreaseForLevel(int level)
 	{
 		// Each level adds two fighter slots.
-		return 2;
+		return GlobalDefines.STRUCTURE_SHIPYARD_NUM_UNITS_EXTRA_PER_UPGRADE;
 	}
 
 	public override float GetCurrentEffectiveness()
@@ -325,7 +325,7 @@ public class StructureShipyardController : StructureController
         }
         else if(m_UnitBehaviour == UnitBehaviour.Repairing)
         {
-            m_RangeOverride = 5;
+            m_RangeOverride = GlobalDefines.STRUCTURE_SHIPYARD_HEAL_DEFEND_RANGE;
             SetAllUnitsTargetTags(GetTargetTagsForBehaviour());
         }
         else if(m_UnitBehaviour == UnitBehaviour.Defending)
@@ -403,7 +403,7 @@ public class StructureShipyardController : StructureController
     public int GetNumUnitsMax()
     {
         // Level 0 gives 4 slots and level 6 gives 16. Higher levels exceed the 16-slot arrays.
-        return 4 + 2 * m_CurrentUpgradeLevel;
+        return GlobalDefines.STRUCTURE_SHIPYARD_NUM_UNITS_START + GlobalDefines.STRUCTURE_SHIPYARD_NUM_UNITS_EXTRA_PER_UPGRADE * m_CurrentUpgradeLevel;
     }
 
     protected int GetFreeUnitIndex()
@@ -422,7 +422,7 @@ public class StructureShipyardController : StructureController
     protected void AssignUnit(GameObject unitObject, int index)
     {
         // Out-of-range or occupied slots are refused and logged, and the unit stays unassigned.
-        if(index >= 0 && index < 16 && m_Units[index] == null)
+        if(index >= 0 && index < GlobalDefines.STRUCTURE_SHIPYARD_NUM_UNITS_MAX && m_Units[index] == null)
         {
             m_Units[index] = unitObject;
         }

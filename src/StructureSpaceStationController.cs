@@ -83,7 +83,7 @@ public class StructureSpaceStationController : StructureController
 
                 if (m_PowerGenerator)
                 {
-                    m_PowerGenerator.SetPowerGenSpeed(m_PowerGenerator.GetPowerGenSpeed() / 3);
+                    m_PowerGenerator.SetPowerGenSpeed(m_PowerGenerator.GetPowerGenSpeed() / GlobalDefines.GEM_BOOST_STATION_ENERGY_CHARGE_MULTI);
                 }
 
                 if(m_BoostEnergyChargeFX)
@@ -104,7 +104,7 @@ public class StructureSpaceStationController : StructureController
         m_LastHealth = m_Health.GetCurrentHealth();
 
         // If the SS has less than 25% power, play an audio file (using the speech voice files) "Low Power".
-        if (m_PowerGenerator && (m_PowerGenerator.GetPower() / m_PowerGenerator.GetPowerMax()) < 0.25f)
+        if (m_PowerGenerator && (m_PowerGenerator.GetPower() / m_PowerGenerator.GetPowerMax()) < GlobalDefines.STRUCTURE_SPACE_STATION_LOW_POWER_WARNING)
         {
             AudioManager.PlayManagedSFX(AudioManager.ManagedSFX.SpeechPowerLow);
         }
@@ -117,7 +117,7 @@ public class StructureSpaceStationController : StructureController
 
     public override void Kill()
     {
-        GameCameraController.StartCameraShake(1.0f, 1.2f);
+        GameCameraController.StartCameraShake(GlobalDefines.CAMERA_SHAKE_SS_DESTROY_DURATION, GlobalDefines.CAMERA_SHAKE_SS_DESTROY_MAGNITUDE);
         base.Kill();
     }
 
@@ -126,7 +126,7 @@ public class StructureSpaceStationController : StructureController
         if(HasEnoughPowerForEMP())
         {
             // Costs 70 power, the same figure HasEnoughPowerForEMP checks. Change both together.
-            m_PowerGenerator.RemovePower(70.0f);
+            m_PowerGenerator.RemovePower(GlobalDefines.STRUCTURE_SPACE_STATION_EMP_POWER_COST);
 
             FXManager.SpawnEMP(transform.position);
         }
@@ -134,7 +134,7 @@ public class StructureSpaceStationController : StructureController
 
     public bool HasEnoughPowerForEMP()
     {
-        return (m_PowerGenerator.GetPower() >= 70.0f);
+        return (m_PowerGenerator.GetPower() >= GlobalDefines.STRUCTURE_SPACE_STATION_EMP_POWER_COST);
     }
 
     public void ActivateNova()
@@ -142,7 +142,7 @@ public class StructureSpaceStationController : StructureController
         if (HasEnoughPowerForNova())
         {
             // Costs 80 power, the same figure HasEnoughPowerForNova checks. Change both together.
-            m_PowerGenerator.RemovePower(80.0f);
+            m_PowerGenerator.RemovePower(GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_POWER_COST);
 
             FXManager.SpawnNova(transform.position);
         }
@@ -150,7 +150,7 @@ public class StructureSpaceStationController : StructureController
 
     public bool HasEnoughPowerForNova()
     {
-        return (m_PowerGenerator.GetPower() >= 80.0f);
+        return (m_PowerGenerator.GetPower() >= GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_POWER_COST);
     }
 
     public void ActivateBoostEnergyCharge()
@@ -161,7 +161,7 @@ public class StructureSpaceStationController : StructureController
         {
             if (m_PowerGenerator)
             {
-                m_PowerGenerator.SetPowerGenSpeed(m_PowerGenerator.GetPowerGenSpeed() * 3);
+                m_PowerGenerator.SetPowerGenSpeed(m_PowerGenerator.GetPowerGenSpeed() * GlobalDefines.GEM_BOOST_STATION_ENERGY_CHARGE_MULTI);
             }
 
             if (m_BoostEnergyChargeFX == null)
@@ -175,7 +175,7 @@ public class StructureSpaceStationController : StructureController
         }
 
         // Each call adds 30 seconds. Two activations give 60 seconds at a single ×3 speed.
-        m_BoostEnergyChargeTimer += 30.0f;
+        m_BoostEnergyChargeTimer += GlobalDefines.GEM_BOOST_STATION_ENERGY_CHARGE_DURATION;
     }
 
     public override bool ActivateEndOfLevelWarp(bool spawnDefaultWarp = false)

@@ -78,16 +78,16 @@ public class GlobalMusicManager : MonoBehaviour {
             m_MusicSource = src;
             m_MusicSource.Play();
 
-            float vol2 = 0f;
-            while (vol2 < 1f)
+            float vol = 0f;
+            while (vol < 1f)
             {
-                vol2 += Time.deltaTime / FADE_TIME;
-                if (vol2 > 1f)
+                vol += Time.deltaTime / FADE_TIME;
+                if (vol > 1f)
                 {
-                    vol2 = 1f;
+                    vol = 1f;
                 }
 
-                m_MusicSource.volume = vol2;
+                m_MusicSource.volume = vol;
                 yield return null;
             }
         }

@@ -15,18 +15,18 @@ public class DailyQuestSaveData : ISerializable
 	public DailyQuestSaveData(SerializationInfo info, StreamingContext context)
 	{
 		Reset();
-		foreach (SerializationEntry current in info)
+		foreach (SerializationEntry entry in info)
 		{
-			switch (current.Name)
+			switch (entry.Name)
 			{
 				case "m_Type":
-					m_Type = (DailyQuestType)((int)current.Value);
+					m_Type = (DailyQuestType)((int)entry.Value);
 					break;
 				case "m_DayIssued":
-					m_DayIssued = (long)current.Value;
+					m_DayIssued = (long)entry.Value;
 					break;
 				case "m_Progress":
-					m_Progress = (int)current.Value;
+					m_Progress = (int)entry.Value;
 					break;
 			}
 		}

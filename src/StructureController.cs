@@ -129,15 +129,15 @@ public class StructureController : ObjectController
 				// Ratio of the current max health to the unmodified max. A max raised from 100 to
 				// 150 gives 1.5, so each power unit adds 1.5 times as much health and the total
 				// power cost stays the same.
-				float invisRampFactor = m_Health.m_HealthMax / m_Health.GetInitialUnmodifiedHealthMax();
+				float healthMaxFactor = m_Health.m_HealthMax / m_Health.GetInitialUnmodifiedHealthMax();
 
 				// max drain speed: 2.5 total structure health per second
-				// not include any invisRampFactor
+				// not include any healthMaxFactor
 				float missingHealth = m_Health.m_HealthMax - m_Health.GetCurrentHealth();
 				// Power still needed to finish the build. Each power unit adds 0.25 *
-				// invisRampFactor health. For example, with HealthMax 100, factor 1 and health 20,
+				// healthMaxFactor health. For example, with HealthMax 100, factor 1 and health 20,
 				// the 80 missing health needs 80 / 0.25 = 320 power.
-				float constructionPowerRequired = (missingHealth / GlobalDefines.STRUCTURE_BUILD_HEALTH_POWER_MULTI) / invisRampFactor;
+				float constructionPowerRequired = (missingHealth / GlobalDefines.STRUCTURE_BUILD_HEALTH_POWER_MULTI) / healthMaxFactor;
 				float drainSpeed = GlobalDefines.STRUCTURE_BUILD_POWER_DRAIN_SPEED * Time.deltaTime;
 				if (drainSpeed > constructionPowerRequired) {
 					drainSpeed = constructionPowerRequired;
@@ -167,7 +167,7 @@ public class StructureController : ObjectController
 					bPowerDrain = resultSpeed > 0.0f;
 
 					// Change health
-					m_Health.ChangeHealth(resultSpeed * GlobalDefines.STRUCTURE_BUILD_HEALTH_POWER_MULTI * invisRampFactor);
+					m_Health.ChangeHealth(resultSpeed * GlobalDefines.STRUCTURE_BUILD_HEALTH_POWER_MULTI * healthMaxFactor);
 
 					// Finish building the structure once it is done
 					if (m_Health.GetCurrentHealth() >= m_Health.m_HealthMax)
@@ -180,10 +180,10 @@ public class StructureController : ObjectController
 				float zHeight = GetComponent<Collider>().bounds.size.z;
 				float initialHeight = zHeight;
 
-				float construc = m_Health.GetCurrentHealth() / m_Health.m_HealthMax;
+				float constructionCoef = m_Health.GetCurrentHealth() / m_Health.m_HealthMax;
 				// Fill runs from 0.7 * height at the 20% starting health to -0.5 * height when
 				// complete. With a height of 4 that is 2.8 down to -2.
-				m_MaterialManager.SetMaterialHealthFill(initialHeight - (construc * (initialHeight * 1.5f)));
+				m_MaterialManager.SetMaterialHealthFill(initialHeight - (constructionCoef * (initialHeight * 1.5f)));
 			}
 
 			// Update Power drain FX
@@ -526,19 +526,19 @@ public class StructureController : ObjectController
 				upgradePriceCounter += m_UpgradeCrystalPrices[i];
 			}
 
-			float hp;
+			float refundFactor;
 			if (m_CurrentState == StructureState.Building)
 			{	// Refund the resources as we were building this structure to begin with
-				hp = 1.0f;
+				refundFactor = 1.0f;
 			}
 			else
 			{
 				// Outside Building, the refund is the spent total times health fraction times
 				// 0.75.
-				hp = m_Health.GetCurrentHealth() / m_Health.GetHealthMax() * 0.75f;
+				refundFactor = m_Health.GetCurrentHealth() / m_Health.GetHealthMax() * 0.75f;
 			}
 
-			return (int)(upgradePriceCounter * hp);
+			return (int)(upgradePriceCounter * refundFactor);
 		}
 
 		return 0;

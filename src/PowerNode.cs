@@ -122,15 +122,15 @@ public class PowerNode : MonoBehaviour
 			return m_PlacingTargets.Count;
 		}
 
-		int num = 0;
+		int numActive = 0;
 		foreach (PowerLink link in m_Links)
 		{
 			if (link.m_BuildPowerTimer > 0.0f)
 			{
-				num++;
+				numActive++;
 			}
 		}
-		return num;
+		return numActive;
 	}
 
 	/// <summary>
@@ -269,10 +269,10 @@ public class PowerNode : MonoBehaviour
 		PFNode prev = cameFrom[node];
 		while (prev != null)
 		{
-			PowerNode a = m_NodesByID[node.GetID()];
-			foreach (PowerLink link in a.m_Links)
+			PowerNode powerNode = m_NodesByID[node.GetID()];
+			foreach (PowerLink link in powerNode.m_Links)
 			{
-				if (link.GetOtherEnd(a).m_PFNode == prev)
+				if (link.GetOtherEnd(powerNode).m_PFNode == prev)
 				{
 					link.m_BuildPowerTimer = holdTime;
 				}
@@ -348,9 +348,9 @@ public class PowerNode : MonoBehaviour
 
 	protected LineRenderer CreateLine(Color color)
 	{
-		GameObject obj = new GameObject("PowerLink");
-		obj.transform.SetParent(transform);
-		LineRenderer line = obj.AddComponent<LineRenderer>();
+		GameObject lineObj = new GameObject("PowerLink");
+		lineObj.transform.SetParent(transform);
+		LineRenderer line = lineObj.AddComponent<LineRenderer>();
 		if (m_LinkMaterial)
 		{
 			line.material = m_LinkMaterial;

@@ -61,12 +61,12 @@ public class Refinery : MonoBehaviour
 		Vector3 pos = transform.position;
 		pos.z = GlobalDefines.STRUCTURE_REFINERY_CARRIER_HEIGHT;
 
-		GameObject obj = Instantiate(m_CarrierPrefab, pos, Quaternion.identity) as GameObject;
-		if (obj)
+		GameObject carrierObj = Instantiate(m_CarrierPrefab, pos, Quaternion.identity) as GameObject;
+		if (carrierObj)
 		{
-			obj.transform.SetParent(StructureManager.GetFriendlyUnitParentTransform());
+			carrierObj.transform.SetParent(StructureManager.GetFriendlyUnitParentTransform());
 
-			CrystalCarrierController carrier = obj.GetComponent<CrystalCarrierController>();
+			CrystalCarrierController carrier = carrierObj.GetComponent<CrystalCarrierController>();
 			if (carrier)
 			{
 				carrier.SetOwnerRefinery(this);

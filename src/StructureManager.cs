@@ -211,18 +211,18 @@ public class StructureManager : MonoBehaviour
 
 	public static int MinersGetNumFinished()
 	{
-		int num = 0;
+		int numFinished = 0;
 		if (m_Instance)
 		{
 			foreach (StructureMinerController miner in FindObjectsOfType<StructureMinerController>())
 			{
 				if (miner && miner.HasFinishedMining() && miner.CanSell())
 				{
-					num++;
+					numFinished++;
 				}
 			}
 		}
-		return num;
+		return numFinished;
 	}
 
 	public static void MinersSellAllFinished()
@@ -362,32 +362,32 @@ public class StructureManager : MonoBehaviour
 				continue;
 			}
 
-			GameObject obj = Instantiate(prefab, new Vector3(data.m_Position.x, data.m_Position.y, 0.0f), Quaternion.identity) as GameObject;
-			if (obj == null)
+			GameObject structureObj = Instantiate(prefab, new Vector3(data.m_Position.x, data.m_Position.y, 0.0f), Quaternion.identity) as GameObject;
+			if (structureObj == null)
 			{
 				continue;
 			}
 
 			if (!string.IsNullOrEmpty(data.m_NameOverride))
 			{
-				obj.name = data.m_NameOverride;
+				structureObj.name = data.m_NameOverride;
 			}
-			obj.transform.SetParent(m_StructureParent.transform);
+			structureObj.transform.SetParent(m_StructureParent.transform);
 
 			// Read in the structure's Start and PostStart, so set before its first frame.
-			StructureController controller = obj.GetComponent<StructureController>();
+			StructureController controller = structureObj.GetComponent<StructureController>();
 			if (controller)
 			{
 				controller.m_OverrideStartState = data.m_OverrideStartState;
 				controller.m_Sellable = data.m_Sellable;
 			}
 
-			PowerGenerator gen = obj.GetComponent<PowerGenerator>();
+			PowerGenerator gen = structureObj.GetComponent<PowerGenerator>();
 			if (gen)
 			{
 				gen.m_Power = Mathf.Min(data.m_StartingPower, gen.GetPowerMax());
 			}
-			PowerBattery battery = obj.GetComponent<PowerBattery>();
+			PowerBattery battery = structureObj.GetComponent<PowerBattery>();
 			if (battery)
 			{
 				battery.m_Power = Mathf.Min(data.m_StartingPower, battery.m_PowerMax);

@@ -61,7 +61,7 @@ public class Refinery : MonoBehaviour
 		Vector3 pos = transform.position;
 		pos.z = GlobalDefines.STRUCTURE_REFINERY_CARRIER_HEIGHT;
 
-		GameObject carrierObj = Instantiate(m_CarrierPrefab, pos, Quaternion.identity) as GameObject;
+		GameObject carrierObj = Instantiate(m_CarrierPrefab, pos, Quaternion.identity);
 		if (carrierObj)
 		{
 			carrierObj.transform.SetParent(StructureManager.GetFriendlyUnitParentTransform());

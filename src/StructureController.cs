@@ -177,13 +177,12 @@ public class StructureController : ObjectController
 					}
 				}
 
-				float zHeight = GetComponent<Collider>().bounds.size.z;
-				float initialHeight = zHeight;
+				float height = GetComponent<Collider>().bounds.size.z;
 
 				float constructionCoef = m_Health.GetCurrentHealth() / m_Health.m_HealthMax;
 				// Fill runs from 0.7 * height at the 20% starting health to -0.5 * height when
 				// complete. With a height of 4 that is 2.8 down to -2.
-				m_MaterialManager.SetMaterialHealthFill(initialHeight - (constructionCoef * (initialHeight * 1.5f)));
+				m_MaterialManager.SetMaterialHealthFill(height - (constructionCoef * (height * 1.5f)));
 			}
 
 			// Update Power drain FX

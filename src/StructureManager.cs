@@ -362,7 +362,7 @@ public class StructureManager : MonoBehaviour
 				continue;
 			}
 
-			GameObject structureObj = Instantiate(prefab, new Vector3(data.m_Position.x, data.m_Position.y, 0.0f), Quaternion.identity) as GameObject;
+			GameObject structureObj = Instantiate(prefab, new Vector3(data.m_Position.x, data.m_Position.y, 0.0f), Quaternion.identity);
 			if (structureObj == null)
 			{
 				continue;

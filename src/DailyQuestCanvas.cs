@@ -7,20 +7,20 @@ using UnityEngine.UI;
 public class DailyQuestCanvas : MonoBehaviour {
 
 	public GameObject m_NoQuestsMessage;
-	public GameObject[] m_QuestPanels = new GameObject[3];
-	protected GameObject[] m_QuestClaimButtons = new GameObject[3];
-	protected GameObject[] m_QuestCancelButtons = new GameObject[3];
-	protected Text[] m_QuestName = new Text[3];
-	protected Text[] m_QuestDesc = new Text[3];
-	protected Text[] m_QuestReward = new Text[3];
-	protected Text[] m_QuestProgress = new Text[3];
+	public GameObject[] m_QuestPanels = new GameObject[GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX];
+	protected GameObject[] m_QuestClaimButtons = new GameObject[GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX];
+	protected GameObject[] m_QuestCancelButtons = new GameObject[GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX];
+	protected Text[] m_QuestName = new Text[GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX];
+	protected Text[] m_QuestDesc = new Text[GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX];
+	protected Text[] m_QuestReward = new Text[GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX];
+	protected Text[] m_QuestProgress = new Text[GlobalDefines.DAILY_QUEST_ACTIVE_NUM_MAX];
 
 	protected static DailyQuestCanvas m_Instance = null;
 
 	void Awake () {
 		m_Instance = this;
-		// The other arrays are fixed at 3, so m_QuestPanels can hold at most 3 entries. Each entry
-		// must be non-null and have these child paths.
+		// The other arrays are fixed at DAILY_QUEST_ACTIVE_NUM_MAX, so m_QuestPanels can hold at most
+		// that many entries. Each entry must be non-null and have these child paths.
 		for(int i=0; i<m_QuestPanels.Length; ++i)
 		{
 			m_QuestClaimButtons[i] = m_QuestPanels[i].transform.Find("ClaimBtn").gameObject;

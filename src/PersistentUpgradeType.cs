@@ -1,6 +1,5 @@
 /// <summary>
-/// Indexes the 38-entry PERSISTENT_UPGRADE_* tables. Callers also pass bare numbers (6 Miner_Health,
-/// 23 Shipyard_Health, 35 Radar_Range, ...), and 5, 16 and 31 are the count-type entries.
+/// Indexes the 38-entry PERSISTENT_UPGRADE_* tables; 5, 16 and 31 are the count-type entries.
 /// </summary>
 public enum PersistentUpgradeType
 {

@@ -125,7 +125,7 @@ public class StructureSpaceStationController : StructureController
     {
         if(HasEnoughPowerForEMP())
         {
-            // Costs 70 power, the same figure HasEnoughPowerForEMP checks. Change both together.
+            // Costs 70 power, the same figure HasEnoughPowerForEMP checks.
             m_PowerGenerator.RemovePower(GlobalDefines.STRUCTURE_SPACE_STATION_EMP_POWER_COST);
 
             FXManager.SpawnEMP(transform.position);
@@ -141,7 +141,7 @@ public class StructureSpaceStationController : StructureController
     {
         if (HasEnoughPowerForNova())
         {
-            // Costs 80 power, the same figure HasEnoughPowerForNova checks. Change both together.
+            // Costs 80 power, the same figure HasEnoughPowerForNova checks.
             m_PowerGenerator.RemovePower(GlobalDefines.STRUCTURE_SPACE_STATION_NOVA_POWER_COST);
 
             FXManager.SpawnNova(transform.position);

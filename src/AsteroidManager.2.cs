@@ -133,7 +133,7 @@ public class AsteroidManager : MonoBehaviour
                     }
                 }
 
-                GameObject newAsteroid = (GameObject)Instantiate(m_AsteroidPrefab, position, Quaternion.identity);
+                GameObject newAsteroid = Instantiate(m_AsteroidPrefab, position, Quaternion.identity);
                 if (newAsteroid != null)
                 {
                     // Put under parent
@@ -171,7 +171,7 @@ public class AsteroidManager : MonoBehaviour
         GameObject newAsteroid = null;
         foreach (AsteroidData asteroidData in levelDefinition.m_AsteroidManagerData.m_Asteroids)
         {
-            newAsteroid = (GameObject)Instantiate(m_AsteroidPrefab, asteroidData.m_Position, Quaternion.identity);
+            newAsteroid = Instantiate(m_AsteroidPrefab, asteroidData.m_Position, Quaternion.identity);
             if (newAsteroid != null)
             {
                 if (!string.IsNullOrEmpty(asteroidData.m_NameOverride))

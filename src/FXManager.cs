@@ -201,7 +201,7 @@ public class FXManager : MonoBehaviour
 		{
 			return null;
 		}
-		return Instantiate(prefab, pos, Quaternion.identity) as GameObject;
+		return Instantiate(prefab, pos, Quaternion.identity);
 	}
 
 	private static GameObject SpawnAttached(GameObject prefab, Transform parent)
@@ -210,7 +210,7 @@ public class FXManager : MonoBehaviour
 		{
 			return null;
 		}
-		GameObject obj = Instantiate(prefab, parent.position, parent.rotation) as GameObject;
+		GameObject obj = Instantiate(prefab, parent.position, parent.rotation);
 		obj.transform.SetParent(parent);
 		return obj;
 	}
@@ -226,7 +226,7 @@ public class FXManager : MonoBehaviour
 		GameObject obj = ObjectPoolManager.SpawnObject(prefab, pos, rot);
 		if (obj == null)
 		{
-			obj = Instantiate(prefab, pos, rot) as GameObject;
+			obj = Instantiate(prefab, pos, rot);
 		}
 		return obj;
 	}

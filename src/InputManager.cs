@@ -97,7 +97,7 @@ public static class InputManager
 				// Also snaps when a pinch ends with one finger left down.
 				if (touch0.phase == TouchPhase.Began || m_LastTouchCount != 1)
 				{
-					m_FilteredValue = (Vector2)touch0.position;
+					m_FilteredValue = touch0.position;
 				}
 				else
 				{

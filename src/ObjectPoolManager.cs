@@ -35,7 +35,7 @@ public class ObjectPoolManager : MonoBehaviour
             GameObject obj;
             if (m_InactiveObjects.Count == 0)
             {
-                obj = (GameObject)Instantiate(m_Prefab, position, rotation);
+                obj = Instantiate(m_Prefab, position, rotation);
                 obj.transform.SetParent(m_ParentObject.transform);
                 obj.AddComponent<ObjectPoolMember>().m_OwnerPool = this;
             }

@@ -78,7 +78,7 @@ public class OpponentManager : MonoBehaviour
                 }
             }
 
-            spawnedBase = (GameObject)Instantiate(m_OpponentBasePrefab, pos, Quaternion.identity);
+            spawnedBase = Instantiate(m_OpponentBasePrefab, pos, Quaternion.identity);
             if (spawnedBase != null && m_OpponentParentObject != null)
             {
                 spawnedBase.transform.SetParent(m_OpponentParentObject.transform);
@@ -91,7 +91,7 @@ public class OpponentManager : MonoBehaviour
         if (m_OpponentLaserDefensePrefab != null)
         {
             // Stored 2D positions go in the same z = 0 plane as the base.
-            GameObject spawnedDefense = (GameObject)Instantiate(m_OpponentLaserDefensePrefab, new Vector3(pos.x, pos.y, 0), Quaternion.identity);
+            GameObject spawnedDefense = Instantiate(m_OpponentLaserDefensePrefab, new Vector3(pos.x, pos.y, 0), Quaternion.identity);
             if (spawnedDefense != null && m_OpponentParentObject != null)
             {
                 spawnedDefense.transform.SetParent(m_OpponentParentObject.transform);

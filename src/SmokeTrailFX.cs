@@ -46,7 +46,7 @@ public class SmokeTrailFX : MonoBehaviour {
     public void SetParent(GameObject parent, Vector3 offset)
     {
         m_Parent = parent.transform;
-        m_ParentOffset = offset; ;
+        m_ParentOffset = offset;
         UpdateParentPos();
     }
 

@@ -126,7 +126,7 @@ public class AsteroidManager : MonoBehaviour
                     if (colliders.Length == 0)
                     {
                         // perfect -- add it as possible for usage
-                        crystalTotalSpawned += (scale * scale * scale) * 100.0f;
+                        crystalTotalSpawned += (scale * scale * scale) * GlobalDefines.CMP_CRYSTAL_STORE_SCALE_MULTI;
                         // Crystal is counted as size cubed times 100, so scale 2 adds 800 and the
                         // loop stops at or just past the total.
                         bPositionFound = true;

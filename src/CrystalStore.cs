@@ -125,7 +125,7 @@ public class CrystalStore : MonoBehaviour
 	{
 		// Crystal is volume times 100, taken before the jitter below, so a scale of 2 always gives
 		// 800.
-		m_Crystal = transform.localScale.x * transform.localScale.y * transform.localScale.z * 100f;
+		m_Crystal = transform.localScale.x * transform.localScale.y * transform.localScale.z * GlobalDefines.CMP_CRYSTAL_STORE_SCALE_MULTI;
 		
 		// add a bit of randomness
 		Vector3 v = transform.localScale;

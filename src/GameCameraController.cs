@@ -95,9 +95,9 @@ public class GameCameraController : MonoBehaviour
 
     protected float m_CamLerpZoomEnd = 1;
 
-    protected float m_CamLerpTime = 1.5f;
+    protected float m_CamLerpTime = GlobalDefines.CAMERA_LERP_TIME;
 
-    protected float m_CamLerpTimer = 1.5f;
+    protected float m_CamLerpTimer = GlobalDefines.CAMERA_LERP_TIME;
 
     protected Vector3 m_ShakeOffset = Vector3.zero;
 
@@ -182,7 +182,7 @@ public class GameCameraController : MonoBehaviour
                 Vector3 pos = InputManager.GetPrimaryPointerPosition();
                 // Squared dead zone of 1% of screen width. At width 1920 that is 19.2 px, compared
                 // as 368.64.
-                float drag_dist = Screen.width * Screen.width * 0.01f * 0.01f;
+                float drag_dist = Screen.width * Screen.width * GlobalDefines.CONTROLS_MOBILE_TOUCH_SCROLL_DEADZONE * GlobalDefines.CONTROLS_MOBILE_TOUCH_SCROLL_DEADZONE;
                 if((pos - m_DragDeadZoneStart).sqrMagnitude > drag_dist)
                 {
                     m_DragDeadZoneStart = Vector3.zero;

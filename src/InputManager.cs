@@ -33,7 +33,7 @@ public static class InputManager
 				
 				// For example, a finger spread going from 100 to 136 px moves the filtered value
 				// to 110, so the delta is 10 and this returns 0.4.
-				return (m_FilteredZoomDelta * 0.04f);
+				return (m_FilteredZoomDelta * GlobalDefines.CONTROLS_MOBILE_TOUCH_ZOOM_SENSITIVITY);
 			}
 		}
 		else

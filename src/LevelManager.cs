@@ -80,7 +80,7 @@ public class LevelManager : MonoBehaviour
         // Forcing black first makes the level fade in from black even if the fader was mid-fade or
         // clear.
         GlobalFullscreenFader.SetScreenColor(Color.black);
-        GlobalFullscreenFader.StartFade(Color.clear, 0.5f);
+        GlobalFullscreenFader.StartFade(Color.clear, GlobalDefines.DISPLAY_FULLSCREEN_FADE_TIME);
 
         m_SpaceStation = GameObject.Find("SpaceStation");
         if (m_SpaceStation == null)
@@ -154,11 +154,11 @@ public class LevelManager : MonoBehaviour
             // SFX only has a slow effect - no need for the pitch shifting to take place when it's not needed or the sound will get weird
             if (newMulti < 1.0f)
             {
-                GlobalAudioMixerManager.SetGlobalSFXPitch(0.6f);
+                GlobalAudioMixerManager.SetGlobalSFXPitch(GlobalDefines.AUDIO_SFX_PITCH_SLOW);
             }
             else if (newMulti > 1.0f)
             {
-                GlobalAudioMixerManager.SetGlobalSFXPitch(1.2f);
+                GlobalAudioMixerManager.SetGlobalSFXPitch(GlobalDefines.AUDIO_SFX_PITCH_FAST);
             }
             else
             {
@@ -309,7 +309,7 @@ public class LevelManager : MonoBehaviour
 
     public static void SwitchToFrontend()
     {
-        GlobalFullscreenFader.StartFade(Color.black, 0.5f, m_Instance.LevelSwitchFadeFinished);
+        GlobalFullscreenFader.StartFade(Color.black, GlobalDefines.DISPLAY_FULLSCREEN_FADE_TIME, m_Instance.LevelSwitchFadeFinished);
     }
 
     public static bool IsPrologue()
@@ -334,7 +334,7 @@ public class LevelManager : MonoBehaviour
     // start prologue victory
     protected void StartPrologueVictory()
     {
-        GlobalFullscreenFader.StartFade(Color.black, 2f, m_Instance.LevelSwitchFadeFinished);
+        GlobalFullscreenFader.StartFade(Color.black, GlobalDefines.DISPLAY_PROLOGUE_FADE_TIME, m_Instance.LevelSwitchFadeFinished);
     }
 
     // sequence of events for the victory condition

@@ -29,24 +29,24 @@ public class ObjectCacheManager : MonoBehaviour
 		// Tag lookups expire every half second; subtracting keeps the overshoot, e.g. 0.52 leaves
 		// 0.02, so the period doesn't drift.
 		m_TagListResetTimer += Time.deltaTime;
-		if(m_TagListResetTimer >= 0.5f)
+		if(m_TagListResetTimer >= GlobalDefines.OBJECT_CACHE_MANAGER_TAG_LIST_RESET_TIME)
 		{
-			m_TagListResetTimer -= 0.5f;
+			m_TagListResetTimer -= GlobalDefines.OBJECT_CACHE_MANAGER_TAG_LIST_RESET_TIME;
 			m_GameObjectTagDictionary.Clear();
 		}
 
 		m_PowerGenResetTimer += Time.deltaTime;
-		if(m_PowerGenResetTimer >= 1.0f)
+		if(m_PowerGenResetTimer >= GlobalDefines.OBJECT_CACHE_MANAGER_POWER_GEN_LIST_RESET_TIME)
 		{
-			m_PowerGenResetTimer -= 1;
+			m_PowerGenResetTimer -= GlobalDefines.OBJECT_CACHE_MANAGER_POWER_GEN_LIST_RESET_TIME;
 			// Null makes the next getter search again, so results can be up to a second stale.
 			m_PowerGenArray = null;
 		}
 
 		m_MinerResetTimer += Time.deltaTime;
-		if(m_MinerResetTimer >= 1.0f)
+		if(m_MinerResetTimer >= GlobalDefines.OBJECT_CACHE_MANAGER_MINER_LIST_RESET_TIME)
 		{
-			m_MinerResetTimer -= 1;
+			m_MinerResetTimer -= GlobalDefines.OBJECT_CACHE_MANAGER_MINER_LIST_RESET_TIME;
 			m_MinerArray = null;
 		}
 	}

@@ -320,7 +320,7 @@ public class LevelManager : MonoBehaviour
     protected void LevelSwitchFadeFinished()
     {
         LevelManager.TimeSetMulti(1f); // restore normal time in case it was slowed for victory
-        LoadingScreen.AsyncLevelLoad("Frontend");
+        LoadingScreen.AsyncLevelLoad(GlobalDefines.FRONTEND_SCENE_NAME);
     }
 
     // SECTION :: END SEQUENCE

@@ -74,11 +74,11 @@ public static class CameraMoveData
 		Vector3 targetPosition = Vector3.zero;
 		if (moveData.m_TargetObjectName != null)
 		{
-			GameObject obj = GameObject.Find(moveData.m_TargetObjectName);
-			if (obj != null)
+			GameObject targetObject = GameObject.Find(moveData.m_TargetObjectName);
+			if (targetObject != null)
 			{
-				targetPosition = obj.transform.position;
-				FXManager.SpawnRadarPing(obj.transform, 5f);
+				targetPosition = targetObject.transform.position;
+				FXManager.SpawnRadarPing(targetObject.transform, 5f);
 			}
 			else
 			{

@@ -128,8 +128,8 @@ public class CrystalStore : MonoBehaviour
 		m_Crystal = transform.localScale.x * transform.localScale.y * transform.localScale.z * GlobalDefines.CMP_CRYSTAL_STORE_SCALE_MULTI;
 		
 		// add a bit of randomness
-		Vector3 v = transform.localScale;
-		transform.localScale = new Vector3(v.x * Random.Range(0.85f, 1.15f), v.y * Random.Range(0.85f, 1.15f), v.z * Random.Range(0.85f, 1.15f));
+		Vector3 scale = transform.localScale;
+		transform.localScale = new Vector3(scale.x * Random.Range(0.85f, 1.15f), scale.y * Random.Range(0.85f, 1.15f), scale.z * Random.Range(0.85f, 1.15f));
 		
 		m_InitialCrystal = m_Crystal;
 	}
@@ -147,24 +147,24 @@ public class CrystalStore : MonoBehaviour
 	
 	protected void UpdateSelectedCrystalObject()
 	{
-		int objects = m_CrystalObject.Length;
-		if (objects > 0)
+		int numObjects = m_CrystalObject.Length;
+		if (numObjects > 0)
 		{
 			// Shards are chosen by initial crystal in equal bands of 4000 / count. With 4 shards,
 			// 1500 picks index 1, and anything from 3000 up keeps the last shard.
-			float offset = 4000f / objects;
-			int obj = -1;
-			for (int i = 0; i < objects; i++)
+			float bandSize = 4000f / numObjects;
+			int selected = -1;
+			for (int i = 0; i < numObjects; i++)
 			{
-				obj = i;
-				if (m_InitialCrystal < offset * (i + 1))
+				selected = i;
+				if (m_InitialCrystal < bandSize * (i + 1))
 					break;
 			}
 			
-			if (obj >= 0 && obj != m_SelectedCrystalObject)
+			if (selected >= 0 && selected != m_SelectedCrystalObject)
 			{
-				m_SelectedCrystalObject = obj;
-				for (int i = 0; i < objects; i++)
+				m_SelectedCrystalObject = selected;
+				for (int i = 0; i < numObjects; i++)
 				{
 					m_CrystalObject[i].SetActive(m_SelectedCrystalObject == i);
 				}

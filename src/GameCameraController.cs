@@ -233,11 +233,11 @@ public class GameCameraController : MonoBehaviour
                 // Snaps below 0.1 units/s so coasting ends and world clicks become allowed again.
                 if(m_DragVel.sqrMagnitude < 0.01f) {m_DragVel = Vector2.zero;}
 
-                Vector3 delta_pos = new Vector3(m_CamLookPos.x + m_DragVel.x * Time.unscaledDeltaTime,
+                Vector3 coast_pos = new Vector3(m_CamLookPos.x + m_DragVel.x * Time.unscaledDeltaTime,
                                                 m_CamLookPos.y + m_DragVel.y * Time.unscaledDeltaTime,
                                                 m_CamLookPos.z);
 
-                m_CamLookPos = delta_pos;
+                m_CamLookPos = coast_pos;
             }
         }
         else
@@ -366,7 +366,7 @@ public class GameCameraController : MonoBehaviour
     /// </summary>
     private IEnumerator CutsceneCam(CutsceneData csData)
     {
-        Transform MyTransform = transform;
+        Transform myTransform = transform;
         float t = 0;
         while(t < csData.m_Time)
         {
@@ -377,8 +377,8 @@ public class GameCameraController : MonoBehaviour
             Vector3 lookDir = target - pos;
             Quaternion lookRot = Quaternion.LookRotation(lookDir, new Vector3(0, 0, -1f));
 
-            MyTransform.position = pos;
-            MyTransform.rotation = lookRot;
+            myTransform.position = pos;
+            myTransform.rotation = lookRot;
 
             yield return null;
             t += Time.deltaTime;

@@ -52,8 +52,8 @@ public class OpponentManager : MonoBehaviour
     {
         if (m_OpponentBasePrefab != null)
         {
-            int baseLayer = LayerMask.GetMask("Friendly", "Neutral");
-            float meetsRequiredSpace = 5.0f;
+            int layerMask = LayerMask.GetMask("Friendly", "Neutral");
+            float requiredSpace = 5.0f;
             GameObject spawnedBase = null;
             
             // find a spot
@@ -71,7 +71,7 @@ public class OpponentManager : MonoBehaviour
 
                 // The 5-unit space is a diameter, so the radius is 2.5. Only colliders on the
                 // Friendly and Neutral layers block a spot.
-                Collider[] foundColliders = Physics.OverlapSphere(pos, meetsRequiredSpace / 2.0f, baseLayer);
+                Collider[] foundColliders = Physics.OverlapSphere(pos, requiredSpace / 2.0f, layerMask);
                 if (foundColliders.Length == 0)
                 {
                     foundSpot = true;

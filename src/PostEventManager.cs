@@ -7,29 +7,29 @@ public class PostEventManager : MonoBehaviour
 	{
 		// find all of the objects that are part of start, and call them allowing all components to  propagate
 
-		IPostEvents[] pietems = null;
+		IPostEvents[] postEventItems = null;
 		
 		// Only active objects are returned, so inactive ones never receive PostStart.
-		MonoBehaviour[] mblist =
+		MonoBehaviour[] behaviours =
 			FindObjectsOfType<MonoBehaviour>();
 
-		foreach (MonoBehaviour tpo in mblist)
+		foreach (MonoBehaviour behaviour in behaviours)
 		{
 			// Each GameObject is handled once, from its first MonoBehaviour.
-			if (tpo.GetComponent<MonoBehaviour>() != tpo)
+			if (behaviour.GetComponent<MonoBehaviour>() != behaviour)
 			{
 				continue;
 			}
 			//Gets all class of type MonoBehaviour attached to the GameObject.
-			pietems = tpo.GetComponents<IPostEvents>();
+			postEventItems = behaviour.GetComponents<IPostEvents>();
 			// A GameObject may hold several IPostEvents components; each gets its call.
-			foreach (IPostEvents orc in pietems)
+			foreach (IPostEvents postEventItem in postEventItems)
 			{
 				//Checks if the class that implemented the interface is not null.
-				if (orc != null)
+				if (postEventItem != null)
 				{
 					//Calls the implemented method.
-					orc.PostStart();
+					postEventItem.PostStart();
 				}
 			}
 		}

@@ -22,7 +22,7 @@ public class ObjectPoolManager : MonoBehaviour
         {
             m_Prefab = prefab;
 
-            m_DestroyedObjects = new Stack<GameObject>();
+            m_DespawnedObjects = new Stack<GameObject>();
             m_InactiveObjects = new Stack<GameObject>();
 
             m_ParentObject = new GameObject();
@@ -64,24 +64,24 @@ public class ObjectPoolManager : MonoBehaviour
             obj.SetActive(false);
             // Not reusable in the same frame. Update moves it to the inactive stack on the next
             // pass. Despawn an object only once per spawn, because each call pushes it again.
-            m_DestroyedObjects.Push(obj);
+            m_DespawnedObjects.Push(obj);
         }
 
         public void RecycleObjects()
         {
             // Skips objects destroyed after they were despawned.
-            foreach (GameObject o in m_DestroyedObjects)
+            foreach (GameObject o in m_DespawnedObjects)
             {
                 if (o != null)
                 {
                     m_InactiveObjects.Push(o);
                 }
             }
-            m_DestroyedObjects.Clear();
+            m_DespawnedObjects.Clear();
         }
 
         private GameObject m_Prefab = null;
-        private Stack<GameObject> m_DestroyedObjects = null;
+        private Stack<GameObject> m_DespawnedObjects = null;
         private Stack<GameObject> m_InactiveObjects = null;
         private GameObject m_ParentObject = null;
     }

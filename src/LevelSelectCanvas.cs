@@ -237,7 +237,7 @@ public class LevelSelectCanvas : MonoBehaviour
 	
 	public void ClickedIntroButton()
 	{
-		FrontendManager.SwitchToLevel("Intro", false);
+		FrontendManager.SwitchToLevel(GlobalDefines.INTRO_SCENE_NAME, false);
 	}
 	
 	public void ClickedDifficultyPanelBtn()
@@ -755,6 +755,6 @@ public class LevelSelectCanvas : MonoBehaviour
 		
 		DailyQuestManager.ResetQuestProgressMonitor();
 		
-		FrontendManager.SwitchToLevel("Level", true);
+		FrontendManager.SwitchToLevel(GlobalDefines.LEVEL_SCENE_NAME, true);
 	}
 }

@@ -89,7 +89,7 @@ public class MainMenuCanvas : MonoBehaviour
 		}
 		else
 		{
-			FrontendManager.SwitchToLevel("Intro", false);
+			FrontendManager.SwitchToLevel(GlobalDefines.INTRO_SCENE_NAME, false);
 		}
 	}
 	

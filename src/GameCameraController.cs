@@ -31,9 +31,9 @@ public class GameCameraController : MonoBehaviour
 
     #endregion
 
-    protected const float m_ZoomLerpTime = 0.3f;
+    protected const float ZOOM_LERP_TIME = 0.3f;
 
-    protected const float m_ZoomSpeed = 1.4f;
+    protected const float ZOOM_SPEED = 1.4f;
 
     protected const float INTRO_TIME = 2.5f;
 
@@ -148,21 +148,21 @@ public class GameCameraController : MonoBehaviour
 
                 // Restarts from the value the lerp had reached so a new pinch doesn't jump.
                 // Example: start 1, end 0.5, timer 0.15 of 0.3 gives a new start of 0.75.
-                m_ZoomLerpStartCoef = Mathf.Lerp(m_ZoomLerpStartCoef, m_ZoomLerpEndCoef, m_ZoomLerpTimer / m_ZoomLerpTime);
+                m_ZoomLerpStartCoef = Mathf.Lerp(m_ZoomLerpStartCoef, m_ZoomLerpEndCoef, m_ZoomLerpTimer / ZOOM_LERP_TIME);
                 m_ZoomLerpTimer = 0;
                 // Target is the current coefficient minus delta times 1.4, clamped to [0.35, 2].
                 // Example: coef 1, delta 0.25 gives 0.65.
-                m_ZoomLerpEndCoef = Mathf.Clamp(m_ZoomCoef - zoom_delta * m_ZoomSpeed, m_ZoomCoefMin, m_ZoomCoefMax);
+                m_ZoomLerpEndCoef = Mathf.Clamp(m_ZoomCoef - zoom_delta * ZOOM_SPEED, m_ZoomCoefMin, m_ZoomCoefMax);
             }
 
-            if(m_ZoomLerpTimer < m_ZoomLerpTime)
+            if(m_ZoomLerpTimer < ZOOM_LERP_TIME)
             {
                 m_ZoomLerpTimer += Time.unscaledDeltaTime;
                 // Clamped so the lerp lands exactly on the end value. IsWorldClickAllowed compares
-                // this timer to m_ZoomLerpTime with ==.
-                if(m_ZoomLerpTimer >= m_ZoomLerpTime) {m_ZoomLerpTimer = m_ZoomLerpTime;}
+                // this timer to ZOOM_LERP_TIME with ==.
+                if(m_ZoomLerpTimer >= ZOOM_LERP_TIME) {m_ZoomLerpTimer = ZOOM_LERP_TIME;}
 
-                m_ZoomCoef = Mathf.Lerp(m_ZoomLerpStartCoef, m_ZoomLerpEndCoef, m_ZoomLerpTimer / m_ZoomLerpTime);
+                m_ZoomCoef = Mathf.Lerp(m_ZoomLerpStartCoef, m_ZoomLerpEndCoef, m_ZoomLerpTimer / ZOOM_LERP_TIME);
             }
 
 
@@ -395,7 +395,7 @@ public class GameCameraController : MonoBehaviour
     {
         if(m_Instance)
         {
-            return !m_Instance.m_WorldTouchDisabled && m_Instance.m_DragVel == Vector2.zero && m_Instance.m_ZoomLerpTimer == m_ZoomLerpTime && 
+            return !m_Instance.m_WorldTouchDisabled && m_Instance.m_DragVel == Vector2.zero && m_Instance.m_ZoomLerpTimer == ZOOM_LERP_TIME && 
                    !m_Instance.IsCameraLerpInProgress();
         }
 

@@ -7,7 +7,7 @@ public static class InputManager
 	/// Each update moves the filtered value about 28% of the way to the raw value. For example, a
 	/// filtered x of 100 and a touch x of 200 give 127.8.
 	/// </summary>
-	private const float TOUCH_FILTER_FACTOR = 0.2777778f;
+	private const float TOUCH_FILTER_FACTOR = TOUCH_INTERVAL / GlobalDefines.CONTROLS_MOBILE_TOUCH_FILTER_INTERVAL;
 	
 	static Vector2 m_FilteredValue = Vector2.zero;
 	static float m_FilteredZoomMagnitude = 0.0f;

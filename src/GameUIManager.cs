@@ -266,7 +266,7 @@ public class GameUIManager : MonoBehaviour
             m_ActiveMinerPercent_Fill.fillAmount = StructureManager.MinersGetEnabledPercentage() / 100.0f;
         }
 
-		// Disable powerbuttons on the tutorial tutorial levels
+		// Disable powerbuttons on the tutorial levels
 		PersistentData data = PersistentDataManager.GetData();
 		// In campaign 1, levels 1-2 hide the miner and construction power buttons, and levels up
 		// to 5 also hide both boost buttons.
@@ -1637,14 +1637,14 @@ public class GameUIManager : MonoBehaviour
 
     public static void TriggerAlertPing()
     {
-        if (m_GUI && m_GUI.m_AlertPing && m_GUI.m_AlertPing)
+        if (m_GUI && m_GUI.m_AlertPing)
         {
             var emission = m_GUI.m_AlertPing.emission;
 
             // Restarts the system at time 0 and clears live particles before turning emission back
             // on. This makes every ping replay from the start, even if the last one is still
             // running.
-            m_GUI.m_AlertPing.Simulate(0, true, true); // reset safetly
+            m_GUI.m_AlertPing.Simulate(0, true, true); // reset safely
             emission.enabled = true;
             m_GUI.m_AlertPing.Play();
         }

@@ -20,7 +20,7 @@ public class PostEventManager : MonoBehaviour
 			{
 				continue;
 			}
-			//Gets all class of type MonoBehaviour attached to the GameObject.
+			//Gets all components attached to the GameObject that implement IPostEvents.
 			postEventItems = behaviour.GetComponents<IPostEvents>();
 			// A GameObject may hold several IPostEvents components; each gets its call.
 			foreach (IPostEvents postEventItem in postEventItems)

@@ -43,7 +43,7 @@ public class StructureInterceptorTurretController : StructureController {
 			}
 		}
 		
-		// Call base class first.
+		// Call base class.
 		base.Awake();
 	}
 	
